@@ -1,0 +1,98 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MySoundVolumeBar : MonoBehaviour {
+
+	private Slider bar;
+
+	private bool value = false;
+
+	/// <summary>
+	/// The effects volume restored when sound is turned back on from zero; it starts at half.
+	/// </summary>
+	float prevValue = 0.5f;
+    // Use this for initialization
+    void Start()
+    {
+        bar = GetComponent<Slider>();
+        bar.value = UserSettings.SoundVolume;
+
+        // Subscribed on Start and never removed.
+        UserSettings.SoundChanged += HandleSoundChanged;
+
+        // Whether sound is enabled comes from the saved volume: any level above zero counts as on.
+        if (bar.value > 0.0f)
+        {
+            UserSettings.SetSoundEnabled(true);
+            value = true;            
+        }
+        else
+        {
+            UserSettings.SetSoundEnabled(false);
+            value = false;            
+        }       
+    }
+    
+	public void OnSoundButton_Click()
+    {
+        // Tracks only this button's toggles; slider moves do not update it, so it can drift from
+        // UserSettings.SoundEnabled.
+        if (!value)
+        {
+            UserSettings.SetSoundEnabled(true);
+            value = true;
+            
+        }
+        else
+        {
+            value = false;
+            UserSettings.SetSoundEnabled(false);
+            
+        }
+    }
+	
+	void HandleSoundChanged()
+    {
+        if (UserSettings.SoundEnabled)
+        {
+            // Enabling at zero volume restores the last non-zero level.
+            if (bar.value == 0)
+            {
+                UserSettings.SetSoundVolume(prevValue);
+                bar.value = UserSettings.SoundVolume;
+            }
+        }
+        else
+        {
+            if (bar.value > 0)
+            {
+                // Remembers the level before muting so that re-enabling can restore it.
+                prevValue = bar.value;
+                UserSettings.SetSoundVolume(0);
+                bar.value = UserSettings.SoundVolume;
+            }
+        }
+    }
+
+    public void OnValueChange()
+    {
+        // Slider at zero turns sound off, and above zero turns it back on.
+        UserSettings.SetSoundVolume(bar.value);
+
+        if (UserSettings.SoundEnabled)
+        {
+            if (bar.value == 0)
+            {
+                UserSettings.SetSoundEnabled(false);
+            }
+        }
+        else {
+            
+			if (bar.value > 0) {
+                UserSettings.SetSoundEnabled(true);	
+			}
+        }
+        // The effects volume is applied after the enable state is settled.
+        GlobalSoundController.Instance.ChangeEffectsVolume();
+    }
+}

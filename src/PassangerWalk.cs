@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+/// <summary>
+/// Ambient station walker that wanders between random WalkPoints.
+/// </summary>
+public class PassangerWalk : MonoBehaviour
+{
+	public Animator animControl;
+
+	public NavMeshAgent worker;
+
+	public Transform[] walkPoints;
+
+	private int num;
+
+	private void Start()
+	{
+		walkPoints = StationController.Instance.WalkPoints;
+	}
+
+	private void OnEnable()
+	{
+		worker.enabled = true;
+		animControl.enabled = true;
+		worker.speed = Random.Range(0.2f, 0.6f);
+		animControl.SetFloat("Forward", worker.speed);
+	}
+
+	private void OnDisable()
+	{
+		worker.enabled = false;
+	}
+
+	private void Update()
+	{
+		if (worker.remainingDistance < 1f)
+		{
+			// Casting a float range to int gives indices 0..Length-1, except in the rare case
+			// where Random.Range returns exactly Length.
+			num = (int)Random.Range(0f, walkPoints.Length);
+			worker.SetDestination(walkPoints[num].position);
+		}
+		if (!StationController.Instance.isDrsOpn && StationController.Instance.maincamera.gameObject.activeInHierarchy)
+		{
+			base.gameObject.SetActive(value: false);
+			Debug.Log("Walk-пассажир отключен");
+		}
+	}
+}

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Cycles through the main camera followed by the train cameras. The list is built lazily on first
+/// use because StationController's cameras may not exist yet in OnEnable.
+/// </summary>
+public class RealtimeCamera : MonoBehaviour
+{
+	private GameObject _maincamera;
+
+	public List<GameObject> _camera = new List<GameObject>();
+
+	private int cameraEnable;
+
+	private bool costil_firstClick = true;
+
+	private void OnEnable()
+	{
+		EventAgregator.AddListener("DisableRealtimeCameras", DisableAll);
+	}
+
+	private void OnDisable()
+	{
+		EventAgregator.RemoveListener("DisableRealtimeCameras", DisableAll);
+	}
+
+	public void ChangeView()
+	{
+		if (costil_firstClick)
+		{
+			_maincamera = StationController.Instance.maincamera;
+			_camera.Insert(0, _maincamera);
+			if (StationController.Instance.trainCameras.Length > 0)
+			{
+				GameObject[] trainCameras = StationController.Instance.trainCameras;
+				foreach (GameObject item in trainCameras)
+				{
+					_camera.Add(item);
+				}
+			}
+			costil_firstClick = false;
+		}
+		_camera[cameraEnable].SetActive(value: false);
+		// Wraps around after the last camera back to the main camera at index 0.
+		if (cameraEnable >= _camera.Count - 1)
+		{
+			cameraEnable = 0;
+		}
+		else
+		{
+			cameraEnable++;
+		}
+		_camera[cameraEnable].SetActive(value: true);
+	}
+
+	public void DisableAll()
+	{
+		cameraEnable = 0;
+		if (costil_firstClick)
+		{
+			_maincamera = StationController.Instance.maincamera;
+			_camera.Insert(0, _maincamera);
+			if (StationController.Instance.trainCameras.Length > 0)
+			{
+				GameObject[] trainCameras = StationController.Instance.trainCameras;
+				foreach (GameObject item in trainCameras)
+				{
+					_camera.Add(item);
+				}
+			}
+			costil_firstClick = false;
+		}
+		foreach (GameObject item2 in _camera)
+		{
+			item2.SetActive(value: false);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TranslateForvard : MonoBehaviour
+{
+	private void Update()
+	{
+		// forv is set by TriggerVstrechka; speed is units per second.
+		if (this.forv)
+		{
+			base.transform.Translate(base.transform.forward * Time.deltaTime * this.speed);
+		}
+	}
+
+	internal bool forv;
+
+	public float speed = 60f;
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class kostiliwe : MonoBehaviour {
+
+	public Text text;
+
+	private void Start()
+	{
+		Upd();
+		CoreGame.UpgSilver += Upd;
+    }
+
+	public void Upd ()
+	{
+		// Later checks overwrite earlier ones, padding to six digits: 500 gets "000", 7 gets
+		// "00000", and above 99999 gets none.
+		int v = CoreGame.SilverCoins;
+
+        if (v > 99999)
+            text.text = string.Empty;
+
+        if (v <= 99999)
+			text.text =		 "0";
+		
+		if (v <= 9999)
+			text.text =		"00";
+		
+		if (v <= 999)
+			text.text =	   "000";
+
+		if (v <= 99)
+			text.text =	  "0000";
+
+		if (v <= 9) 
+			text.text = "00000";
+    }
+	
+	private void OnDisable()
+	{
+		CoreGame.UpgSilver -= Upd;
+	}
+}

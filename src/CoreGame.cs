@@ -118,7 +118,7 @@ public static class CoreGame
         get {
             // Reads from storage every time, so the stored value always wins over the cached
             // field.
-            selectMetric = PlayerPrefsHelper.GetInt("metric", 0);
+            selectMetric = PlayerPrefsHelper.GetInt("metric", 1);
             return selectMetric;
         }
         set {
@@ -151,7 +151,7 @@ public static class CoreGame
             // subscribing twice.
             InformProfileGames.InitProfile();
             SelectTrains = PlayerPrefsHelper.GetInt("currentTrain", 0);
-            SelectMetric = PlayerPrefsHelper.GetInt("metric", 0);
+            SelectMetric = PlayerPrefsHelper.GetInt("metric", 1);
             inited = true;
         }
     }

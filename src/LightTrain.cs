@@ -34,7 +34,7 @@ public class LightTrain : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (NGameMenu.Instance.State == GameStates.PLAYING)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             if (speedText != null)
             {

@@ -150,6 +150,7 @@ public class NMenu : MonoBehaviour
 
 	void Awake ()
 	{
+		CoreGame.Initialization();
 		if (Instance == null)
 		{
 			Instance = this;

@@ -10,7 +10,7 @@ public class TileBlock : MonoBehaviour {
     [Header("Тип блока:")]
     public TypeBlock ItemType;
 
-    public enum TypeBlock { Linear, Turn, Station };
+    public enum TypeBlock { Linear, Turn, Station, TrafficLight };
     [Header("Длинна блока в Юниметрах. Заполняется сама")]
     public float lenghtTile;
     [Header("Длинна пути по рельсам")]

@@ -122,7 +122,7 @@ public class TimeTable : MonoBehaviour
             myNowTime += Time.deltaTime;
         }
 
-        if (timeGo && NGameMenu.Instance.State == NGameMenu.GameState.play)
+        if (timeGo && NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             // Treats deltaTime as minutes, so this clock also runs one minute per second.
             nowTime = nowTime.AddMinutes(Time.deltaTime);

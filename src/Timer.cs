@@ -29,7 +29,7 @@ public class Timer : MonoBehaviour
     }
     void FixedUpdate()
     {
-        if (NGameMenu.Instance.State == NGameMenu.GameState.play)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             text.enabled = true;
             finalSec += Time.deltaTime;

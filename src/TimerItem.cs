@@ -13,7 +13,7 @@ public class TimerItem : MonoBehaviour {
 
     private void checkTime()
     {
-        if (NGameMenu.Instance.State == NGameMenu.GameState.play)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
 
             text.text = Timer.Instance.ResultTimeGame();

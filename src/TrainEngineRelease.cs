@@ -188,7 +188,7 @@ public class TrainEngineRelease : MonoBehaviour
                 progressBar.SetActive(false);
         }
 
-        if (NGameMenu.Instance.State == EGameState.Game) //если игра идет
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal) //если игра идет
         {
             if (Input.GetKey(KeyCode.Q))
             {

@@ -59,7 +59,7 @@ public class TrainSound : MonoBehaviour
 
     void Update()
     {
-        if (NGameMenu.Instance.State == EGameState.Game) //если игра идет
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal) //если игра идет
         {
             if (!UserSettings.SoundEnabled)
             {

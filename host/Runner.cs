@@ -1,0 +1,123 @@
+// The host's command runner: the commands of a player (tap, press, slide, key, wait) and the
+// reports (scene, prefs), over the engine stand-in's frame loop.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class Runner
+    {
+        /// <summary>One frame of game time.</summary>
+        public const float Frame = 0.02f;
+        readonly TextWriter output;
+
+        public Runner(TextWriter output) { this.output = output; }
+
+        public bool Quit => Engine.QuitRequested;
+
+        public void Start(string prefsFile, int seed)
+        {
+            PlayerPrefs.Open(prefsFile);
+            UnityEngine.Random.InitState(seed);
+            Scenes.Register();
+            Engine.LoadNow(0);
+            Engine.Step(Frame);
+        }
+
+        public void Stop() { PlayerPrefs.Save(); }
+
+        public void Wait(float seconds)
+        {
+            for (float t = 0; t < seconds - 1e-4f && !Quit; t += Frame) Engine.Step(Frame);
+        }
+
+        public void Execute(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return;
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "scene": Scene(); break;
+                case "prefs":
+                    foreach (var p in PlayerPrefs.All) output.WriteLine(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture));
+                    break;
+                case "tap": Pointer(arg, EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick); break;
+                case "press": Pointer(arg, EventTriggerType.PointerDown); break;
+                case "release": Pointer(arg, EventTriggerType.PointerUp); break;
+                case "slide": Slide(arg); break;
+                case "key":
+                    if (Enum.TryParse(arg, true, out KeyCode key)) { Input.Press(key); Engine.Step(Frame); }
+                    else output.WriteLine("no key " + arg);
+                    break;
+                case "wait":
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
+                    else output.WriteLine("wait takes seconds");
+                    break;
+                case "quit": Application.Quit(); break;
+                default: output.WriteLine("unknown command " + words[0]); break;
+            }
+        }
+
+        void Scene()
+        {
+            output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+                if (t.enabled && !string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
+        }
+
+        GameObject Find(string name)
+        {
+            GameObject g = GameObject.Find(name);
+            if (g == null) output.WriteLine("no active object " + name);
+            return g;
+        }
+
+        void Pointer(string name, params EventTriggerType[] kinds)
+        {
+            if (name == "BannerCross" && GameObject.Find(name) == null)
+            {
+                // The ad banner is drawn by the ad SDK over the scene, not by a scene object.
+                AMEvents.Ad.ClickCross();
+                Engine.Step(Frame);
+                return;
+            }
+            GameObject g = Find(name);
+            if (g == null) return;
+            var data = new PointerEventData(EventSystem.current);
+            foreach (var kind in kinds)
+            {
+                foreach (var c in g.GetComponents<Component>().ToArray())
+                {
+                    if (c is Behaviour b && !b.isActiveAndEnabled) continue;
+                    if (c is EventTrigger trigger) trigger.Raise(kind, data);
+                    else if (kind == EventTriggerType.PointerDown && c is IPointerDownHandler down) down.OnPointerDown(data);
+                    else if (kind == EventTriggerType.PointerUp && c is IPointerUpHandler up) up.OnPointerUp(data);
+                    else if (kind == EventTriggerType.PointerClick && c is IPointerClickHandler click) click.OnPointerClick(data);
+                }
+            }
+            Engine.Step(Frame);
+        }
+
+        void Slide(string arg)
+        {
+            int space = arg.LastIndexOf(' ');
+            if (space < 0 || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float v))
+            {
+                output.WriteLine("slide takes a name and a value");
+                return;
+            }
+            GameObject g = Find(arg.Substring(0, space));
+            if (g == null) return;
+            Slider slider = g.GetComponent<Slider>();
+            if (slider == null) { output.WriteLine(g.name + " has no slider"); return; }
+            slider.value = v;
+            Engine.Step(Frame);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Scene "Game".
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static void Game()
+        {
+        }
+    }
+}

@@ -20,12 +20,12 @@ namespace Host
 
         public bool Quit => Engine.QuitRequested;
 
-        public void Start(string prefsFile, int seed)
+        public void Start(string prefsFile, int seed, int scene = 0)
         {
             PlayerPrefs.Open(prefsFile);
             UnityEngine.Random.InitState(seed);
             Scenes.Register();
-            Engine.LoadNow(0);
+            Engine.LoadNow(scene);
             Engine.Step(Frame);
         }
 
@@ -89,6 +89,9 @@ namespace Host
             }
             GameObject g = Find(name);
             if (g == null) return;
+            // A tap hits an object through its own graphic: with that graphic switched off it takes none.
+            Graphic shown = g.GetComponent<Graphic>();
+            if (shown != null && !shown.enabled) { Engine.Step(Frame); return; }
             var data = new PointerEventData(EventSystem.current);
             foreach (var kind in kinds)
             {

@@ -35,6 +35,8 @@ public static class InformProfileGames
 
         CoreGame.UpgFines += SetFines;
         CoreGame.UpgTicket += SetTicket;
+        CoreGame.AddSilver += SetSilver;
+        CoreGame.UpgPassgers += SetPassgers;
     }
 
     internal static void SetFines()

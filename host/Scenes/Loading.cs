@@ -1,5 +1,6 @@
-// Scene "Loading".
+// Scene "loading": CustomLevelLoader's loading screen, the progress bar and a subway fact.
 using UnityEngine;
+using static Host.Kit;
 
 namespace Host
 {
@@ -7,6 +8,14 @@ namespace Host
     {
         public static void Loading()
         {
+            var c = Ui("LoadingCanvas");
+            c.AddComponent<Canvas>();
+            var back = Image("LoadBarBack", c.T());
+            var bar = Image("LoadBar", back.transform);
+            var tap = Label("TapText", c.T(), "Tap to continue", false);
+            Add<LoadProgressBar>(Obj("LoadProgressBar", c.T()), "loadIm", bar, "loadBack", back,
+                "loadingText", Label("LoadingText", c.T(), "Loading..."), "TapText", tap);
+            Add<SubwayFactsUI>(Obj("SubwayFacts", c.T()), "Main", Label("FactTitle", c.T()), "Fact", Label("Fact", c.T()), "durationLerp", 1f);
         }
     }
 }

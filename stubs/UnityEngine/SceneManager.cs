@@ -91,12 +91,12 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        // Loading takes nine frames to reach 0.9; the scene then waits for allowSceneActivation.
+        // Loading takes half a second to reach 0.9; the scene then waits for allowSceneActivation.
         internal static void StepAsync()
         {
             foreach (var op in loading.ToArray())
             {
-                if (op.progress < 0.9f) { op.progress = Math.Min(0.9f, op.progress + 0.1f); continue; }
+                if (op.progress < 0.9f) { op.progress = Math.Min(0.9f, op.progress + 1.8f * Time.unscaledDeltaTime); continue; }
                 if (!op.allowSceneActivation || Engine.pendingScene >= 0) continue;
                 loading.Remove(op);
                 Engine.pendingScene = op.scene;

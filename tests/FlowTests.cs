@@ -1,0 +1,86 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Level flow: starting a run, the loading scene, the two-train select scene, the profile totals.</summary>
+    public class FlowTests
+    {
+        /// <summary>What each `scene` command printed, in order: its scene line and the texts under it.</summary>
+        static string[] Screens(string output) =>
+            ("\n" + output).Split("\nscene ").Skip(1).Select(s => "scene " + string.Join("\n", s.Split('\n').TakeWhile((l, i) => i == 0 || l.StartsWith("  ")))).ToArray();
+
+        /// <summary>A save left by earlier sessions, in the prefs file's format.</summary>
+        static void Saved(Play play, string key, int value) { File.WriteAllText(play.Prefs, key + "\ti\t" + value + "\n"); }
+
+        [Fact]
+        public void J20_FirstPlayIsTheTutorialThenEachPlayGoesThroughLoadingToGameAndCountsARun()
+        {
+            using (var play = new Play())
+            {
+                string first = play.Run("tap PlayTrainButton", "scene", "wait 1", "scene", "prefs");
+                string[] screens = Screens(first);
+                Assert.StartsWith("scene loading", screens[0]);
+                Assert.Equal("scene Game", screens[1]);
+                Assert.Contains("endTutor = 1", first);
+                Assert.Contains("AllRacer = 1", first);
+
+                string second = play.Run("tap PlayTrainButton", "wait 1", "scene", "prefs");
+                Assert.Equal("scene Game", Screens(second)[0]);
+                Assert.Contains("endTutor = 1", second);
+                Assert.Contains("AllRacer = 2", second);
+                Assert.DoesNotContain("Exception", first + second);
+            }
+        }
+
+        [Fact]
+        public void J21_LoadingShowsTheNextFactWhileTheBarFillsAndAfterTheSixthStartsAgain()
+        {
+            using (var play = new Play { Options = "--scene 1" })
+            {
+                Saved(play, "numFact", 6);
+                string output = play.Run("tap MainScreenButton", "wait 0.3", "scene", "wait 0.5", "scene",
+                    "tap PlayTrainButton", "wait 0.3", "scene", "wait 0.5", "scene", "prefs");
+                string[] screens = Screens(output);
+                Assert.StartsWith("scene loading", screens[0]);
+                Assert.Contains("  FactTitle: Did you know?", screens[0]);
+                Assert.Contains("  Fact: Line 1 of the Budapest Metro", screens[0]);
+                Assert.StartsWith("scene menu", screens[1]);
+                Assert.Contains("  Fact: The London Underground opened in 1863", screens[2]);
+                Assert.Equal("scene Game", screens[3]);
+                Assert.Contains("numFact = 2", output);
+                Assert.DoesNotContain("Exception", output);
+            }
+        }
+
+        [Fact]
+        public void J22_TwoTrainSelectPlaysTheFirstTrainOnlyOnceTheIntroEndsAndNotTheLockedOne()
+        {
+            using (var play = new Play { Options = "--scene 1" })
+            {
+                Saved(play, "currentTrain", 1);
+                string output = play.Run("scene", "tap PlayGameButton", "wait 3.5", "tap ChangeTrainButton", "tap PlayGameButton", "scene",
+                    "tap ChangeTrainButton", "tap PlayGameButton", "wait 1", "scene", "prefs");
+                string[] screens = Screens(output);
+                Assert.StartsWith("scene select", screens[0]);
+                Assert.Contains("  NeedUnlock: 1000", screens[0]);
+                Assert.StartsWith("scene select", screens[1]);
+                Assert.Equal("scene Game", screens[2]);
+                Assert.Contains("currentTrain = 0", output);
+                Assert.DoesNotContain("Exception", output);
+            }
+        }
+
+        [Fact]
+        public void CoinsGainedCountInTheProfileTotal()
+        {
+            using (var play = new Play())
+            {
+                string output = play.Run("tap RewardButton", "tap GetRewardButton", "prefs");
+                Assert.Contains("Coins = 100", output);
+                Assert.Contains("AllSilver = 100", output);
+            }
+        }
+    }
+}

@@ -1,4 +1,4 @@
-// The host's command runner: the commands of a player (tap, press, slide, key, wait) and the
+// The host's command runner: the commands of a player (tap, press, slide, key, wait, network) and the
 // reports (scene, prefs), over the engine stand-in's frame loop.
 using System;
 using System.Globalization;
@@ -58,6 +58,15 @@ namespace Host
                 case "wait":
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
                     else output.WriteLine("wait takes seconds");
+                    break;
+                case "network":
+                    // The player's phone going offline or back online.
+                    if (arg == "on" || arg == "off")
+                    {
+                        Application.internetReachability = arg == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                        Engine.Step(Frame);
+                    }
+                    else output.WriteLine("network takes on or off");
                     break;
                 case "quit": Application.Quit(); break;
                 default: output.WriteLine("unknown command " + words[0]); break;

@@ -30,7 +30,7 @@ namespace Host
         {
             var g = Obj("GlobalSoundController");
             var s = g.AddComponent<GlobalSoundController>();
-            s.mixer = new AudioMixer { name = "Mixer" };
+            s.mixer = new AudioMixer { name = "Master" };
             s.menuMusic = new[] { Audio(Obj("MenuMusic0", g.T()), "menu0", 120), Audio(Obj("MenuMusic1", g.T()), "menu1", 90) };
             s.gameMusic = new[] { Audio(Obj("GameMusic0", g.T()), "game0", 150), Audio(Obj("GameMusic1", g.T()), "game1", 100) };
             foreach (string n in new[] { "MusicVolumeTestSound", "EffectsVolumeTestSound", "buttonSound", "switchSound", "tutorialStepSound",
@@ -47,11 +47,12 @@ namespace Host
             var root = Obj("Offers");
             var offers = root.AddComponent<OffersController>();
             var noNet = Ui("NoConnectPanel", root.T(), false).AddComponent<NoConnectPanel>();
-            Label("NoConnectText", noNet.transform, "No internet connection");
+            Label("NoConnectPanelText", noNet.transform, "No internet connection");
             Set(noNet, "CloseButton", Button("NoConnectClose", noNet.transform, null));
             var loading = Ui("RestoreLoading", root.T(), false);
             Add<RestoreLoading>(loading, "NoNetPanel", noNet);
             Ui("LoadingCircle", loading.T()).AddComponent<LoadingCircleAnim>();
+            Label("RestoreLoadingText", loading.T(), "Please wait");
             Offer Popup(string name)
             {
                 var g = Ui(name, root.T(), false);
@@ -87,7 +88,7 @@ namespace Host
             var menuCamera = camera.AddComponent<Camera>();
             var light = Obj("DirectionalLight").AddComponent<Light>();
             light.type = LightType.Directional;
-            light.shadows = LightShadows.Soft;
+            Set(light, "m_Shadows", LightShadows.Soft);
             var sound = Sound("menu");
             var nmenu = Obj("NMenu").AddComponent<NMenu>();
             nmenu.HasSelectLevelMenu = true;
@@ -120,19 +121,23 @@ namespace Host
             var selectionUi = Obj("SelectionTrainUI").AddComponent<SelectionTrainUI>();
             var reward = Obj("RewardController").AddComponent<RewardController>();
 
-            // Main panel: the template menu's buttons.
+            // MenuController's main panel; the menu opens on train selection and no path leads here.
             var main = Ui("MainMenuPanel", c, false);
-            Button("PlayButton", main.T(), nmenu.OnPlayButton_Click);
             Button("TrainsButton", main.T(), menu.ShowSelectTrainButton_Click);
             Button("SettingsButton", main.T(), menu.ShowSettingsButton_Click);
-            Button("StatisticButton", main.T(), nmenu.OnStatisticButton_Click);
-            Button("BackButton", main.T(), nmenu.OnBackButton_Click);
-            Button("ExitButton", main.T(), nmenu.OnExitButton_Click);
-            Button("SoundOnButton", main.T(), nmenu.OnSoundEnabledButton_Click);
-            Button("SoundOffButton", main.T(), nmenu.OnSoundDisabledButton_Click);
-            Button("MusicOnButton", main.T(), nmenu.OnMusicEnabledButton_Click);
-            Button("MusicOffButton", main.T(), nmenu.OnMusicDisabledButton_Click);
-            Button("TemplateSettingsButton", main.T(), nmenu.OnSettingsButton_Click);
+
+            // The template menu's buttons (NMenu), on their own layer over the menu.
+            var template = Ui("TemplateMenu", c).T();
+            Button("PlayButton", template, nmenu.OnPlayButton_Click);
+            Button("StatisticButton", template, nmenu.OnStatisticButton_Click);
+            Button("BackButton", template, nmenu.OnBackButton_Click);
+            Button("ExitButton", template, nmenu.OnExitButton_Click);
+            // The "enabled" button is the one shown while sound is on: a tap turns it off.
+            Button("SoundOffButton", template, nmenu.OnSoundEnabledButton_Click);
+            Button("SoundOnButton", template, nmenu.OnSoundDisabledButton_Click);
+            Button("MusicOffButton", template, nmenu.OnMusicEnabledButton_Click);
+            Button("MusicOnButton", template, nmenu.OnMusicDisabledButton_Click);
+            Button("TemplateSettingsButton", template, nmenu.OnSettingsButton_Click);
 
             // Train selection.
             var select = Ui("SelectTrainPanel", c);
@@ -151,8 +156,10 @@ namespace Host
             selection._selectionTrainUI = selectionUi;
             selection.leftBtn = Button("PrevTrainButton", s, selection.PrevTrain);
             selection.rightBtn = Button("NextTrainButton", s, selection.NextTrain);
-            Button("InsideButton", s, selection.EpicBitchCameraSwitch);
-            selection.camBttnColor = Button("OutsideButton", c, selection.EpicBitchCameraSwitch, false).GetComponent<Image>();
+            Label("InsideText", Button("InsideButton", s, selection.EpicBitchCameraSwitch).transform, "Look inside");
+            var outside = Button("OutsideButton", c, selection.EpicBitchCameraSwitch, false);
+            Label("OutsideText", outside.transform, "Back outside");
+            selection.camBttnColor = outside.GetComponent<Image>();
             var circles = new ItemCircle[Trains.Length];
             for (int i = 0; i < Trains.Length; i++)
             {
@@ -167,6 +174,7 @@ namespace Host
             selectionUi.allItemCircle = circles;
             selectionUi.nextLevelLoad = "Game";
             selectionUi.PlayBtn = Button("PlayTrainButton", s, () => selectionUi.ActivatePlay(false)).gameObject;
+            Label("PlayText", selectionUi.PlayBtn.T(), "Play");
             var buy = Button("BuyButton", s, shop.BuyTrainSilver, false);
             selectionUi.BuyBtn = buy.gameObject;
             selectionUi.SilvetPriceTextBtn = Label("SilverPrice", buy.transform);
@@ -174,6 +182,7 @@ namespace Host
             selectionUi.BuyInappBtn = buyInapp.gameObject;
             selectionUi.BuyInappPrice = Label("InappPrice", buyInapp.transform);
             selectionUi.NoInternetBuyButton = Button("NoInternetBuyButton", s, shop.ShowInternetWarning, false).gameObject;
+            Label("NoInternetBuyText", selectionUi.NoInternetBuyButton.T(), "Buy");
             var settingsButton = Button("SelectSettingsButton", s, menu.ShowSettingsButton_Click);
             selectionUi.SelectedPanelButton = new[] { selection.leftBtn, selection.rightBtn, settingsButton };
 
@@ -183,13 +192,13 @@ namespace Host
             shop._selectionTrainUI = selectionUi;
             shop.PromoBtn = Button("FullPackButton", s, shop.BuyFullPack).gameObject;
             shop.RemoveAdsBtn = Button("RemoveAdsButton", s, () => OffersController.Instance.NoAdsButtonClick(), false).gameObject;
-            shop.restoreButton = Button("RestoreButton", s, shop.RestoreButton).gameObject;
             Button("PolicyButton", s, shop.Policy);
             Button("FreeOrPaidButton", s, shop.ShowFreeOrPaidPanel);
             shop.NoConnect = Ui("NoConnect", c, false);
             Label("NoConnectText", shop.NoConnect.T(), "No internet connection");
             Button("NoConnectOk", shop.NoConnect.T(), shop.SetInactiveWarning);
             shop.loadingImage = Image("LoadingImage", c, false).gameObject;
+            Label("LoadingImageText", shop.loadingImage.T(), "Restoring purchases");
 
             // Coins and the rewarded video.
             var coins = Label("Coins", c);
@@ -197,10 +206,11 @@ namespace Host
             var zeros = Add<kostiliwe>(Obj("CoinsZeros", c), "text", Label("CoinsZerosText", c));
             reward.kostil = zeros;
             reward.EnabledRewardButton = Button("RewardButton", s, reward.rewardShowBtnClick, false).gameObject;
+            Label("RewardButtonText", reward.EnabledRewardButton.T(), "Watch a video");
             reward.DisabledRewardButton = Image("RewardButtonDisabled", s).gameObject;
             reward.rewardPanel = Ui("RewardPanel", c, false);
             reward.rewText = Label("RewardText", reward.rewardPanel.T());
-            reward.rewss = Label("RewardTitle", reward.rewardPanel.T());
+            reward.rewss = Label("RewardTitle", reward.rewardPanel.T(), "Free coins");
             Button("GetRewardButton", reward.rewardPanel.T(), reward.GetReward);
             Button("CloseRewardButton", reward.rewardPanel.T(), reward.ClosePanels);
 
@@ -254,6 +264,8 @@ namespace Host
             var toggle = Ui("ShadowsToggle", t).AddComponent<Toggle>();
             toggle.SetIsOnWithoutNotify(true);
             toggle.onValueChanged.AddListener(shadows.SwitchShadows);
+            Button("RestoreButton", t, shop.RestoreButton);
+            Button("NoAdsButton", t, () => OffersController.Instance.NoAdsButtonClick());
             Button("DefaultButton", t, () => { tumbler.SetDefault(); density.SetDefaultDensity(); quality.SedDefaultQuality(); });
 
             var bar = Ui("TopBar", c).GetComponent<RectTransform>();

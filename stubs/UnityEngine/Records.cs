@@ -87,7 +87,13 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public LightType type = LightType.Point;
-        public LightShadows shadows;
+        [SerializeField] LightShadows m_Shadows;
+        /// <summary>A change is logged: the shadows are what a player would see of it.</summary>
+        public LightShadows shadows
+        {
+            get { return m_Shadows; }
+            set { if (m_Shadows != value) Debug.Log("Light " + name + ": shadows " + value); m_Shadows = value; }
+        }
         public Color color = Color.white;
         public float intensity = 1;
         public float range = 10;
@@ -257,7 +263,14 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        public bool SetFloat(string n, float v) { values[n] = v; return true; }
+        /// <summary>A change is logged: the level is what a player would hear of it.</summary>
+        public bool SetFloat(string n, float v)
+        {
+            if (!values.TryGetValue(n, out float old) || old != v)
+                Debug.Log("Mixer " + name + ": " + n + " " + v.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " dB");
+            values[n] = v;
+            return true;
+        }
         public bool GetFloat(string n, out float v) => values.TryGetValue(n, out v);
         public bool ClearFloat(string n) => values.Remove(n);
     }

@@ -10,16 +10,15 @@ namespace Host
         public static int Main(string[] args)
         {
             string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TrainGame", "prefs.txt");
-            int seed = 0, scene = 0;
+            int seed = 0;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--prefs") prefs = args[i + 1];
                 else if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
-                else if (args[i] == "--scene") scene = int.Parse(args[i + 1]);
-                else { Console.Error.WriteLine("usage: Host [--prefs FILE] [--seed N] [--scene BUILDINDEX]"); return 2; }
+                else { Console.Error.WriteLine("usage: Host [--prefs FILE] [--seed N]"); return 2; }
             }
             var game = new Runner(Console.Out);
-            game.Start(prefs, seed, scene);
+            game.Start(prefs, seed);
             string line;
             while (!game.Quit && (line = Console.ReadLine()) != null)
                 game.Execute(line);

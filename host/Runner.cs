@@ -20,12 +20,12 @@ namespace Host
 
         public bool Quit => Engine.QuitRequested;
 
-        public void Start(string prefsFile, int seed, int scene = 0)
+        public void Start(string prefsFile, int seed)
         {
             PlayerPrefs.Open(prefsFile);
             UnityEngine.Random.InitState(seed);
             Scenes.Register();
-            Engine.LoadNow(scene);
+            Engine.LoadNow(0);
             Engine.Step(Frame);
         }
 

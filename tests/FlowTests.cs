@@ -37,18 +37,18 @@ namespace Tests
         [Fact]
         public void J21_LoadingShowsTheNextFactWhileTheBarFillsAndAfterTheSixthStartsAgain()
         {
-            using (var play = new Play { Options = "--scene 1" })
+            using (var play = new Play())
             {
                 Saved(play, "numFact", 6);
-                string output = play.Run("tap MainScreenButton", "wait 0.3", "scene", "wait 0.5", "scene",
-                    "tap PlayTrainButton", "wait 0.3", "scene", "wait 0.5", "scene", "prefs");
+                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 0.3", "scene", "wait 0.5", "scene",
+                    "tap MainScreenButton", "wait 0.3", "scene", "wait 0.5", "scene", "prefs");
                 string[] screens = Screens(output);
                 Assert.StartsWith("scene loading", screens[0]);
                 Assert.Contains("  FactTitle: Did you know?", screens[0]);
                 Assert.Contains("  Fact: Line 1 of the Budapest Metro", screens[0]);
-                Assert.StartsWith("scene menu", screens[1]);
+                Assert.StartsWith("scene select", screens[1]);
                 Assert.Contains("  Fact: The London Underground opened in 1863", screens[2]);
-                Assert.Equal("scene Game", screens[3]);
+                Assert.StartsWith("scene menu", screens[3]);
                 Assert.Contains("numFact = 2", output);
                 Assert.DoesNotContain("Exception", output);
             }
@@ -57,10 +57,10 @@ namespace Tests
         [Fact]
         public void J22_TwoTrainSelectPlaysTheFirstTrainOnlyOnceTheIntroEndsAndNotTheLockedOne()
         {
-            using (var play = new Play { Options = "--scene 1" })
+            using (var play = new Play())
             {
                 Saved(play, "currentTrain", 1);
-                string output = play.Run("scene", "tap PlayGameButton", "wait 3.5", "tap ChangeTrainButton", "tap PlayGameButton", "scene",
+                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 1", "scene", "tap PlayGameButton", "wait 3.5", "tap ChangeTrainButton", "tap PlayGameButton", "scene",
                     "tap ChangeTrainButton", "tap PlayGameButton", "wait 1", "scene", "prefs");
                 string[] screens = Screens(output);
                 Assert.StartsWith("scene select", screens[0]);

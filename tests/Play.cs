@@ -10,13 +10,10 @@ namespace Tests
     {
         public readonly string Prefs = Path.Combine(Path.GetTempPath(), "traingame-test-" + Guid.NewGuid().ToString("N") + ".txt");
 
-        /// <summary>More host options, such as "--scene 1".</summary>
-        public string Options = "";
-
         /// <summary>Starts the host on this prefs file, types the commands and returns what it printed.</summary>
         public string Run(params string[] commands)
         {
-            var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" --prefs \"{Prefs}\" {Options}")
+            var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" --prefs \"{Prefs}\"")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,

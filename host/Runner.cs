@@ -1,5 +1,5 @@
-// The host's command runner: the commands of a player (tap, press, slide, key, wait) and the
-// reports (scene, prefs), over the engine stand-in's frame loop.
+// The host's command runner: the commands of a player (tap, press, slide, key, wait), the system's
+// (background, foreground) and the reports (scene, prefs), over the engine stand-in's frame loop.
 using System;
 using System.Globalization;
 using System.IO;
@@ -59,6 +59,13 @@ namespace Host
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
                     else output.WriteLine("wait takes seconds");
                     break;
+                case "background":
+                case "foreground":
+                    // The system pauses or resumes the app: the engine's message, then the ad SDK's event.
+                    Engine.SendToAll("OnApplicationPause", words[0] == "background");
+                    if (words[0] == "background") AMEvents.AMEvents.SendPause(); else AMEvents.AMEvents.SendResume();
+                    Engine.Step(Frame);
+                    break;
                 case "quit": Application.Quit(); break;
                 default: output.WriteLine("unknown command " + words[0]); break;
             }
@@ -67,8 +74,24 @@ namespace Host
         void Scene()
         {
             output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-                if (t.enabled && !string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
+            foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>())
+            {
+                if (!g.enabled) continue;
+                if (g is Text t && !string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
+                if (g is Image i && i.sprite != null && !string.IsNullOrEmpty(i.sprite.name)) output.WriteLine("  " + i.name + ": " + Picture(i));
+            }
+        }
+
+        /// <summary>An image as a player sees it: its sprite, how much of it shows when it is a bar
+        /// (filled or scaled down), and its tint.</summary>
+        static string Picture(Image i)
+        {
+            string s = i.sprite.name;
+            float shown = i.fillAmount * Mathf.Clamp01(i.rectTransform.localScale.x);
+            if (shown < 1) s += " " + Mathf.RoundToInt(shown * 100) + "%";
+            Color32 c = i.color;
+            if (i.color != Color.white) s += " #" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2");
+            return s;
         }
 
         GameObject Find(string name)

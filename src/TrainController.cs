@@ -974,7 +974,7 @@ internal    int allPassTrain;
                 }
             }
             speed = 0f;
-            NGameMenu.Instance.OnWon();
+            NGameMenu.Instance.OnLost();
             ScoreController.Instance.Scoring(false);
         } else {
            yield return new WaitForSeconds(1f / crushCheckCountInSec);

@@ -40,6 +40,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            if (c is Collider col && !c.go.isAsset) Physics.colliders.Add(col);
             if (c.go.isAsset || !(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
             if (building == 0 && c.go.activeInHierarchy) ActivateOwn(mb);
@@ -215,6 +216,7 @@ namespace UnityEngine
             {
                 objects.RemoveAll(g => g.destroyed);
                 behaviours.RemoveAll(b => b.destroyed);
+                Physics.colliders.RemoveAll(c => c.destroyed);
             }
         }
 
@@ -369,12 +371,16 @@ namespace UnityEngine
 
         internal static IEnumerable<Object> FindObjects(Type t)
         {
-            foreach (var g in Live())
+            for (int i = 0, n = objects.Count; i < n && i < objects.Count; i++)
             {
+                GameObject g = objects[i];
                 if (!g.activeInHierarchy) continue;
                 if (t.IsInstanceOfType(g)) { yield return g; continue; }
-                foreach (var c in g.components.ToArray())
+                for (int k = 0; k < g.components.Count; k++)
+                {
+                    Component c = g.components[k];
                     if (!c.destroyed && t.IsInstanceOfType(c)) yield return c;
+                }
             }
         }
 
@@ -422,6 +428,7 @@ namespace UnityEngine
                 if (c is Behaviour b) ((Behaviour)n).isEnabled = b.isEnabled;
                 g.components.Add(n);
                 if (n is MonoBehaviour mb && !g.isAsset) behaviours.Add(mb);
+                if (n is Collider col && !g.isAsset) Physics.colliders.Add(col);
                 map[c] = n;
             }
             foreach (var ch in s.transform.children)
@@ -454,7 +461,7 @@ namespace UnityEngine
         {
             if (t.IsArray) return SerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsGenericType) return false;
             return t.Assembly == typeof(Engine).Assembly || t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace?.StartsWith("System") != true;
         }

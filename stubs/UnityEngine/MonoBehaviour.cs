@@ -18,11 +18,13 @@ namespace UnityEngine
             Engine.Advance(c);
             return c;
         }
-        public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Engine.Call(this, method));
-        public Coroutine StartCoroutine(string method, object value) => StartCoroutine((IEnumerator)Engine.Call(this, method, value));
+        public Coroutine StartCoroutine(string method) => ByName(StartCoroutine((IEnumerator)Engine.Call(this, method)));
+        public Coroutine StartCoroutine(string method, object value) => ByName(StartCoroutine((IEnumerator)Engine.Call(this, method, value)));
+        static Coroutine ByName(Coroutine c) { c.byName = true; return c; }
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopCoroutine(IEnumerator e) { foreach (var c in routines) if (c.Has(e)) c.done = true; }
-        public void StopCoroutine(string method) { foreach (var c in routines) if (c.method == method) c.done = true; }
+        /// <summary>As in the engine, stops only the coroutines started by that name.</summary>
+        public void StopCoroutine(string method) { foreach (var c in routines) if (c.byName && c.method == method) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; }
 
         public void Invoke(string method, float time) { invokes.Add(new Engine.Invocation { method = method, at = Time.time + time, rate = -1 }); }
@@ -44,7 +46,7 @@ namespace UnityEngine
         internal readonly string method;
         internal object wait;
         internal float until;
-        internal bool done;
+        internal bool done, byName;
         internal Coroutine(MonoBehaviour owner, IEnumerator e)
         {
             this.owner = owner;

@@ -1,6 +1,6 @@
 // Stand-in for the engine's physics, only as far as the scripts' handlers need: each fixed step
-// sends OnTriggerEnter/OnTriggerExit for overlapping bounds where one side is a trigger and one
-// side has a Rigidbody. Bodies do not fall or collide.
+// sends OnTriggerEnter/OnTriggerExit for overlapping collider boxes (turned with their transforms)
+// where one side is a trigger and one side has a Rigidbody. Bodies do not fall or collide.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,11 +86,41 @@ namespace UnityEngine
             get
             {
                 Vector3 c = LocalCenter, e = LocalSize * 0.5f;
-                var b = new Bounds(transform.TransformPoint(c), Vector3.zero);
+                Transform t = transform;
+                Vector3 p = t.position, s = t.lossyScale;
+                Quaternion r = t.rotation;
+                var b = new Bounds(p + r * Vector3.Scale(s, c), Vector3.zero);
                 for (int i = 0; i < 8; i++)
-                    b.Encapsulate(transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+                    b.Encapsulate(p + r * Vector3.Scale(s, c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
                 return b;
             }
+        }
+        /// <summary>The collider's own box in the world: centre, axes and half sizes.</summary>
+        internal void WorldBox(out Vector3 centre, out Vector3[] axes, out Vector3 half)
+        {
+            Transform t = transform;
+            Quaternion r = t.rotation;
+            Vector3 s = Vector3.Scale(t.lossyScale, LocalSize * 0.5f);
+            centre = t.TransformPoint(LocalCenter);
+            axes = new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward };
+            half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
+        }
+        /// <summary>Whether the two colliders' boxes overlap (separating axis test on the turned boxes).</summary>
+        internal bool Overlaps(Collider other)
+        {
+            WorldBox(out Vector3 ca, out Vector3[] a, out Vector3 ea);
+            other.WorldBox(out Vector3 cb, out Vector3[] b, out Vector3 eb);
+            Vector3 d = cb - ca;
+            var tests = new List<Vector3>(a) { b[0], b[1], b[2] };
+            foreach (var u in a) foreach (var v in b) tests.Add(Vector3.Cross(u, v));
+            foreach (var axis in tests)
+            {
+                if (axis.sqrMagnitude < 1e-8f) continue;
+                float ra = 0, rb = 0;
+                for (int i = 0; i < 3; i++) { ra += ea[i] * Math.Abs(Vector3.Dot(a[i], axis)); rb += eb[i] * Math.Abs(Vector3.Dot(b[i], axis)); }
+                if (Math.Abs(Vector3.Dot(d, axis)) > ra + rb) return false;
+            }
+            return true;
         }
         public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
         {
@@ -143,24 +173,34 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        /// <summary>The colliders of the live objects (the engine adds them; destroyed ones are dropped with the objects).</summary>
+        internal static readonly List<Collider> colliders = new List<Collider>();
 
         static bool Live(Collider c) => c && c.enabled && c.gameObject.activeInHierarchy;
 
         internal static void Step()
         {
-            var all = Engine.FindObjects(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
-            var now = new HashSet<(Collider, Collider)>();
-            foreach (var a in all)
+            var all = colliders.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToArray();
+            var bodies = new Rigidbody[all.Length];
+            var boxes = new Bounds[all.Length];
+            for (int i = 0; i < all.Length; i++)
             {
-                Rigidbody ra = a.attachedRigidbody;
-                if (ra == null) continue;
-                Bounds ba = a.bounds;
-                foreach (var b in all)
+                bodies[i] = all[i].attachedRigidbody;
+                boxes[i] = all[i].bounds;
+            }
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < all.Length; i++)
+            {
+                Collider a = all[i];
+                Rigidbody ra = bodies[i];
+                if (ra is null) continue;
+                for (int j = 0; j < all.Length; j++)
                 {
-                    if (a == b || !(a.isTrigger || b.isTrigger)) continue;
-                    Rigidbody rb = b.attachedRigidbody;
-                    if (rb == ra || rb != null && b.GetInstanceID() < a.GetInstanceID()) continue;
-                    if (ba.Intersects(b.bounds)) now.Add((a, b));
+                    Collider b = all[j];
+                    if (i == j || !(a.isTrigger || b.isTrigger)) continue;
+                    Rigidbody rb = bodies[j];
+                    if (ReferenceEquals(rb, ra) || !(rb is null) && b.GetInstanceID() < a.GetInstanceID()) continue;
+                    if (boxes[i].Intersects(boxes[j]) && a.Overlaps(b)) now.Add((a, b));
                 }
             }
             foreach (var p in now)
@@ -194,7 +234,8 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float maxDistance)
             => Linecast(origin, origin + dir.normalized * maxDistance, out hit);
         public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _);
-        /// <summary>The nearest non-trigger collider box that the segment passes through.</summary>
+        /// <summary>The nearest non-trigger collider box (turned with its transform) that the segment passes
+        /// through; as in the engine, a collider that the segment starts inside is not hit.</summary>
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) => Linecast(start, end, out hit, null);
         internal static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, Collider only)
         {
@@ -204,13 +245,16 @@ namespace UnityEngine
             foreach (Collider c in Engine.FindObjects(typeof(Collider)))
             {
                 if (!c.enabled || c.isTrigger && only == null || only != null && c != only) continue;
-                Bounds b = c.bounds;
+                // The segment in the collider's own frame, where its box is axis-aligned.
+                var b = new Bounds(c.LocalCenter, c.LocalSize);
+                Vector3 ls = c.transform.InverseTransformPoint(start), ld = c.transform.InverseTransformPoint(end) - ls;
+                if (b.Contains(ls)) continue;
                 float t0 = 0, t1 = 1;
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
-                    if (Math.Abs(d[i]) < 1e-8f) { miss = start[i] < b.min[i] || start[i] > b.max[i]; continue; }
-                    float u = (b.min[i] - start[i]) / d[i], v = (b.max[i] - start[i]) / d[i];
+                    if (Math.Abs(ld[i]) < 1e-8f) { miss = ls[i] < b.min[i] || ls[i] > b.max[i]; continue; }
+                    float u = (b.min[i] - ls[i]) / ld[i], v = (b.max[i] - ls[i]) / ld[i];
                     if (u > v) { float s = u; u = v; v = s; }
                     t0 = Math.Max(t0, u); t1 = Math.Min(t1, v);
                     miss = t0 > t1;

@@ -1,0 +1,393 @@
+// Scene "Game", played as a player: from the menu's play button through the start window, the
+// stations and the result. The route is random, so the player drives by what the screen shows:
+// the speed, and the stop zone's bar that appears before each stop point.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>One game run that the test plays a step at a time, looking at the screen after each step.</summary>
+    sealed class Driver : IDisposable
+    {
+        readonly string prefs = Path.Combine(Path.GetTempPath(), "traingame-test-" + Guid.NewGuid().ToString("N") + ".txt");
+        readonly Process process;
+        /// <summary>Everything the game printed besides the screens.</summary>
+        public readonly List<string> Log = new List<string>();
+        /// <summary>Every screen seen so far.</summary>
+        public readonly List<string> Screens = new List<string>();
+
+        /// <summary>Starts the game on a prefs file that holds the given settings (the tutorial is done).</summary>
+        public Driver(params (string key, int value)[] settings)
+        {
+            File.WriteAllLines(prefs, new[] { ("endTutor", 1) }.Concat(settings).Select(s => s.Item1 + "\ti\t" + s.Item2));
+            var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" --prefs \"{prefs}\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            process = Process.Start(info);
+            process.StandardInput.AutoFlush = true;
+        }
+
+        /// <summary>Types the commands and returns the screen after them (the `scene` report).</summary>
+        public string Do(params string[] commands)
+        {
+            // `prefs` after `scene` ends the screen: its lines are the first ones not indented.
+            foreach (string c in commands.Concat(new[] { "scene", "prefs" })) process.StandardInput.WriteLine(c);
+            string line;
+            while (!(line = Read()).StartsWith("scene ")) Log.Add(line);
+            var screen = new List<string> { line };
+            while ((line = Read()).StartsWith("  ")) screen.Add(line);
+            Log.Add(line);
+            Screens.Add(string.Join("\n", screen));
+            return Screens[Screens.Count - 1];
+        }
+
+        string Read() => process.StandardOutput.ReadLine() ?? throw new InvalidOperationException("the game ended:\n" + string.Join("\n", Log));
+
+        /// <summary>Ends the game and returns the saved prefs, "key = value" a line, as the last `prefs` prints them.</summary>
+        public Dictionary<string, string> Prefs()
+        {
+            process.StandardInput.WriteLine("quit");
+            process.StandardInput.WriteLine("prefs");
+            process.StandardInput.Close();
+            Log.AddRange(process.StandardOutput.ReadToEnd().Split('\n').Select(l => l.TrimEnd('\r')));
+            Assert.True(process.WaitForExit(60000));
+            Assert.DoesNotContain(Log, l => l.Contains("Exception:"));
+            return File.ReadAllLines(prefs).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[2]);
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited) process.Kill();
+            process.Dispose();
+            File.Delete(prefs);
+        }
+    }
+
+    public class GameTests
+    {
+        static string Value(string screen, string name)
+        {
+            Match m = Regex.Match(screen, "^  " + Regex.Escape(name) + ": (.*)$", RegexOptions.Multiline);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        static int Number(string screen, string name) => int.Parse(Regex.Match(Value(screen, name), "-?\\d+").Value);
+
+        /// <summary>From the menu's play button to the start window of a run.</summary>
+        static string Play(Driver game) => game.Do("tap PlayTrainButton", "wait 1");
+
+        /// <summary>Doors open at the station, passengers board, doors close and the train may go.</summary>
+        static void Depart(Driver game) => game.Do("tap DoorsButton", "wait 10", "tap CloseDoorsButton", "wait 2");
+
+        /// <summary>Holds the speed at kmh (full throttle below it, coasting above); when stop is set, brakes
+        /// hard as soon as the stop zone shows and returns the screen once the train stands. Otherwise
+        /// drives on until the run ends.</summary>
+        static string Drive(Driver game, int kmh, bool stop)
+        {
+            string screen = game.Do("wait 0.2");
+            for (int i = 0; i < 3000; i++)
+            {
+                if (Value(screen, "WinLabel") != null || Value(screen, "AccidentText") != null) return screen;
+                if (stop && Value(screen, "StopBar") != null) return game.Do("slide SpeedSlider 0", "wait 6");
+                string speed = Value(screen, "Speed");
+                screen = speed == null ? game.Do("wait 1") : game.Do("slide SpeedSlider " + (Number(screen, "Speed") < kmh ? "1" : "0.5"), "wait 0.2");
+            }
+            throw new TimeoutException("the run did not end");
+        }
+
+        /// <summary>A whole run with a stop at every station on the mark; returns the result screen.</summary>
+        static string WinRun(Driver game)
+        {
+            Play(game);
+            game.Do("tap StartButton");
+            string screen;
+            do
+            {
+                Depart(game);
+                screen = Drive(game, 45, true);
+                Assert.Equal("Perfect stop!", Value(screen, "ParkingGradeText"));
+                screen = game.Do("tap DoorsButton", "wait 5");
+            }
+            while (Value(screen, "WinLabel") == null);
+            return screen;
+        }
+
+        [Fact]
+        public void J23_TheRouteIsBuiltAndTheChosenTrainSpawned()
+        {
+            using (var game = new Driver(("currentTrain", 1), ("Express", 1)))
+            {
+                string start = Play(game);
+                Assert.Contains("scene Game", start);
+                Assert.Matches("Route length: \\d+ m \\| Stations: 3 \\|", Value(start, "StartInfo"));
+                string screen = game.Do("tap StartButton");
+                Assert.Equal("100km/h", Value(screen, "TopSpeed"));
+                // Icons mark the stations between the first and the last on the progress bar.
+                Assert.Single(Regex.Matches(screen, "StationIcon\\(Clone\\): station"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J23_RoutesGrowWithTheRunsDone()
+        {
+            // After five finished routes the way count starts again and one station is added.
+            using (var game = new Driver(("wayCount", 5), ("stationCount", 1)))
+            {
+                string screen = Play(game);
+                Assert.Contains("Stations: 5", Value(screen, "StartInfo"));
+                screen = game.Do("tap StartButton");
+                Assert.Equal(3, Regex.Matches(screen, "StationIcon\\(Clone\\): station").Count);
+                var prefs = game.Prefs();
+                Assert.Equal("0", prefs["wayCount"]);
+                Assert.Equal("2", prefs["stationCount"]);
+            }
+        }
+
+        [Fact]
+        public void J24_TheStartWindowShowsTheRouteAndStartsTheClock()
+        {
+            using (var game = new Driver())
+            {
+                string start = Play(game);
+                Assert.Matches("^Route length: \\d+ m \\| Stations: 3 \\| Travel time: \\d\\d:\\d\\d \\| Reward: 5000$", Value(start, "StartInfo"));
+                Assert.Null(Value(start, "NowTime"));
+                string screen = game.Do("tap StartButton", "wait 0.5");
+                Assert.Null(Value(screen, "StartInfo"));
+                string clock = Value(screen, "NowTime");
+                screen = game.Do("wait 60");
+                Assert.Equal(TimeSpan.FromMinutes(1), TimeSpan.Parse("00:" + Value(screen, "NowTime")) - TimeSpan.Parse("00:" + clock));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J25_TheSliderDrivesTheTrain()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                string screen = game.Do("tap StartButton");
+                Assert.Equal("0km/h", Value(screen, "Speed"));
+                Assert.Equal("80km/h", Value(screen, "TopSpeed"));
+                Depart(game);
+                int slow = Number(game.Do("wait 3"), "Speed");
+                int fast = Number(game.Do("slide SpeedSlider 1", "wait 5"), "Speed");
+                Assert.True(fast > slow && slow > 0, slow + " then " + fast);
+                int braked = Number(game.Do("slide SpeedSlider 0.2", "wait 3"), "Speed");
+                Assert.True(braked < fast, fast + " then " + braked);
+                Assert.Equal("0km/h", Value(game.Do("slide SpeedSlider 0", "wait 10"), "Speed"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J25_SpeedsShowInMilesWhenChosen()
+        {
+            using (var game = new Driver(("metric", 0)))
+            {
+                Play(game);
+                Assert.Equal("50mil/h", Value(game.Do("tap StartButton"), "TopSpeed"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J26_TheTimetableAndTheBarsFollowTheRun()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                string screen = game.Do("tap StartButton");
+                // Waiting at the first station for the departure, 40 s after the start.
+                Assert.Equal("departure", Value(screen, "TimeIcon"));
+                Assert.Equal(TimeSpan.FromSeconds(40), TimeSpan.Parse("00:" + Value(screen, "TargetTime")) - TimeSpan.Parse("00:" + Value(screen, "NowTime")));
+                Assert.Equal("bar 0% #91FF00", Value(screen, "PlayerProgress"));
+                Assert.Equal("bar 0%", Value(screen, "ExpectedProgress"));
+                // Leaving early at speed: the player's bar runs ahead of the expected one and turns red.
+                Depart(game);
+                screen = game.Do("slide SpeedSlider 0.9", "wait 20");
+                Assert.Matches("^bar \\d+% #FF4B00$", Value(screen, "PlayerProgress"));
+                Assert.Equal("bar 0%", Value(screen, "ExpectedProgress"));
+                // After the departure time the clock counts to the arrival and the expected bar moves.
+                screen = game.Do("slide SpeedSlider 0.5", "wait 20");
+                Assert.Equal("arrival", Value(screen, "TimeIcon"));
+                Assert.Matches("^bar [1-9]\\d*%$", Value(screen, "ExpectedProgress"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J27_AStopOnTheMarkIsPerfect()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                game.Do("tap StartButton");
+                Depart(game);
+                string screen = Drive(game, 45, true);
+                Assert.Equal("Perfect stop!", Value(screen, "ParkingGradeText"));
+                Assert.Equal("0km/h", Value(screen, "Speed"));
+                Assert.Equal("open doors", Value(screen, "DoorsButton"));
+                Assert.Null(Value(screen, "StopBar"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J27_RoughAndGoodStopsAndTheirFines()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                game.Do("tap StartButton");
+                Depart(game);
+                // Too slow into the zone: the train stands at its very start.
+                Assert.Equal("Rough stop! Fine", Value(Drive(game, 15, true), "ParkingGradeText"));
+                Depart(game);
+                Assert.Equal("Good stop", Value(Drive(game, 30, true), "ParkingGradeText"));
+                string result = game.Do("tap DoorsButton", "wait 5");
+                Assert.Equal("1", Value(result, "Fines"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J27_MissedStationsCostFiveFinesEachAndTheLastEndsTheRun()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                game.Do("tap StartButton");
+                Depart(game);
+                string result = Drive(game, 50, false);
+                Assert.Contains(game.Screens, screen => Value(screen, "ParkingGradeText") == "Station missed! Fine");
+                Assert.Equal("Route complete!", Value(result, "WinLabel"));
+                result = game.Do("wait 5");
+                Assert.Equal("10", Value(result, "Fines"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J31_OverspeedOnACurveDerailsAndTheRunIsLost()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                game.Do("tap StartButton");
+                Depart(game);
+                string screen = game.Do("slide SpeedSlider 1", "wait 1");
+                for (int i = 0; i < 200 && Value(screen, "AccidentText") == null; i++) screen = game.Do("wait 1");
+                Assert.Equal("The train has derailed!", Value(screen, "AccidentText"));
+                Assert.Equal("restart", Value(screen, "RestartButton"));
+                Assert.Equal("menu", Value(screen, "MenuButton"));
+                Assert.Null(Value(screen, "WinLabel"));
+                Assert.Null(Value(screen, "NextLevelButton"));
+                Assert.Null(Value(game.Do("wait 5"), "Coins"));
+                var prefs = game.Prefs();
+                Assert.False(prefs.ContainsKey("Coins"));
+                Assert.False(prefs.ContainsKey("wayCount"));
+            }
+        }
+
+        [Fact]
+        public void J32_TheEndOfTheRunShowsTheResultAndAddsTheCoins()
+        {
+            using (var game = new Driver(("Coins", 100)))
+            {
+                string result = WinRun(game);
+                Assert.Equal("Route complete!", Value(result, "WinLabel"));
+                Assert.Matches("^\\d\\d:\\d\\d$", Value(result, "DepartureYours"));
+                Assert.Matches("^\\d\\d:\\d\\d$", Value(result, "ArrivalYours"));
+                Assert.True(Number(result, "PassengersCarried") > 0);
+                Assert.Equal("0", Value(result, "Fines"));
+                int coins = Number(result, "Coins");
+                Assert.True(coins > 0);
+                Assert.Equal("star", Value(result, "Star0"));
+                Assert.Equal("double reward", Value(result, "DoubleRewardButton"));
+                var prefs = game.Prefs();
+                Assert.Equal((100 + coins).ToString(), prefs["Coins"]);
+                Assert.Equal("1", prefs["wayCount"]);
+                Assert.True(int.Parse(prefs["passScore"]) > 0);
+            }
+        }
+
+        [Fact]
+        public void J33_TheRewardedVideoDoublesTheReward()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                game.Do("tap StartButton");
+                Depart(game);
+                Drive(game, 50, false);
+                int coins = Number(game.Do("wait 5"), "Coins");
+                Assert.Equal((2 * coins).ToString(), Value(game.Do("tap DoubleRewardButton", "wait 0.1"), "Coins"));
+                // The button works once.
+                Assert.Equal((2 * coins).ToString(), Value(game.Do("tap DoubleRewardButton", "wait 0.1"), "Coins"));
+                Assert.Equal((2 * coins).ToString(), game.Prefs()["Coins"]);
+            }
+        }
+
+        [Fact]
+        public void J34_PauseStopsTheClockUntilResume()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                string clock = Value(game.Do("tap StartButton", "wait 10.5"), "NowTime");
+                string paused = game.Do("tap PauseButton", "wait 30");
+                Assert.Equal(new[] { "menu", "restart", "resume" }, new[] { "MenuButton", "RestartButton", "ResumeButton" }.Select(b => Value(paused, b)));
+                Assert.Null(Value(paused, "NowTime"));
+                Assert.Equal(clock, Value(game.Do("tap ResumeButton"), "NowTime"));
+                // Escape pauses and resumes too.
+                Assert.Equal("resume", Value(game.Do("key Escape", "wait 30"), "ResumeButton"));
+                Assert.Equal(clock, Value(game.Do("key Escape"), "NowTime"));
+                // The system sending the app to the background pauses it; coming back does not resume.
+                Assert.Equal("resume", Value(game.Do("background", "wait 30", "foreground", "wait 1"), "ResumeButton"));
+                Assert.Equal(clock, Value(game.Do("tap ResumeButton"), "NowTime"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J34_RestartAndMenuLeaveTheRun()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                game.Do("tap StartButton", "wait 5");
+                string screen = game.Do("tap PauseButton", "tap RestartButton", "wait 2");
+                Assert.Contains("scene Game", screen);
+                Assert.NotNull(Value(screen, "StartInfo"));
+                screen = game.Do("tap PauseButton", "tap MenuButton", "wait 2");
+                Assert.Contains("scene menu", screen);
+                Assert.Equal("Classic", Value(screen, "TrainName"));
+                game.Prefs();
+            }
+        }
+
+        [Fact]
+        public void J35_TheNextLevelButtonLoadsTheOlderLevel()
+        {
+            using (var game = new Driver())
+            {
+                Play(game);
+                game.Do("tap StartButton");
+                Depart(game);
+                Assert.Equal("next level", Value(Drive(game, 50, false), "NextLevelButton"));
+                Assert.Contains("scene game_2", game.Do("tap NextLevelButton", "wait 2"));
+                game.Prefs();
+            }
+        }
+    }
+}

@@ -8,11 +8,12 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.GamePlayer;
 
 namespace Tests
 {
     /// <summary>One game run that the test plays a step at a time, looking at the screen after each step.</summary>
-    sealed class Driver : IDisposable
+    sealed class GamePlayer : IDisposable
     {
         readonly string prefs = Path.Combine(Path.GetTempPath(), "traingame-test-" + Guid.NewGuid().ToString("N") + ".txt");
         readonly Process process;
@@ -22,7 +23,7 @@ namespace Tests
         public readonly List<string> Screens = new List<string>();
 
         /// <summary>Starts the game on a prefs file that holds the given settings (the tutorial is done).</summary>
-        public Driver(params (string key, int value)[] settings)
+        public GamePlayer(params (string key, int value)[] settings)
         {
             File.WriteAllLines(prefs, new[] { ("endTutor", 1) }.Concat(settings).Select(s => s.Item1 + "\ti\t" + s.Item2));
             var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" --prefs \"{prefs}\"")
@@ -51,16 +52,62 @@ namespace Tests
 
         string Read() => process.StandardOutput.ReadLine() ?? throw new InvalidOperationException("the game ended:\n" + string.Join("\n", Log));
 
-        /// <summary>Ends the game and returns the saved prefs, "key = value" a line, as the last `prefs` prints them.</summary>
-        public Dictionary<string, string> Prefs()
+        /// <summary>Quits the game, checks that no script threw, and returns the saved prefs.</summary>
+        public Dictionary<string, string> End()
         {
             process.StandardInput.WriteLine("quit");
-            process.StandardInput.WriteLine("prefs");
             process.StandardInput.Close();
             Log.AddRange(process.StandardOutput.ReadToEnd().Split('\n').Select(l => l.TrimEnd('\r')));
             Assert.True(process.WaitForExit(60000));
             Assert.DoesNotContain(Log, l => l.Contains("Exception:"));
             return File.ReadAllLines(prefs).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[2]);
+        }
+
+        public static string Value(string screen, string name)
+        {
+            Match m = Regex.Match(screen, "^  " + Regex.Escape(name) + ": (.*)$", RegexOptions.Multiline);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        public static int Number(string screen, string name) => int.Parse(Regex.Match(Value(screen, name), "-?\\d+").Value);
+
+        /// <summary>From the menu's play button to the start window of a run.</summary>
+        public string Play() => Do("tap PlayTrainButton", "wait 1");
+
+        /// <summary>Doors open at the station, passengers board, doors close and the train may go.</summary>
+        public void Depart() => Do("tap DoorsButton", "wait 10", "tap CloseDoorsButton", "wait 2");
+
+        /// <summary>Holds the speed at kmh (full throttle below it, coasting above); when stop is set, brakes
+        /// hard as soon as the stop zone shows and returns the screen once the train stands. Otherwise
+        /// drives on until the run ends.</summary>
+        public string Drive(int kmh, bool stop)
+        {
+            string screen = Do("wait 0.2");
+            for (int i = 0; i < 3000; i++)
+            {
+                if (Value(screen, "WinLabel") != null || Value(screen, "AccidentText") != null) return screen;
+                if (stop && Value(screen, "StopBar") != null) return Do("slide SpeedSlider 0", "wait 6");
+                string speed = Value(screen, "Speed");
+                screen = speed == null ? Do("wait 1") : Do("slide SpeedSlider " + (Number(screen, "Speed") < kmh ? "1" : "0.5"), "wait 0.2");
+            }
+            throw new TimeoutException("the run did not end");
+        }
+
+        /// <summary>A whole run with a stop at every station on the mark; returns the result screen.</summary>
+        public string WinRun()
+        {
+            Play();
+            Do("tap StartButton");
+            string screen;
+            do
+            {
+                Depart();
+                screen = Drive(45, true);
+                Assert.Equal("Perfect stop!", Value(screen, "ParkingGradeText"));
+                screen = Do("tap DoorsButton", "wait 5");
+            }
+            while (Value(screen, "WinLabel") == null);
+            return screen;
         }
 
         public void Dispose()
@@ -73,66 +120,19 @@ namespace Tests
 
     public class GameTests
     {
-        static string Value(string screen, string name)
-        {
-            Match m = Regex.Match(screen, "^  " + Regex.Escape(name) + ": (.*)$", RegexOptions.Multiline);
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
-        static int Number(string screen, string name) => int.Parse(Regex.Match(Value(screen, name), "-?\\d+").Value);
-
-        /// <summary>From the menu's play button to the start window of a run.</summary>
-        static string Play(Driver game) => game.Do("tap PlayTrainButton", "wait 1");
-
-        /// <summary>Doors open at the station, passengers board, doors close and the train may go.</summary>
-        static void Depart(Driver game) => game.Do("tap DoorsButton", "wait 10", "tap CloseDoorsButton", "wait 2");
-
-        /// <summary>Holds the speed at kmh (full throttle below it, coasting above); when stop is set, brakes
-        /// hard as soon as the stop zone shows and returns the screen once the train stands. Otherwise
-        /// drives on until the run ends.</summary>
-        static string Drive(Driver game, int kmh, bool stop)
-        {
-            string screen = game.Do("wait 0.2");
-            for (int i = 0; i < 3000; i++)
-            {
-                if (Value(screen, "WinLabel") != null || Value(screen, "AccidentText") != null) return screen;
-                if (stop && Value(screen, "StopBar") != null) return game.Do("slide SpeedSlider 0", "wait 6");
-                string speed = Value(screen, "Speed");
-                screen = speed == null ? game.Do("wait 1") : game.Do("slide SpeedSlider " + (Number(screen, "Speed") < kmh ? "1" : "0.5"), "wait 0.2");
-            }
-            throw new TimeoutException("the run did not end");
-        }
-
-        /// <summary>A whole run with a stop at every station on the mark; returns the result screen.</summary>
-        static string WinRun(Driver game)
-        {
-            Play(game);
-            game.Do("tap StartButton");
-            string screen;
-            do
-            {
-                Depart(game);
-                screen = Drive(game, 45, true);
-                Assert.Equal("Perfect stop!", Value(screen, "ParkingGradeText"));
-                screen = game.Do("tap DoorsButton", "wait 5");
-            }
-            while (Value(screen, "WinLabel") == null);
-            return screen;
-        }
-
         [Fact]
         public void J23_TheRouteIsBuiltAndTheChosenTrainSpawned()
         {
-            using (var game = new Driver(("currentTrain", 1), ("Express", 1)))
+            using (var game = new GamePlayer(("currentTrain", 1), ("Express", 1)))
             {
-                string start = Play(game);
+                string start = game.Play();
                 Assert.Contains("scene Game", start);
                 Assert.Matches("Route length: \\d+ m \\| Stations: 3 \\|", Value(start, "StartInfo"));
                 string screen = game.Do("tap StartButton");
                 Assert.Equal("100km/h", Value(screen, "TopSpeed"));
                 // Icons mark the stations between the first and the last on the progress bar.
                 Assert.Single(Regex.Matches(screen, "StationIcon\\(Clone\\): station"));
-                game.Prefs();
+                game.End();
             }
         }
 
@@ -140,13 +140,13 @@ namespace Tests
         public void J23_RoutesGrowWithTheRunsDone()
         {
             // After five finished routes the way count starts again and one station is added.
-            using (var game = new Driver(("wayCount", 5), ("stationCount", 1)))
+            using (var game = new GamePlayer(("wayCount", 5), ("stationCount", 1)))
             {
-                string screen = Play(game);
+                string screen = game.Play();
                 Assert.Contains("Stations: 5", Value(screen, "StartInfo"));
                 screen = game.Do("tap StartButton");
                 Assert.Equal(3, Regex.Matches(screen, "StationIcon\\(Clone\\): station").Count);
-                var prefs = game.Prefs();
+                var prefs = game.End();
                 Assert.Equal("0", prefs["wayCount"]);
                 Assert.Equal("2", prefs["stationCount"]);
             }
@@ -155,9 +155,9 @@ namespace Tests
         [Fact]
         public void J24_TheStartWindowShowsTheRouteAndStartsTheClock()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                string start = Play(game);
+                string start = game.Play();
                 Assert.Matches("^Route length: \\d+ m \\| Stations: 3 \\| Travel time: \\d\\d:\\d\\d \\| Reward: 5000$", Value(start, "StartInfo"));
                 Assert.Null(Value(start, "NowTime"));
                 string screen = game.Do("tap StartButton", "wait 0.5");
@@ -165,47 +165,47 @@ namespace Tests
                 string clock = Value(screen, "NowTime");
                 screen = game.Do("wait 60");
                 Assert.Equal(TimeSpan.FromMinutes(1), TimeSpan.Parse("00:" + Value(screen, "NowTime")) - TimeSpan.Parse("00:" + clock));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J25_TheSliderDrivesTheTrain()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 string screen = game.Do("tap StartButton");
                 Assert.Equal("0km/h", Value(screen, "Speed"));
                 Assert.Equal("80km/h", Value(screen, "TopSpeed"));
-                Depart(game);
+                game.Depart();
                 int slow = Number(game.Do("wait 3"), "Speed");
                 int fast = Number(game.Do("slide SpeedSlider 1", "wait 5"), "Speed");
                 Assert.True(fast > slow && slow > 0, slow + " then " + fast);
                 int braked = Number(game.Do("slide SpeedSlider 0.2", "wait 3"), "Speed");
                 Assert.True(braked < fast, fast + " then " + braked);
                 Assert.Equal("0km/h", Value(game.Do("slide SpeedSlider 0", "wait 10"), "Speed"));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J25_SpeedsShowInMilesWhenChosen()
         {
-            using (var game = new Driver(("metric", 0)))
+            using (var game = new GamePlayer(("metric", 0)))
             {
-                Play(game);
+                game.Play();
                 Assert.Equal("50mil/h", Value(game.Do("tap StartButton"), "TopSpeed"));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J26_TheTimetableAndTheBarsFollowTheRun()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 string screen = game.Do("tap StartButton");
                 // Waiting at the first station for the departure, 40 s after the start.
                 Assert.Equal("departure", Value(screen, "TimeIcon"));
@@ -213,7 +213,7 @@ namespace Tests
                 Assert.Equal("bar 0% #91FF00", Value(screen, "PlayerProgress"));
                 Assert.Equal("bar 0%", Value(screen, "ExpectedProgress"));
                 // Leaving early at speed: the player's bar runs ahead of the expected one and turns red.
-                Depart(game);
+                game.Depart();
                 screen = game.Do("slide SpeedSlider 0.9", "wait 20");
                 Assert.Matches("^bar \\d+% #FF4B00$", Value(screen, "PlayerProgress"));
                 Assert.Equal("bar 0%", Value(screen, "ExpectedProgress"));
@@ -221,70 +221,75 @@ namespace Tests
                 screen = game.Do("slide SpeedSlider 0.5", "wait 20");
                 Assert.Equal("arrival", Value(screen, "TimeIcon"));
                 Assert.Matches("^bar [1-9]\\d*%$", Value(screen, "ExpectedProgress"));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J27_AStopOnTheMarkIsPerfect()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 game.Do("tap StartButton");
-                Depart(game);
-                string screen = Drive(game, 45, true);
+                game.Depart();
+                string screen = game.Drive(45, true);
                 Assert.Equal("Perfect stop!", Value(screen, "ParkingGradeText"));
                 Assert.Equal("0km/h", Value(screen, "Speed"));
                 Assert.Equal("open doors", Value(screen, "DoorsButton"));
                 Assert.Null(Value(screen, "StopBar"));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J27_RoughAndGoodStopsAndTheirFines()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 game.Do("tap StartButton");
-                Depart(game);
+                game.Depart();
                 // Too slow into the zone: the train stands at its very start.
-                Assert.Equal("Rough stop! Fine", Value(Drive(game, 15, true), "ParkingGradeText"));
-                Depart(game);
-                Assert.Equal("Good stop", Value(Drive(game, 30, true), "ParkingGradeText"));
+                Assert.Equal("Rough stop! Fine", Value(game.Drive(15, true), "ParkingGradeText"));
+                game.Depart();
+                Assert.Equal("Good stop", Value(game.Drive(30, true), "ParkingGradeText"));
                 string result = game.Do("tap DoorsButton", "wait 5");
                 Assert.Equal("1", Value(result, "Fines"));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J27_MissedStationsCostFiveFinesEachAndTheLastEndsTheRun()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 game.Do("tap StartButton");
-                Depart(game);
-                string result = Drive(game, 50, false);
+                game.Depart();
+                string result = game.Drive(50, false);
                 Assert.Contains(game.Screens, screen => Value(screen, "ParkingGradeText") == "Station missed! Fine");
                 Assert.Equal("Route complete!", Value(result, "WinLabel"));
                 result = game.Do("wait 5");
                 Assert.Equal("10", Value(result, "Fines"));
-                game.Prefs();
+                game.End();
             }
         }
 
+    }
+
+    /// <summary>The ends of a run: the crash, the result, the reward, the game menu and the next level.</summary>
+    public class GameEndTests
+    {
         [Fact]
         public void J31_OverspeedOnACurveDerailsAndTheRunIsLost()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 game.Do("tap StartButton");
-                Depart(game);
+                game.Depart();
                 string screen = game.Do("slide SpeedSlider 1", "wait 1");
                 for (int i = 0; i < 200 && Value(screen, "AccidentText") == null; i++) screen = game.Do("wait 1");
                 Assert.Equal("The train has derailed!", Value(screen, "AccidentText"));
@@ -293,7 +298,7 @@ namespace Tests
                 Assert.Null(Value(screen, "WinLabel"));
                 Assert.Null(Value(screen, "NextLevelButton"));
                 Assert.Null(Value(game.Do("wait 5"), "Coins"));
-                var prefs = game.Prefs();
+                var prefs = game.End();
                 Assert.False(prefs.ContainsKey("Coins"));
                 Assert.False(prefs.ContainsKey("wayCount"));
             }
@@ -302,9 +307,9 @@ namespace Tests
         [Fact]
         public void J32_TheEndOfTheRunShowsTheResultAndAddsTheCoins()
         {
-            using (var game = new Driver(("Coins", 100)))
+            using (var game = new GamePlayer(("Coins", 100)))
             {
-                string result = WinRun(game);
+                string result = game.WinRun();
                 Assert.Equal("Route complete!", Value(result, "WinLabel"));
                 Assert.Matches("^\\d\\d:\\d\\d$", Value(result, "DepartureYours"));
                 Assert.Matches("^\\d\\d:\\d\\d$", Value(result, "ArrivalYours"));
@@ -314,7 +319,7 @@ namespace Tests
                 Assert.True(coins > 0);
                 Assert.Equal("star", Value(result, "Star0"));
                 Assert.Equal("double reward", Value(result, "DoubleRewardButton"));
-                var prefs = game.Prefs();
+                var prefs = game.End();
                 Assert.Equal((100 + coins).ToString(), prefs["Coins"]);
                 Assert.Equal("1", prefs["wayCount"]);
                 Assert.True(int.Parse(prefs["passScore"]) > 0);
@@ -324,26 +329,26 @@ namespace Tests
         [Fact]
         public void J33_TheRewardedVideoDoublesTheReward()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 game.Do("tap StartButton");
-                Depart(game);
-                Drive(game, 50, false);
+                game.Depart();
+                game.Drive(50, false);
                 int coins = Number(game.Do("wait 5"), "Coins");
                 Assert.Equal((2 * coins).ToString(), Value(game.Do("tap DoubleRewardButton", "wait 0.1"), "Coins"));
                 // The button works once.
                 Assert.Equal((2 * coins).ToString(), Value(game.Do("tap DoubleRewardButton", "wait 0.1"), "Coins"));
-                Assert.Equal((2 * coins).ToString(), game.Prefs()["Coins"]);
+                Assert.Equal((2 * coins).ToString(), game.End()["Coins"]);
             }
         }
 
         [Fact]
         public void J34_PauseStopsTheClockUntilResume()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 string clock = Value(game.Do("tap StartButton", "wait 10.5"), "NowTime");
                 string paused = game.Do("tap PauseButton", "wait 30");
                 Assert.Equal(new[] { "menu", "restart", "resume" }, new[] { "MenuButton", "RestartButton", "ResumeButton" }.Select(b => Value(paused, b)));
@@ -355,16 +360,16 @@ namespace Tests
                 // The system sending the app to the background pauses it; coming back does not resume.
                 Assert.Equal("resume", Value(game.Do("background", "wait 30", "foreground", "wait 1"), "ResumeButton"));
                 Assert.Equal(clock, Value(game.Do("tap ResumeButton"), "NowTime"));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J34_RestartAndMenuLeaveTheRun()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 game.Do("tap StartButton", "wait 5");
                 string screen = game.Do("tap PauseButton", "tap RestartButton", "wait 2");
                 Assert.Contains("scene Game", screen);
@@ -372,21 +377,21 @@ namespace Tests
                 screen = game.Do("tap PauseButton", "tap MenuButton", "wait 2");
                 Assert.Contains("scene menu", screen);
                 Assert.Equal("Classic", Value(screen, "TrainName"));
-                game.Prefs();
+                game.End();
             }
         }
 
         [Fact]
         public void J35_TheNextLevelButtonLoadsTheOlderLevel()
         {
-            using (var game = new Driver())
+            using (var game = new GamePlayer())
             {
-                Play(game);
+                game.Play();
                 game.Do("tap StartButton");
-                Depart(game);
-                Assert.Equal("next level", Value(Drive(game, 50, false), "NextLevelButton"));
+                game.Depart();
+                Assert.Equal("next level", Value(game.Drive(50, false), "NextLevelButton"));
                 Assert.Contains("scene game_2", game.Do("tap NextLevelButton", "wait 2"));
-                game.Prefs();
+                game.End();
             }
         }
     }

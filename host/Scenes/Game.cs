@@ -224,6 +224,8 @@ namespace Host
             // Screens over everything: the fade-in and the dark screen at the start.
             values.alphaGp = Group(Image("FadeOverlay", c).gameObject);
             ui.TweenAlphaDarkScreen = Image("DarkScreen", c, false).gameObject;
+            Group(ui.TweenAlphaDarkScreen);
+            Add<TweenAlpha>(ui.TweenAlphaDarkScreen, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "From", 1f, "To", 0f, "Speed", 0.5f);
 
             // The tutorial: its windows, and the screen's parts that it hides and shows.
             var tutorialUi = Ui("TutorialUI", hud.T(), false);

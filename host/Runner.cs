@@ -87,7 +87,7 @@ namespace Host
         static string Picture(Image i)
         {
             string s = i.sprite.name;
-            float shown = i.fillAmount * Mathf.Clamp01(i.rectTransform.localScale.x);
+            float shown = (i.type == Image.Type.Filled ? i.fillAmount : 1) * Mathf.Clamp01(i.rectTransform.localScale.x);
             if (shown < 1) s += " " + Mathf.RoundToInt(shown * 100) + "%";
             Color32 c = i.color;
             if (i.color != Color.white) s += " #" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2");

@@ -298,6 +298,8 @@ namespace Tests
                 Assert.Null(Value(screen, "WinLabel"));
                 Assert.Null(Value(screen, "NextLevelButton"));
                 Assert.Null(Value(game.Do("wait 5"), "Coins"));
+                // Escape after a lost run goes back to the menu.
+                Assert.Contains("scene menu", game.Do("key Escape", "wait 2"));
                 var prefs = game.End();
                 Assert.False(prefs.ContainsKey("Coins"));
                 Assert.False(prefs.ContainsKey("wayCount"));

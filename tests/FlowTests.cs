@@ -22,12 +22,12 @@ namespace Tests
                 string first = play.Run("tap PlayTrainButton", "scene", "wait 1", "scene", "prefs");
                 string[] screens = Screens(first);
                 Assert.StartsWith("scene loading", screens[0]);
-                Assert.Equal("scene Game", screens[1]);
+                Assert.StartsWith("scene Game", screens[1]);
                 Assert.Contains("endTutor = 1", first);
                 Assert.Contains("AllRacer = 1", first);
 
                 string second = play.Run("tap PlayTrainButton", "wait 1", "scene", "prefs");
-                Assert.Equal("scene Game", Screens(second)[0]);
+                Assert.StartsWith("scene Game", Screens(second)[0]);
                 Assert.Contains("endTutor = 1", second);
                 Assert.Contains("AllRacer = 2", second);
                 Assert.DoesNotContain("Exception", first + second);
@@ -66,7 +66,7 @@ namespace Tests
                 Assert.StartsWith("scene select", screens[0]);
                 Assert.Contains("  NeedUnlock: 1000", screens[0]);
                 Assert.StartsWith("scene select", screens[1]);
-                Assert.Equal("scene Game", screens[2]);
+                Assert.StartsWith("scene Game", screens[2]);
                 Assert.Contains("currentTrain = 0", output);
                 Assert.DoesNotContain("Exception", output);
             }

@@ -65,10 +65,25 @@ namespace Host
             for (int s = 0; s < 16; s++)
                 Obj("Seat" + s, seats.T()).AddComponent<SitPoints>().transform.localPosition = new Vector3(s % 2 == 0 ? -0.6f : 0.6f, 0.5f, -7.5f + s / 2 * 2);
             Add<Interior_Controller>(interior, "tamburPoints", new[] { Point("TamburFront", interior.T(), new Vector3(0.5f, 0, 5)), Point("TamburRear", interior.T(), new Vector3(0.5f, 0, -5)) });
+            // The conductor walks the interior between its ends, from the front to the rear.
+            Point("KonductorFront", interior.T(), new Vector3(0, 0, WagonLength / 2 - 2));
+            Point("KonductorRear", interior.T(), new Vector3(0, 0, -WagonLength / 2 + 2));
             for (int d = 0; d < 2; d++)
                 Point("RightDoor" + d, w.T(), new Vector3(1.4f, 0, d == 0 ? 5 : -5)).gameObject.AddComponent<Animator>();
             Obj("CarriageCamera", w.T(), false).AddComponent<Camera>();
             return w;
+        }
+
+        /// <summary>A door at one end (side 1 front, -1 rear) of a wagon's interior that the conductor taps,
+        /// standing near it, to walk into the neighbouring wagon.</summary>
+        static void WagonDoor(string name, GameObject wagon, int side, GameObject to, KonductorDoorHelper.Direction direction)
+        {
+            Transform target = to.T().Find("Interior");
+            var door = Button(name, wagon.T().Find("Interior"), null);
+            door.transform.localPosition = new Vector3(0, 1, side * (WagonLength / 2 - 0.5f));
+            var helper = Add<KonductorDoorHelper>(door.gameObject, "targetInterior", target, "direction", direction,
+                "nextPosisiton", target.Find("KonductorFront"), "EndPosisiton", target.Find("KonductorRear"), "anim", door.gameObject.AddComponent<Animator>());
+            door.onClick.AddListener(helper.GoNextCariiage);
         }
 
         static GameObject Train(TrainInformation info)
@@ -85,15 +100,20 @@ namespace Host
             Add<HandspikeControll>(Point("Handspike", lead, new Vector3(0.4f, 1, WagonLength / 2 - 1)).gameObject,
                 "_handspikeBrake", Point("BrakeHandle", lead, new Vector3(-0.4f, 1, WagonLength / 2 - 1)).gameObject);
 
-            // The conductor walks the lead wagon's interior between two points; his head is his camera.
+            // The conductor starts at the front of the lead wagon's interior; his head is his camera.
             Transform inside = lead.Find("Interior");
             var konductor = Obj("Konductor", inside, false);
             var head = Obj("KonductorHead", konductor.T());
             head.T().localPosition = new Vector3(0, 1.7f, 0);
             head.AddComponent<Camera>();
-            var k = Add<Konductor>(konductor, "point1", Point("KonductorStart", inside, new Vector3(0, 0, -8)),
-                "point2", Point("KonductorEnd", inside, new Vector3(0, 0, 8)), "head", head.T(),
+            var k = Add<Konductor>(konductor, "point1", inside.Find("KonductorFront"),
+                "point2", inside.Find("KonductorRear"), "head", head.T(),
                 "headFPS", head.AddComponent<FPSController>(), "konduktorCamera", head);
+            for (int i = 0; i < wagons.Length; i++)
+            {
+                if (i + 1 < wagons.Length) WagonDoor("Wagon" + i + "RearDoor", wagons[i], -1, wagons[i + 1], KonductorDoorHelper.Direction.next);
+                if (i > 0) WagonDoor("Wagon" + i + "FrontDoor", wagons[i], 1, wagons[i - 1], KonductorDoorHelper.Direction.previos);
+            }
 
             var interiors = new System.Collections.Generic.List<Interior_Controller>();
             var doors = new System.Collections.Generic.List<GameObject>();
@@ -154,10 +174,17 @@ namespace Host
             capsule.center = new Vector3(0, 0.9f, 0);
             p.AddComponent<NavMeshAgent>();
             p.AddComponent<Animator>();
-            var icon = Obj("TicketIcon", p.T(), false);
-            icon.AddComponent<Canvas>();
-            Add<PassangerController>(p, "redMarker", Obj("RedMarker", p.T(), false), "greenMarker", Obj("GreenMarker", p.T(), false),
-                "checkTicketIcon", icon, "tutorArrow", Obj("TutorArrow", p.T(), false), "mesh", Obj("Mesh", p.T()));
+            // A body of its own, so that its collider meets the wagons' door zones from inside the wagon too.
+            p.AddComponent<Rigidbody>().isKinematic = true;
+            // The ticket icon over a fare dodger's head: the conductor taps it to check the ticket.
+            var icon = Button("TicketIcon", p.T(), null, false);
+            icon.image.sprite = new Sprite { name = "check ticket" };
+            icon.transform.localPosition = new Vector3(0, 2.2f, 0);
+            icon.gameObject.AddComponent<Canvas>();
+            icon.gameObject.AddComponent<PassangerCanvasLook>();
+            var passenger = Add<PassangerController>(p, "redMarker", Obj("RedMarker", p.T(), false), "greenMarker", Obj("GreenMarker", p.T(), false),
+                "checkTicketIcon", icon.gameObject, "tutorArrow", Obj("TutorArrow", p.T(), false), "mesh", Obj("Mesh", p.T()));
+            icon.onClick.AddListener(passenger.CheckTicketStart);
             return p;
         }
 

@@ -2,6 +2,7 @@
 // walk through the wagons and the fare dodgers' tickets. The passengers' seats are random, so the
 // conductor walks the whole train and taps the ticket icon (the first one shown) at every step.
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 using static Tests.GamePlayer;
 
@@ -35,21 +36,34 @@ namespace Tests
                         if (Value(screen, "TicketTrain") != null) screen = game.Do("tap StampButton", "wait 1.2");
                         else screen = game.Do("press " + hold, "wait 0.5", "release " + hold);
                     }
-                    if (Value(screen, "TicketIcon") == null) break;
-                    if (w == 2) continue;
+                    if (Value(screen, "TicketIcon") == null || w == 2) break;
                     screen = game.Do(toRear ? $"tap Wagon{wagon}RearDoor" : $"tap Wagon{wagon}FrontDoor", "wait 0.2");
                     wagon += toRear ? 1 : -1;
-                    if (facingRear != toRear)
-                    {
-                        facingRear = toRear;
-                        hold = "ForwardButton";
-                    }
+                    facingRear = toRear;
+                    hold = "ForwardButton";
                 }
             }
             return screen;
         }
 
-        static int Icons(string screen) => System.Text.RegularExpressions.Regex.Matches(screen, "^  TicketIcon: ", System.Text.RegularExpressions.RegexOptions.Multiline).Count;
+        /// <summary>The conductor walks from the front of the train to the rear, tapping the ticket icon
+        /// at every step, until the ticket of the fare dodger whose icon is shown first opens.</summary>
+        static string WalkToADodger(GamePlayer game)
+        {
+            string screen = game.Do("wait 0.1");
+            for (int wagon = 0; wagon < 3 && Value(screen, "TicketTrain") == null; wagon++)
+            {
+                for (int step = 0; step < 17 && Value(screen, "TicketTrain") == null; step++)
+                {
+                    screen = game.Do("tap TicketIcon");
+                    if (Value(screen, "TicketTrain") == null) game.Do("press ForwardButton", "wait 0.5", "release ForwardButton");
+                }
+                if (Value(screen, "TicketTrain") == null && wagon < 2) game.Do($"tap Wagon{wagon}RearDoor");
+            }
+            return screen;
+        }
+
+        static int Icons(string screen) => Regex.Matches(screen, "^  TicketIcon: ", RegexOptions.Multiline).Count;
 
         [Fact]
         public void J28_PassengersBoardAtTheirStationAndLeaveAtTheirs()
@@ -159,16 +173,7 @@ namespace Tests
                 Assert.Equal("0", Value(screen, "CheckedTickets"));
                 Assert.Equal("unchecked tickets", Value(screen, "TicketWarning"));
                 int icons = Icons(screen);
-                // He walks on through the wagons until the fare dodger is near enough for the check.
-                for (int wagon = 0; wagon < 3 && Value(screen, "TicketTrain") == null; wagon++)
-                {
-                    for (int step = 0; step < 17 && Value(screen, "TicketTrain") == null; step++)
-                    {
-                        screen = game.Do("tap TicketIcon");
-                        if (Value(screen, "TicketTrain") == null) game.Do("press ForwardButton", "wait 0.5", "release ForwardButton");
-                    }
-                    if (Value(screen, "TicketTrain") == null && wagon < 2) game.Do($"tap Wagon{wagon}RearDoor");
-                }
+                screen = WalkToADodger(game);
                 Assert.Equal("Classic", Value(screen, "TicketTrain"));
                 Assert.Equal("1", Value(screen, "TicketFromStation"));
                 Assert.Matches("^[23]$", Value(screen, "TicketToStation"));
@@ -180,6 +185,29 @@ namespace Tests
                 Assert.Null(Value(screen, "TicketTrain"));
                 Assert.Equal("1", Value(screen, "CheckedTickets"));
                 Assert.Equal(icons - 1, Icons(screen));
+                game.End();
+            }
+        }
+
+        [Fact]
+        public void J30_EachFareDodgerCountsOnceAndAStampedTicketStaysChecked()
+        {
+            using (var game = new GamePlayer())
+            {
+                game.Play();
+                game.Do("tap StartButton", "tap DoorsButton", "wait 40");
+                string screen = game.Do("tap CloseDoorsButton", "wait 2");
+                Assert.Equal("5", Value(screen, "NeedTickets"));
+                GoInside(game);
+                Assert.NotNull(Value(WalkToADodger(game), "TicketTrain"));
+                game.Do("tap StampButton", "wait 1.2", "tap DriverButton");
+                NextStation(game);
+                // The next station's five fare dodgers add to the count; those riding on are not counted again.
+                game.Do("tap DoorsButton", "wait 40");
+                screen = game.Do("tap CloseDoorsButton", "wait 2");
+                Assert.Equal("10", Value(screen, "NeedTickets"));
+                Assert.Equal("1", Value(screen, "CheckedTickets"));
+                Assert.Equal("unchecked tickets", Value(screen, "TicketWarning"));
                 game.End();
             }
         }

@@ -11,11 +11,12 @@ namespace Host
         {
             string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TrainGame", "prefs.txt");
             int seed = 0;
-            for (int i = 0; i + 1 < args.Length; i += 2)
+            for (int i = 0; i < args.Length; i++)
             {
-                if (args[i] == "--prefs") prefs = args[i + 1];
-                else if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
-                else { Console.Error.WriteLine("usage: Host [--prefs FILE] [--seed N]"); return 2; }
+                if (args[i] == "--prefs" && i + 1 < args.Length) prefs = args[++i];
+                else if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
+                else if (args[i] == "--debug") Scenes.DebugBuild = true;
+                else { Console.Error.WriteLine("usage: Host [--prefs FILE] [--seed N] [--debug]"); return 2; }
             }
             var game = new Runner(Console.Out);
             game.Start(prefs, seed);

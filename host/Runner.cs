@@ -52,8 +52,11 @@ namespace Host
                 case "release": Pointer(arg, EventTriggerType.PointerUp); break;
                 case "slide": Slide(arg); break;
                 case "key":
-                    if (Enum.TryParse(arg, true, out KeyCode key)) { Input.Press(key); Engine.Step(Frame); }
-                    else output.WriteLine("no key " + arg);
+                    // Several keys (key F U N) are down together.
+                    string[] keys = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    string bad = keys.FirstOrDefault(k => !Enum.TryParse(k, true, out KeyCode _));
+                    if (keys.Length > 0 && bad == null) { foreach (string k in keys) Input.Press(Enum.Parse<KeyCode>(k, true)); Engine.Step(Frame); }
+                    else output.WriteLine("no key " + (bad ?? arg));
                     break;
                 case "wait":
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
@@ -89,6 +92,9 @@ namespace Host
                 if (g is Text t && !string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
                 if (g is Image i && i.sprite != null && !string.IsNullOrEmpty(i.sprite.name)) output.WriteLine("  " + i.name + ": " + Picture(i));
             }
+            // Texts in the world, such as the cab's display.
+            foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+                if (!string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
         }
 
         /// <summary>An image as a player sees it: its sprite, how much of it shows when it is a bar

@@ -248,10 +248,6 @@ public class GameController : MonoBehaviour
         curvePoints[1].inTangent = 0f;
         curvePoints[1].outTangent = 0f;
         mySmoothCurve = new AnimationCurve(curvePoints);
-
-        // debug is cleared after Awake, so Start and other scripts reading it later always see
-        // false.
-        debug = false;
     }
 
 

@@ -28,6 +28,8 @@ public class LightTrain : MonoBehaviour
 
     void Awake()
     {
+        if (spedSC != null) { spedSC.updSpeed += UpdateSpeed; spedSC.switchColorSpeed += SwitchSpeedLight; }
+        if (progreWay != null) { progreWay.updProgress += UpdateProg; progreWay.updColorProgress += SwitchWayLight; }
     }
 
 

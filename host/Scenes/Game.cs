@@ -297,6 +297,7 @@ namespace Host
             tutorial.ArrowGoTime = Image("TimeArrow", tutorial.ArrivalAtStationUIGO.T()).gameObject;
             tutorial.ArrowGoSpeed = Image("SpeedLeverArrow", tutorial.ArrivalAtStationUIGO.T()).gameObject;
             tutorial.ArrowOpenDoors = Image("OpenDoorsArrow", tutorial.MakeOpenDoorsAgainUIGO.T()).gameObject;
+            GameViews(game, ui, audio);
         }
     }
 }

@@ -131,6 +131,7 @@ namespace Host
                 "BreakSounds", One("Brake", 2, true), "ChuhChuhSounds", new AudioSource[0], "SteamSounds", new AudioSource[0],
                 "HornSounds", One("Horn", 2, true), "TootSounds", One("Toot", 1), "DoorsOpenSounds", One("DoorsOpen", 2),
                 "DoorsCloseSounds", One("DoorsClose", 2), "CrashSound", One("Crash", 3)[0]);
+            TrainViews(root, info, cab, outside, carriageCameras);
             return root;
         }
 
@@ -141,6 +142,7 @@ namespace Host
             for (int i = 0; i < wagons.Length; i++) wagons[i] = Wagon("OncomingWagon" + i, root.T(), i, false);
             for (int i = 1; i < wagons.Length; i++) wagons[i].GetComponent<WagonController>().prevWagon = wagons[i - 1].T();
             var cube = Obj("FlareCube", wagons[0].T());
+            cube.AddComponent<MeshRenderer>();
             Add<OncomingTrainController>(root, "wagons", wagons, "flaresCubesGO", new[] { cube });
             return root;
         }
@@ -216,6 +218,7 @@ namespace Host
             part.spawnPassageres = new Collider[] { platform };
             part.stationCameras = new[] { Obj("StationCamera0", g, false), Obj("StationCamera1", g, false) };
             foreach (var c in part.stationCameras) c.AddComponent<Camera>();
+            StationViews(part, code);
             return part.gameObject;
         }
     }

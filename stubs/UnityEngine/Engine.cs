@@ -41,6 +41,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             if (c is Collider col && !c.go.isAsset) Physics.colliders.Add(col);
+            if (c is Rigidbody body && !c.go.isAsset) Physics.rigidbodies.Add(body);
             if (c.go.isAsset || !(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
             if (building == 0 && c.go.activeInHierarchy) ActivateOwn(mb);
@@ -217,6 +218,7 @@ namespace UnityEngine
                 objects.RemoveAll(g => g.destroyed);
                 behaviours.RemoveAll(b => b.destroyed);
                 Physics.colliders.RemoveAll(c => c.destroyed);
+                Physics.rigidbodies.RemoveAll(b => b.destroyed);
             }
         }
 
@@ -429,6 +431,7 @@ namespace UnityEngine
                 g.components.Add(n);
                 if (n is MonoBehaviour mb && !g.isAsset) behaviours.Add(mb);
                 if (n is Collider col && !g.isAsset) Physics.colliders.Add(col);
+                if (n is Rigidbody body && !g.isAsset) Physics.rigidbodies.Add(body);
                 map[c] = n;
             }
             foreach (var ch in s.transform.children)

@@ -93,6 +93,7 @@ namespace UnityEngine
             bool now = activeInHierarchy;
             if (!was && now) Engine.Activate(this);
             else if (was && !now) Engine.Deactivate(this);
+            if (was != now) Record.Shown(this, now);
         }
 
         public bool CompareTag(string t) => tag == t;

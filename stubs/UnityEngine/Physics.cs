@@ -1,6 +1,7 @@
 // Stand-in for the engine's physics, only as far as the scripts' handlers need: each fixed step
 // sends OnTriggerEnter/OnTriggerExit for overlapping collider boxes (turned with their transforms)
-// where one side is a trigger and one side has a Rigidbody. Bodies do not fall or collide.
+// where one side is a trigger and one side has a Rigidbody. A body that is not kinematic moves by
+// its velocity; bodies do not fall or collide.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -175,11 +176,15 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         /// <summary>The colliders of the live objects (the engine adds them; destroyed ones are dropped with the objects).</summary>
         internal static readonly List<Collider> colliders = new List<Collider>();
+        /// <summary>The rigidbodies of the live objects, kept the same way.</summary>
+        internal static readonly List<Rigidbody> rigidbodies = new List<Rigidbody>();
 
         static bool Live(Collider c) => c && c.enabled && c.gameObject.activeInHierarchy;
 
         internal static void Step()
         {
+            foreach (Rigidbody body in rigidbodies)
+                if (!body.destroyed && !body.isKinematic && body.gameObject.activeInHierarchy) body.position += body.velocity * Time.fixedDeltaTime;
             var all = colliders.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToArray();
             var bodies = new Rigidbody[all.Length];
             var boxes = new Bounds[all.Length];

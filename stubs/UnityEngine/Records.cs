@@ -1,5 +1,6 @@
 // Stand-in for the engine's rendering, audio and animation components: plain records that keep
 // what they are given and compute nothing, except that an audio source plays until its clip ends.
+// What a player would see or hear change is logged, one line a change (Record).
 using System;
 using System.Collections.Generic;
 
@@ -111,7 +112,13 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
+        [SerializeField] float m_FieldOfView = 60;
+        /// <summary>A change of a tenth of a degree is logged: the view's width is what a player sees of it.</summary>
+        public float fieldOfView
+        {
+            get { return m_FieldOfView; }
+            set { if (Record.Tenths(value) != Record.Tenths(m_FieldOfView)) Record.Log(this, "field of view " + Record.Text(value)); m_FieldOfView = value; }
+        }
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
         public float depth;
@@ -179,13 +186,24 @@ namespace UnityEngine
         public int channels = 1;
     }
 
+    /// <summary>Play, stop, mute and a playing source's volume in tenths are logged: what a player hears.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
+        [SerializeField] float m_Volume = 1;
+        public float volume
+        {
+            get { return m_Volume; }
+            set { if (isPlaying && Record.Tenths(value) != Record.Tenths(m_Volume)) Record.Log(this, "volume " + Record.Text(value)); m_Volume = value; }
+        }
         public float pitch = 1;
         public bool loop;
-        public bool mute;
+        [SerializeField] bool m_Mute;
+        public bool mute
+        {
+            get { return m_Mute; }
+            set { if (value != m_Mute) Record.Log(this, value ? "muted" : "unmuted"); m_Mute = value; }
+        }
         public bool playOnAwake = true;
         public float spatialBlend;
         public float time;
@@ -193,10 +211,15 @@ namespace UnityEngine
         float endsAt = -1;
         bool paused;
         public bool isPlaying => enabled && gameObject.activeInHierarchy && !paused && endsAt >= 0 && (loop || Time.time < endsAt);
-        public void Play() { paused = false; endsAt = Time.time + (clip != null ? clip.length / Math.Max(Math.Abs(pitch), 0.01f) : 0); }
+        public void Play()
+        {
+            paused = false;
+            endsAt = Time.time + (clip != null ? clip.length / Math.Max(Math.Abs(pitch), 0.01f) : 0);
+            Record.Log(this, "play, volume " + Record.Text(volume));
+        }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float d) { Play(); }
-        public void Stop() { endsAt = -1; paused = false; }
+        public void Stop() { if (isPlaying) Record.Log(this, "stop"); endsAt = -1; paused = false; }
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
@@ -217,6 +240,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        [Serializable]
         public class MainModule
         {
             public MinMaxCurve startSpeed = 5;
@@ -227,14 +251,23 @@ namespace UnityEngine
             public float simulationSpeed = 1;
             public float startSpeedMultiplier { get { return startSpeed.constant; } set { startSpeed = value; } }
         }
+        /// <summary>A change of the rate in its first digit is logged: how thick the particles are.</summary>
+        [Serializable]
         public class EmissionModule
         {
+            internal ParticleSystem system;
             public bool enabled = true;
-            public MinMaxCurve rateOverTime = 10;
+            MinMaxCurve rate = 10;
+            public MinMaxCurve rateOverTime
+            {
+                get { return rate; }
+                set { if (Record.FirstDigit(value.constant) != Record.FirstDigit(rate.constant)) Record.Log(system, "rate " + Record.FirstDigit(value.constant).ToString(System.Globalization.CultureInfo.InvariantCulture)); rate = value; }
+            }
             public float rateOverTimeMultiplier { get { return rateOverTime.constant; } set { rateOverTime = value; } }
         }
         readonly MainModule mainModule = new MainModule();
-        readonly EmissionModule emissionModule = new EmissionModule();
+        readonly EmissionModule emissionModule;
+        public ParticleSystem() { emissionModule = new EmissionModule { system = this }; }
         public MainModule main => mainModule;
         public EmissionModule emission => emissionModule;
         public float startSpeed { get { return main.startSpeed.constant; } set { main.startSpeed = value; } }
@@ -249,6 +282,37 @@ namespace UnityEngine
         public void Pause() { isPlaying = false; }
         public void Clear() { }
         public void Emit(int count) { }
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>The log of what a player would see or hear change: "Camera CabinCamera: on".</summary>
+    static class Record
+    {
+        internal static void Log(Component c, string change) { Debug.Log(c.GetType().Name.Replace("Source", "") + " " + c.name + ": " + change); }
+
+        /// <summary>An object with a camera, a light, particles or a mesh is turned on or off; a mesh tells its material.</summary>
+        internal static void Shown(GameObject g, bool on)
+        {
+            if (g.isAsset) return;
+            foreach (Component c in g.components)
+                if (!c.destroyed && (c is Camera || c is Light || c is ParticleSystem || c is Renderer))
+                {
+                    Material m = on ? (c as Renderer)?.sharedMaterial : null;
+                    Log(c, (on ? "on" : "off") + (m != null ? " (" + m.name + ")" : ""));
+                    return;
+                }
+        }
+
+        internal static float Tenths(float v) => Mathf.Round(v * 10);
+        internal static string Text(float v) => v.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+        internal static float FirstDigit(float v)
+        {
+            if (v == 0) return 0;
+            float unit = Mathf.Pow(10, Mathf.Floor(Mathf.Log10(Mathf.Abs(v))));
+            return Mathf.Round(v / unit) * unit;
+        }
     }
 }
 

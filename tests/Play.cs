@@ -9,11 +9,13 @@ namespace Tests
     public sealed class Play : IDisposable
     {
         public readonly string Prefs = Path.Combine(Path.GetTempPath(), "traingame-test-" + Guid.NewGuid().ToString("N") + ".txt");
+        /// <summary>More of the host's options, such as --debug.</summary>
+        public string Options = "";
 
         /// <summary>Starts the host on this prefs file, types the commands and returns what it printed.</summary>
         public string Run(params string[] commands)
         {
-            var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" --prefs \"{Prefs}\"")
+            var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" --prefs \"{Prefs}\" {Options}")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,

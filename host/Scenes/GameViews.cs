@@ -56,7 +56,7 @@ namespace Host
             var whoosh = Obj("Whoosh", lead, false);
             whoosh.AddComponent<ParticleSystem>();
             whoosh.AddComponent<ParticleSystemRenderer>();
-            Add<ParticleSpeed>(root, "wzhuhGO", whoosh, "speedForBeginWzhuh", 15f);
+            Add<ParticleSpeed>(root, "wzhuhGO", whoosh, "speedForBeginWzhuh", 12f);
             var sparks = Obj("BrakeSparks", lead, false);
             sparks.AddComponent<ParticleSystem>();
             sparks.AddComponent<ParticleSystemRenderer>();

@@ -283,10 +283,7 @@ namespace UnityEngine
         public void Clear() { }
         public void Emit(int count) { }
     }
-}
 
-namespace UnityEngine
-{
     /// <summary>The log of what a player would see or hear change: "Camera CabinCamera: on".</summary>
     static class Record
     {

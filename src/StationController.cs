@@ -216,7 +216,6 @@ public class StationController : MonoBehaviour
         if (isDrsOpn == false)
         {
             EventAgregator.Invoke("OpenDoors");
-            UIManager.instance.trainState = UIManager.TrainState.OnStation;
             foreach (Transform door in Doors)
             {
                 Animator anim = door.gameObject.GetComponent<Animator>();
@@ -300,7 +299,6 @@ public class StationController : MonoBehaviour
 
             // The passenger total is copied to the score one second after departure.
             Invoke("WriteCountPass", 1);
-            UIManager.instance.trainState = UIManager.TrainState.OnWay;
 
             // Departure time and route progress are recorded only when leaving the first station.
             if (GetComponent<TrainEngineRelease>().stationCount == 1)

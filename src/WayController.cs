@@ -116,8 +116,8 @@ public class WayController : MonoBehaviour
         frontTunelCount = frontTunnel.Count;
         EndBuild.position = Vector3.zero;
         CurrentLenght = 0;
-        StartLoad ();
         PreGenerationWay();
+        StartLoad ();
     }
 
     void StartLoad()

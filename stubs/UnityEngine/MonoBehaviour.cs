@@ -11,17 +11,19 @@ namespace UnityEngine
         internal readonly List<Coroutine> routines = new List<Coroutine>();
         internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
+        public Coroutine StartCoroutine(string method) => Run((IEnumerator)Engine.Call(this, method), method);
+        public Coroutine StartCoroutine(string method, object value) => Run((IEnumerator)Engine.Call(this, method, value), method);
+        Coroutine Run(IEnumerator routine, string method)
         {
-            var c = new Coroutine(this, routine);
+            var c = new Coroutine(this, routine, method);
             routines.Add(c);
             Engine.Advance(c);
             return c;
         }
-        public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Engine.Call(this, method));
-        public Coroutine StartCoroutine(string method, object value) => StartCoroutine((IEnumerator)Engine.Call(this, method, value));
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopCoroutine(IEnumerator e) { foreach (var c in routines) if (c.Has(e)) c.done = true; }
+        /// <summary>As in the engine, stops only the coroutines started by this method name.</summary>
         public void StopCoroutine(string method) { foreach (var c in routines) if (c.method == method) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; }
 
@@ -45,12 +47,11 @@ namespace UnityEngine
         internal object wait;
         internal float until;
         internal bool done;
-        internal Coroutine(MonoBehaviour owner, IEnumerator e)
+        internal Coroutine(MonoBehaviour owner, IEnumerator e, string method)
         {
             this.owner = owner;
             if (e != null) stack.Push(e); else done = true;
-            method = e?.GetType().Name;
-            if (method != null && method.StartsWith("<")) method = method.Substring(1, method.IndexOf('>') - 1);
+            this.method = method;
         }
         internal bool Has(IEnumerator e) => stack.Contains(e);
     }

@@ -205,6 +205,8 @@ namespace UnityEngine
             {
                 if (!c.enabled || c.isTrigger && only == null || only != null && c != only) continue;
                 Bounds b = c.bounds;
+                // As in the engine, a collider that holds the start point is not hit.
+                if (b.Contains(start)) continue;
                 float t0 = 0, t1 = 1;
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
@@ -245,7 +247,8 @@ namespace UnityEngine.AI
         bool hasPath;
         NavMeshWalker walker;
 
-        public Vector3 destination { get { return target; } set { SetDestination(value); } }
+        /// <summary>The set destination; with no path, the agent's own position, as in the engine.</summary>
+        public Vector3 destination { get { return hasPath ? target : transform.position; } set { SetDestination(value); } }
         public bool hasPathNow => hasPath;
         public bool pathPending => false;
         public bool isOnNavMesh => true;

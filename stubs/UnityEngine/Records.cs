@@ -28,6 +28,7 @@ namespace UnityEngine
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
         public Bounds bounds;
+        internal MeshFilter owner;
         public void RecalculateNormals() { }
         public void RecalculateBounds() { }
     }
@@ -80,7 +81,25 @@ namespace UnityEngine
     public class LineRenderer : Renderer { public int positionCount; public void SetPosition(int i, Vector3 p) { } }
     public class TrailRenderer : Renderer { public float time; }
     public class ParticleSystemRenderer : Renderer { }
-    public class MeshFilter : Component { public Mesh mesh = new Mesh(); public Mesh sharedMesh; }
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+        /// <summary>The filter's own copy of sharedMesh, made on first use, as in the engine.</summary>
+        public Mesh mesh
+        {
+            get
+            {
+                if (sharedMesh == null || sharedMesh.owner != this)
+                {
+                    Mesh m = sharedMesh;
+                    sharedMesh = new Mesh { name = m?.name ?? "", owner = this, bounds = m?.bounds ?? default(Bounds) };
+                    if (m != null) { sharedMesh.vertices = (Vector3[])m.vertices.Clone(); sharedMesh.triangles = (int[])m.triangles.Clone(); sharedMesh.uv = (Vector2[])m.uv.Clone(); }
+                }
+                return sharedMesh;
+            }
+            set { sharedMesh = value; }
+        }
+    }
 
     public enum LightType { Spot, Directional, Point, Area }
     public enum LightShadows { None, Hard, Soft }

@@ -5,8 +5,8 @@
 // run with the scene's own NGameMenu and ScoreController. The other level's singletons that these
 // scripts also call (GameController, TrainController, Konductor_Controller, TrainSound...) are the
 // ones that the "Game" run before it leaves behind.
+using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.Kit;
@@ -35,19 +35,18 @@ namespace Host
             // The level test's own first and last stations (UserSettings.levelLoad 1).
             var testStation3 = Place(StationTile, "TestStation3", new Vector3(1300, 0, 0));
             var testStation1 = Place(StationTile, "TestStation1", new Vector3(1400, 0, 0));
-            var tunnels = new System.Collections.Generic.List<TileBlock>();
+            var tunnels = new List<TileBlock>();
             for (int i = 0; i < 6; i++) tunnels.Add(Place(TunnelTile, "Tunnel" + i, new Vector3(-1000 - 100 * i, 0, 0)));
             // The curves are bent where they lie (CurveBlenderSpline reads world points), so they lie
             // at the origin; they hold no triggers.
-            var turns = new System.Collections.Generic.List<TileBlock>();
+            var turns = new List<TileBlock>();
             for (int i = 0; i < 2; i++) turns.Add(Place(TurnTile, "Turn" + i, Vector3.zero));
 
             var way = Add<WayController>(Obj("WayController"), "RootTransform", track.T(), "ListTransform", depot.T(),
-                "TurnRoute", true, "EndBuild", endBuild.T(), "LenghtTunnel", 9, "StartBlocks", 1, "LenghtLine", 3,
-                "LenghtStations", 3, "LenghtLinear", 4, "station3", testStation3, "station1", testStation1);
+                "TurnRoute", true, "EndBuild", endBuild.T(), "LenghtTunnel", 9, "StartBlocks", 1, "LenghtLinear", 4, "station3", testStation3, "station1", testStation1);
             way.frontTunnel = tunnels;
             way.turnTunnel = turns;
-            way.StationBlock = new System.Collections.Generic.List<TileBlock>(stations);
+            way.StationBlock = new List<TileBlock>(stations);
 
             var routeTarget = Obj("RouteTarget");
             routeTarget.T().position = stations[0]._stopPointTrainForvard.position;
@@ -88,14 +87,14 @@ namespace Host
             Add<TweenScale>(speed.gameObject, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "From", Vector3.one, "To", Vector3.one * 1.2f, "PlayStyle", TweenScale.Styles.PingPong).enabled = false;
             var alert = Ui("SpeedAlert", h, false);
             Add<TweenScale>(alert, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "From", Vector3.one, "To", Vector3.one * 1.2f);
-            Add<Speedometr>(Obj("Speedometr"), "speedLimitText", Label("SpeedLimit", h), "nowSpeedText", new System.Collections.Generic.List<Text> { speed },
+            Add<Speedometr>(Obj("Speedometr"), "speedLimitText", Label("SpeedLimit", h), "nowSpeedText", new List<Text> { speed },
                 "UpArrow", Image("SpeedUpArrow", h).gameObject, "DownArrow", Image("SlowDownArrow", h, false).gameObject,
                 "handle", Image("ThrottleHandle", throttle.transform), "alert", alert, "alertText", Label("SpeedAlertText", alert.T()));
 
             var wayTable = Ui("WayTable", h);
             Add<TimeTable>(Obj("TimeTable"), "wayTable", wayTable, "TimeTextStation", Label("StationArrival", wayTable.T()),
                 "EndTextStation", Label("StationDeparture", wayTable.T()), "nowEpicTime", Label("NowTime", h), "targetEpicTime", Label("TargetTime", h),
-                "stopTimer", new System.Collections.Generic.List<Text> { Label("DepartBy", h) }, "timerNow", new System.Collections.Generic.List<Text> { Label("Clock", h) });
+                "stopTimer", new List<Text> { Label("DepartBy", h) }, "timerNow", new List<Text> { Label("Clock", h) });
             Label("RaceTimer", h).gameObject.AddComponent<Timer>();
             var bars = Ui("ProgressBars", h);
             Add<ProgressWay>(Obj("ProgressWay"), "needProgressTransform", Image("ScheduleProgress", bars.T()).rectTransform,
@@ -124,7 +123,7 @@ namespace Host
                 walkPoints[i] = Obj("WalkPoint" + i).T();
                 walkPoints[i].position = new Vector3(4, 0.5f, 16 + 8 * i);
             }
-            station.passangerPrefab = new System.Collections.Generic.List<GameObject> { Resources.Load<GameObject>(BoardingPassenger), Resources.Load<GameObject>(WalkingPassenger) };
+            station.passangerPrefab = new List<GameObject> { Resources.Load<GameObject>(BoardingPassenger), Resources.Load<GameObject>(WalkingPassenger) };
             station.bttnOpnDr = doorButton;
             station.bttnOpnDrAnim = doorButton.gameObject.AddComponent<Animator>();
             station.horn = horn;
@@ -134,7 +133,6 @@ namespace Host
             station.WalkPoints = walkPoints;
             station.countAll = Label("PassengersOnPlatform", h);
             station.countIn = Label("PassengersBoarded", h);
-            station.alphaImage = Image("Fade", c, false);
 
             var ticket = Ui("TicketPanel", c, false);
             Add<TicketMenu>(ticket, "trainName", Label("TicketTrain", ticket.T()), "departureTime", Label("TicketDeparture", ticket.T()),
@@ -150,11 +148,9 @@ namespace Host
             release.platformFrontForWagonPoints = fronts;
             release.stopAreaRange = 16;
             release.allTrainInfo = Trains;
-            release.carriages = new Transform[0];
-            release.carriageTargets = new Transform[0];
             release.koefTextMiniGames = gradeText;
             release.rootkoefTextMiniGames = grade;
-            Add<RespawnController>(Obj("RespawnController"), "Train", engine.T(), "EndBuild", endBuild.T());
+            Add<RespawnController>(Obj("RespawnController"), "Train", engine.T());
 
             Add<GamePlayController>(Obj("GamePlayController"), "onStation", true, "blockStation", stations[0], "timeToStart", 1,
                 "ArrayOfTrain", trains, "nextLevel", "", "overSpeedTimeToFine", 3);
@@ -234,7 +230,7 @@ namespace Host
             var clock = Obj("CabClock" + id, cars[0]);
             clock.AddComponent<TextMesh>();
             clock.AddComponent<TimerItem>();
-            Add<AutoInstateVar>(g, "allInter", new System.Collections.Generic.List<Interior_Controller>(), "Doors", doors,
+            Add<AutoInstateVar>(g, "allInter", new List<Interior_Controller>(), "Doors", doors,
                 "carriages", cars, "carriageTargets", new[] { routeTarget, cars[0] }, "maincamera", view,
                 "trainCameras", new[] { cab, overview }, "pivot", front);
             return g;

@@ -216,7 +216,6 @@ public class StationController : MonoBehaviour
         if (isDrsOpn == false)
         {
             EventAgregator.Invoke("OpenDoors");
-            UIManager.instance.trainState = UIManager.TrainState.OnStation;
             foreach (Transform door in Doors)
             {
                 Animator anim = door.gameObject.GetComponent<Animator>();

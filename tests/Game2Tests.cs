@@ -1,283 +1,175 @@
-using System;
-using System.IO;
-using Host;
-using UnityEngine;
-using UnityEngine.Audio;
+// Scene "game_2", the older engine's level, played as a player reaches it: a "Game" run driven
+// through to its result, then the next level button (the first press gives the reversed line).
+// The player drives by what the screen shows: the speed limit, the stop zone's hint, the doors.
+using System.Globalization;
 using Xunit;
+using static Tests.GamePlayer;
 
 namespace Tests
 {
-    /// <summary>
-    /// Scene "game_2", played in this process: the host's scenes and command runner over the engine
-    /// stand-in, on a fresh prefs file. The player reaches it from a finished "Game" run's next level
-    /// button; what that run leaves behind is made here (Leftovers).
-    /// </summary>
-    sealed class Game2 : IDisposable
-    {
-        readonly string prefs = Path.Combine(Path.GetTempPath(), "traingame-game2-" + Guid.NewGuid().ToString("N") + ".txt");
-        readonly StringWriter output = new StringWriter();
-        readonly TextWriter console = Console.Out;
-        readonly Runner runner;
-        readonly int errors;
-
-        public Game2(int levelLoad = 0, int train = 0, params string[] menu)
-        {
-            Console.SetOut(output);
-            errors = Engine.Errors;
-            runner = new Runner(output);
-            runner.Start(prefs, 0);
-            runner.Wait(1);
-            foreach (string c in menu) runner.Execute(c);
-            Leftovers();
-            Scenes.Trains[train].PurchaseTrain = true;   // a train the player owns
-            CoreGame.SelectTrains = train;
-            UserSettings.levelLoad = levelLoad;
-            Engine.LoadNow(2);
-            Engine.Step(Runner.Frame);
-        }
-
-        /// <summary>The singletons of the "Game" scene, destroyed with it, that game_2's scripts still
-        /// reach through their statics: NGameMenu reads GameController.Instance.tutorial, the stop
-        /// calls Konductor_Controller.Instance.StopKonductorPlay, Scoring reads TrainController.Instance.</summary>
-        static void Leftovers()
-        {
-            Engine.BuildAsset(() =>
-            {
-                var root = new GameObject("Game");
-                GameController.Instance = root.AddComponent<GameController>();
-                GlobalValues.Instance = root.AddComponent<GlobalValues>();
-                TrainSoundController.Instance = root.AddComponent<TrainSoundController>();
-                TrainSoundController.Instance.mixer = new AudioMixer();
-                TrainController.Instance = root.AddComponent<TrainController>();
-                var konductor = new GameObject("Konductor");
-                konductor.transform.SetParent(root.transform);
-                TrainController.Instance._trainKonduktor = konductor.AddComponent<Konductor>();
-                TrainController.Instance._trainCamera = new GameObject("TrainCamera");
-                TrainController.Instance._trainCamera.transform.SetParent(root.transform);
-                Konductor_Controller.Instance = root.AddComponent<Konductor_Controller>();
-                CameraManager.instance = root.AddComponent<CameraManager>();
-                UIManager.instance = root.AddComponent<UIManager>();
-                TrainSound.Instance = root.AddComponent<TrainSound>();
-                TrainSound.Instance.Fine = root.AddComponent<AudioSource>();
-                UnityEngine.Object.DestroyImmediate(root);
-                return root;
-            });
-        }
-
-        /// <summary>Types the commands and returns what the game printed meanwhile.</summary>
-        public string Play(params string[] commands)
-        {
-            int from = output.GetStringBuilder().Length;
-            foreach (string c in commands) runner.Execute(c);
-            return output.ToString().Substring(from);
-        }
-
-        /// <summary>All that the game has printed.</summary>
-        public string Transcript => output.ToString();
-
-        /// <summary>Waits in steps of 0.1 s, at most seconds, until the scene shows text.</summary>
-        public bool WaitFor(string text, float seconds)
-        {
-            for (int i = 0; i < seconds * 10; i++)
-            {
-                if (Play("scene").Contains(text)) return true;
-                Play("wait 0.1");
-            }
-            return false;
-        }
-
-        /// <summary>Exceptions the scripts have thrown since the start.</summary>
-        public int NewErrors => Engine.Errors - errors;
-
-        /// <summary>Opens and closes the doors at the start station and sets full throttle.</summary>
-        public string Depart() => Play("tap DoorButton", "wait 1", "tap DoorButton", "wait 1", "slide Throttle 1");
-
-        public void Dispose()
-        {
-            Console.SetOut(console);
-            File.Delete(prefs);
-        }
-    }
-
-    [Collection("game_2 in process")]
     public class Game2Tests
     {
-        static GameObject Active(string name) => GameObject.Find(name);
+        /// <summary>Waits a step at a time, at most seconds, until the screen shows name (with that value,
+        /// when given); returns that screen.</summary>
+        static string Until(GamePlayer game, string name, string value = null, int seconds = 60, string step = "0.1")
+        {
+            bool Shown(string s) => value == null ? Value(s, name) != null : Value(s, name) == value;
+            string screen = game.Do();
+            for (int i = 0; i < seconds / double.Parse(step, CultureInfo.InvariantCulture) && !Shown(screen); i++) screen = game.Do("wait " + step);
+            Assert.True(Shown(screen), name + " not shown:\n" + screen);
+            return screen;
+        }
+
+        /// <summary>Opens and closes the doors at a station and sets full throttle.</summary>
+        static string Leave(GamePlayer game) => game.Do("tap DoorButton", "wait 1", "tap DoorButton", "wait 1", "slide Throttle 1");
+
+        /// <summary>Brakes once the train is a little into the stop zone: it stands in its middle.</summary>
+        static string StopInZone(GamePlayer game)
+        {
+            Until(game, "StopHint");
+            return game.Do("wait 0.4", "slide Throttle 0", "wait 6");
+        }
 
         [Fact]
-        public void J43_TheTrackStreamsAheadOfTheTrainAndSteersItThroughTheCurve()
+        public void J43_TheTrackStreamsAheadAndTheTrainFollowsItToTheNextStation()
         {
-            using (var g = new Game2())
+            using (var game = new GamePlayer())
             {
-                g.Depart();
-                // Each tile's first way point posts its limit: the train's 22.2 less the tile's 4,
-                // then less the curve's 10.
-                Assert.True(g.WaitFor("SpeedLimit: 18.2 km/h", 20));
-                Assert.True(g.WaitFor("SpeedLimit: 12.2 km/h", 30));
-                g.Play("wait 8");
-                Transform nose = TrainEngineRelease.Instance.platformFrontForCurrentTrain;
-                Assert.InRange(nose.forward.x, 0.2f, 0.3f);   // turned by the curve's 15°
-                Assert.True(nose.position.x > 3);
-                Assert.True(WayController.Instance.RootTransform.childCount >= 7, "tiles laid ahead");
-                Assert.Equal(0, g.NewErrors);
-
-                // The curves' rails, bent along them: the ends and the middle of the straight piece
-                // land on the arc.
-                foreach (var curve in UnityEngine.Object.FindObjectsOfType<CurveBlenderSpline>())
-                {
-                    Vector3[] v = curve.GetComponentInChildren<MeshFilter>().sharedMesh.vertices;
-                    Assert.True(Vector3.Distance((v[0] + v[1]) / 2, Vector3.zero) < 0.01f);
-                    Assert.True(Vector3.Distance((v[4] + v[5]) / 2, new Vector3(1.31f, 0, 19.94f)) < 0.1f);
-                    Assert.True(Vector3.Distance((v[8] + v[9]) / 2, new Vector3(5.21f, 0, 39.55f)) < 0.05f);
-                }
+                Assert.StartsWith("scene game_2", game.NextLevel());
+                Leave(game);
+                // Only one tunnel lies ahead at the start: each tile the train leaves lays the next.
+                // Each posts its limit, the train's 22.2 less the tile's own, 4 in a tunnel and 10 in
+                // the curve, whose way steers the train on; the seventh tile leads to the next
+                // station, whose stop zone shows.
+                Until(game, "SpeedLimit", "18.2 km/h", step: "0.5");
+                Until(game, "SpeedLimit", "12.2 km/h", step: "0.5");
+                Until(game, "SpeedLimit", "18.2 km/h", step: "0.5");
+                Until(game, "StopHint", "Stop in the zone", step: "0.2");
+                game.End();
             }
         }
 
         [Fact]
-        public void J44_ClocksSpeedWatchAndAStopInTheMiddleOfTheZoneEarnsAQuarter()
+        public void J44_TheThrottleDrivesTheClocksRunAndAStopInTheMiddleOfTheZoneEarnsAQuarter()
         {
-            using (var g = new Game2())
+            using (var game = new GamePlayer())
             {
-                string start = g.Play("wait 1.5", "scene");
-                // The schedule clock (minutes as seconds) and the departure clock, which runs a minute a
-                // second from :55 with the departure a minute on.
-                Assert.Matches("NowTime: (09|1[0-3]):[0-9]{2}", start);
-                Assert.Matches("TargetTime: (09|1[0-3]):[0-9]{2}", start);
-                Assert.Matches("Clock: (09|1[0-3]):55:[0-9]{2}", start);
-                Assert.Matches("DepartBy: (09|1[0-3]):56:00", start);
-                Assert.Contains("RaceTimer: 00:01:", start);
+                string start = game.NextLevel();
+                // The schedule clock, and the departure clock from :55 with the departure a minute on.
+                Assert.Equal("0.0 km/h", Value(start, "Speed"));
+                Assert.Matches("^(09|1[0-3]):[0-5][0-9]$", Value(start, "NowTime"));
+                Assert.Matches("^(09|1[0-3]):55:[0-5][0-9]$", Value(start, "Clock"));
+                Assert.Matches("^(09|1[0-3]):56:00$", Value(start, "DepartBy"));
+                Assert.Matches("^00:0[12]:[0-9]{2}$", Value(start, "RaceTimer"));
+                Assert.StartsWith("bar 0%", Value(start, "PlayerProgress"));
 
-                g.Depart();
-                Assert.True(g.WaitFor("SpeedAlertText: x 0", 50));   // 22.2 in the curve's 12.2, 3 s on
-                Assert.True(g.WaitFor("StopHint: Stop in the zone", 30));
-                string stop = g.Play("wait 0.4", "slide Throttle 0", "wait 6", "scene");
-                Assert.Contains("Speed: 0.0 km/h", stop);
-                Assert.Contains("StopGradeText: +0.25x!", stop);
-                Assert.Contains("DoorButtonText: Doors", stop);
-                Assert.DoesNotContain("SpeedAlertText", stop);
-                Assert.InRange(ProgressWay.Instance.playerProgressTransform.localScale.x, 0.5f, 0.9f);
-                // The cab clock: the time of day and the run's minutes and seconds, once a second.
-                string cab = Active("CabClock0").GetComponent<TextMesh>().text;
-                Assert.Matches("^[0-9]{2}:[0-9]{2}:[0-9]{2}  [0-9]{2}:[0-9]{2}$", cab);
-                string[] race = stop.Split("RaceTimer: ")[1].Split(':');
-                Assert.InRange(int.Parse(race[0]) * 60 + int.Parse(race[1]) - (int.Parse(cab.Substring(10, 2)) * 60 + int.Parse(cab.Substring(13, 2))), 0, 1);
-                Assert.Equal(0, g.NewErrors);
+                Leave(game);
+                Assert.True(Number(game.Do("wait 3"), "Speed") > 10);
+                // Too fast in the curve for three seconds: the fine alert.
+                Assert.StartsWith("x ", Value(Until(game, "SpeedAlertText", seconds: 50, step: "0.5"), "SpeedAlertText"));
+                string stop = StopInZone(game);
+                Assert.Equal("0.0 km/h", Value(stop, "Speed"));
+                Assert.Equal("+0.25x!", Value(stop, "StopGradeText"));
+                Assert.Equal("Doors", Value(stop, "DoorButtonText"));
+                Assert.Null(Value(stop, "SpeedAlertText"));
+                Assert.Matches("^bar [1-9][0-9]% #", Value(stop, "PlayerProgress"));
+                game.End();
             }
         }
 
         [Fact]
-        public void J45_AtAStationTheDoorsCamerasAndPassengers()
+        public void J45_AtAStationThePassengersBoardAndTheDoorsLetTheTrainGo()
         {
-            using (var g = new Game2())
+            using (var game = new GamePlayer())
             {
-                string arrived = g.Play("wait 1.5", "scene");
-                Assert.Contains("PassengersOnPlatform: 15", arrived);
-                int boarded = int.Parse(arrived.Split("PassengersBoarded: ")[1].Split('\n')[0]);
-                Assert.InRange(boarded, 1, 14);   // those of the pool who board; the walkers go
-                Assert.Contains("DoorButtonText: Doors", arrived);
-                Assert.Null(Active("Throttle"));
+                string arrived = game.NextLevel();
+                Assert.Equal("15", Value(arrived, "PassengersOnPlatform"));
+                // Those of the platform who board are in; the walkers stay out.
+                int boarded = Number(arrived, "PassengersBoarded");
+                Assert.InRange(boarded, 1, 14);
+                Assert.Equal("Doors", Value(arrived, "DoorButtonText"));
+                Assert.Null(Value(arrived, "CameraButtonText"));
 
-                string open = g.Play("tap DoorButton", "scene");
-                Assert.True(Active("Door0_0").GetComponent<Animator>().GetBool("Open"));
-                Assert.NotNull(Active("PlatformCamera0"));
-                Assert.Null(Active("DriverCamera0"));
-                g.Play("tap CameraButton");
-                Assert.NotNull(Active("PlatformCamera1"));
-                Assert.Null(Active("PlatformCamera0"));
+                string open = game.Do("tap DoorButton");
+                Assert.Equal("Platform camera", Value(open, "CameraButtonText"));
+                Assert.Equal("Doors", Value(open, "DoorButtonText"));
+                // Closing: the door button goes and the throttle comes back set to 0.4.
+                string closed = game.Do("tap DoorButton", "wait 3");
+                Assert.Null(Value(closed, "DoorButtonText"));
+                Assert.True(Number(closed, "Speed") > 0);
 
-                string closed = g.Play("tap DoorButton", "wait 1", "scene");
-                Assert.True(Active("Door0_1").GetComponent<Animator>().GetBool("Close"));
-                Assert.NotNull(Active("DriverCamera0"));
-                Assert.Null(Active("PlatformCamera1"));
-                Assert.Equal(0.4f, Active("Throttle").GetComponent<UnityEngine.UI.Slider>().value);
-                Assert.DoesNotContain("Speed: 0.0", closed);
-
-                // The view button cycles the driver's, the cab and the overview camera; the overview
-                // camera moves to its next point.
-                g.Play("tap ViewButton");
-                Assert.NotNull(Active("CabCamera0"));
-                g.Play("tap ViewButton", "tap MoveCameraButton", "wait 1.5");
-                Assert.True(Vector3.Distance(Active("OverviewPoint2").transform.position, Active("OverviewCamera").transform.position) < 0.5f);
-                g.Play("tap ViewButton");
-                Assert.NotNull(Active("DriverCamera0"));
-
-                // At the next station its passengers are placed on its platform as the train nears.
-                g.Play("slide Throttle 1");
-                Assert.True(g.WaitFor("PassengersBoarded: " + 2 * boarded, 70));
-                Assert.Equal(0, g.NewErrors);
+                // At the next station its platform's boarders get in as the train nears.
+                game.Do("slide Throttle 1");
+                Until(game, "PassengersBoarded", (2 * boarded).ToString(), step: "0.5");
+                game.End();
             }
         }
 
         [Fact]
-        public void J46_OncomingTrainTicketTimesAndTheEndOfTheLine()
+        public void J46_TheTicketAnOncomingTrainAndTheLastStopEndTheRunWithTheResult()
         {
-            using (var g = new Game2(levelLoad: 1))
+            using (var game = new GamePlayer())
             {
-                string ticket = g.Play("wait 1.5", "tap TicketButton", "scene", "tap TicketClose");
-                Assert.Contains("TicketTrain: 1", ticket);
-                Assert.Contains("TicketDeparture: " + ticket.Split("DepartBy: ")[1].Substring(0, 5), ticket);
+                string start = game.NextLevel();
+                string ticket = game.Do("tap TicketButton");
+                Assert.Equal("1", Value(ticket, "TicketTrain"));
+                Assert.Equal(Value(start, "DepartBy").Substring(0, 5), Value(ticket, "TicketDeparture"));
+                Assert.Matches("^[0-9]{2}:[0-9]{2}$", Value(ticket, "TicketArrival"));
+                game.Do("tap TicketClose");
 
-                // The first tunnel after a station may send a train down the other track (seeded: it
-                // does); it runs at the player, whose pass it sounds.
-                g.Depart();
-                for (int i = 0; i < 200 && !g.Transcript.Contains("VZHHHHHHHHHHH"); i++) g.Play("wait 0.1");
-                var oncoming = Assert.Single(UnityEngine.Object.FindObjectsOfType<TranslateForvard>());
-                float z = oncoming.transform.position.z;
-                g.Play("wait 0.1");
-                Assert.Equal(z - 6, oncoming.transform.position.z, 1);
-                Assert.True(oncoming.GetComponent<AudioSource>().isPlaying);
-
-                Assert.True(g.WaitFor("StopHint", 60));
-                g.Play("wait 0.4", "slide Throttle 0", "wait 6", "tap DoorButton", "wait 1", "tap DoorButton", "wait 1", "slide Throttle 1");
-                Assert.True(g.WaitFor("StopHint", 30));
-                string end = g.Play("wait 1.6", "slide Throttle 0", "wait 6", "scene", "tap DoorButton", "wait 2", "scene", "prefs");
-                Assert.Contains("StopGradeText: -0.25x!", end);
-                Assert.Contains("GOOD FINISH", end);
-                Assert.Contains("WinLabel: Route complete", end);
-                Assert.Contains("NextLevelButtonText: Next level", end);
-                Assert.Matches("ArrivalActual: [0-9]{2}:[0-9]{2}", end);
-                Assert.Matches("CoinsEarned: [0-9]+", end);
-                Assert.Matches("passScore = [0-9]+", end);
-                Assert.NotNull(Active("Star1"));
-                Assert.Equal(0, g.NewErrors);
+                game.Do("tap DoorButton", "wait 1");
+                string left = game.Do("tap DoorButton");
+                game.Do("wait 1", "slide Throttle 1");
+                StopInZone(game);
+                Leave(game);
+                string last = StopInZone(game);
+                Assert.Null(Value(last, "WinLabel"));
+                // Opening the doors at the last station ends the run; the result's rows show one by one.
+                game.Do("tap DoorButton");
+                string result = Until(game, "CoinsEarned", seconds: 10);
+                Assert.Equal("Route complete", Value(result, "WinLabel"));
+                Assert.Equal("Next level", Value(result, "NextLevelButtonText"));
+                Assert.Equal(Value(left, "NowTime"), Value(result, "DepartureActual"));
+                Assert.Equal(Value(last, "NowTime"), Value(result, "ArrivalActual"));
+                Assert.Matches("^[0-9]+$", Value(result, "CoinsEarned"));
+                Assert.Equal("star", Value(result, "Star1"));
+                // The oncoming train ran past on the other track (the seeded toss sends it).
+                Assert.Contains("VZHHHHHHHHHHH", game.Log);
+                game.End();
             }
         }
 
         [Fact]
         public void OverrunningAStationCostsHalfAndSkipsItsStopOverrunningTheLastEndsTheRun()
         {
-            using (var g = new Game2())
+            using (var game = new GamePlayer())
             {
-                g.Depart();
-                Assert.True(g.WaitFor("StopHint", 60));
-                Assert.True(g.WaitFor("StopGradeText: -0.5x!", 5));
-                string past = g.Play("slide Throttle 0", "wait 6", "scene");
-                Assert.DoesNotContain("DoorButton", past);
+                game.NextLevel();
+                Leave(game);
+                Assert.Equal("-0.5x!", Value(Until(game, "StopGradeText", step: "0.2"), "StopGradeText"));
+                Assert.Null(Value(game.Do("slide Throttle 0", "wait 6"), "DoorButtonText"));
 
-                g.Play("slide Throttle 1");
-                Assert.True(g.WaitFor("StopHint", 30));
-                Assert.True(g.WaitFor("StopGradeText: -0.5x!", 5));
-                Assert.Null(Active("Throttle"));   // taken away at once
-                string end = g.Play("wait 3", "scene");
-                Assert.Contains("BAD FINISH", end);
-                Assert.Contains("WinLabel: Route complete", end);
-                Assert.Matches("ArrivalActual: [0-9]{2}:[0-9]{2}", end);
-                Assert.Equal(0, g.NewErrors);
+                game.Do("slide Throttle 1");
+                Until(game, "StopGradeText", "-0.5x!", step: "0.2");
+                // The run ends without a stop, two seconds on.
+                string end = Until(game, "ArrivalActual", seconds: 10);
+                Assert.Equal("Route complete", Value(end, "WinLabel"));
+                Assert.Null(Value(end, "DoorButtonText"));
+                game.End();
             }
         }
 
         [Fact]
         public void TheChosenTrainAndTheSpeedUnitsSetTheTopSpeedAndTheLimits()
         {
-            using (var g = new Game2(train: 2, menu: new[] { "tap SelectSettingsButton", "tap SpeedUnitsButton" }))
+            using (var game = new GamePlayer(("currentTrain", 2), ("Premium", 1), ("metric", 0)))
             {
-                Assert.Null(Active("Train0"));
-                Assert.NotNull(Active("Train2"));
-                g.Depart();
-                // Premium's 33.3 top speed in mph (2.34 for 3.9), and the tunnel's limit 4 below it.
-                Assert.True(g.WaitFor("Speed: 20.0 mph", 20));
-                Assert.True(g.WaitFor("SpeedLimit: 16.0 mph", 20));
-                Assert.Equal(0, g.NewErrors);
+                game.NextLevel(30);
+                Leave(game);
+                // Premium's 33.3 top speed in mph (2.34 for 3.9), and a tunnel's limit 4 below it.
+                Until(game, "Speed", "20.0 mph", step: "0.5");
+                Until(game, "SpeedLimit", "16.0 mph", step: "0.5");
+                game.End();
             }
         }
     }

@@ -110,6 +110,17 @@ namespace Tests
             return screen;
         }
 
+        /// <summary>A run driven through without a stop (at speed in the chosen units), then its next level
+        /// button: the screen of "game_2".</summary>
+        public string NextLevel(int speed = 50)
+        {
+            Play();
+            Do("tap StartButton");
+            Depart();
+            Drive(speed, false);
+            return Do("tap NextLevelButton", "wait 2");
+        }
+
         public void Dispose()
         {
             if (!process.HasExited) process.Kill();

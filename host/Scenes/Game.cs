@@ -57,6 +57,14 @@ namespace Host
             var tutorial = Obj("Tutorial").AddComponent<TutorialScript>();
             var buttons = Obj("UIButtons").AddComponent<UIButtons>();
             var audio = Object.FindObjectOfType<AudioManager>();
+            // The older sound script: its engine loop, crowd and music follow the train's speed;
+            // the older level's track and speedometer call it too.
+            var trainSound = Obj("TrainSound");
+            var clips = new AudioClip[Trains.Length];
+            for (int i = 0; i < clips.Length; i++) clips[i] = new AudioClip { name = "train" + i, length = 2 };
+            Add<TrainSound>(trainSound, "clipInside", clips, "overSpeed", clips, "crowd", new[] { new AudioClip { name = "crowd", length = 2 } },
+                "music", new[] { new AudioClip { name = "music", length = 120 } }, "fine", new AudioClip { name = "fine" }, "musicFadeSpeed", AnimationCurve.Linear(0, 1, 1, 0.5f),
+                "Crowd", trainSound.AddComponent<AudioSource>(), "OverSpeed", trainSound.AddComponent<AudioSource>(), "Fine", trainSound.AddComponent<AudioSource>(), "Music", trainSound.AddComponent<AudioSource>());
 
             var canvas = Ui("GameCanvas");
             canvas.AddComponent<Canvas>();

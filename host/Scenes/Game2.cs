@@ -97,8 +97,10 @@ namespace Host
                 "stopTimer", new List<Text> { Label("DepartBy", h) }, "timerNow", new List<Text> { Label("Clock", h) });
             Label("RaceTimer", h).gameObject.AddComponent<Timer>();
             var bars = Ui("ProgressBars", h);
-            Add<ProgressWay>(Obj("ProgressWay"), "needProgressTransform", Image("ScheduleProgress", bars.T()).rectTransform,
-                "playerProgressTransform", Image("PlayerProgress", bars.T()).rectTransform, "iconContainer", Ui("StationIcons", bars.T()).GetComponent<RectTransform>());
+            var bar = new Sprite { name = "bar" };
+            Image Bar(string name) { var i = Image(name, bars.T()); i.sprite = bar; return i; }
+            Add<ProgressWay>(Obj("ProgressWay"), "needProgressTransform", Bar("ScheduleProgress").rectTransform,
+                "playerProgressTransform", Bar("PlayerProgress").rectTransform, "iconContainer", Ui("StationIcons", bars.T()).GetComponent<RectTransform>());
 
             // The stop zone bar, shown near a platform, and the stop grade.
             var stopBar = Image("StopBar", h, false);
@@ -190,7 +192,12 @@ namespace Host
             score.winPanel = win;
             score.accidentPanel = Ui("AccidentPanel", c, false);
             var stars = new GameObject[3];
-            for (int i = 0; i < 3; i++) stars[i] = Image("Star" + (i + 1), win.T(), false).gameObject;
+            var star = new Sprite { name = "star" };
+            for (int i = 0; i < 3; i++)
+            {
+                stars[i] = Image("Star" + (i + 1), win.T(), false).gameObject;
+                stars[i].GetComponent<Image>().sprite = star;
+            }
             Add<WinStars>(Obj("WinStars"), "stars", stars);
         }
 

@@ -289,7 +289,8 @@ namespace UnityEngine.AI
         bool hasPath;
         NavMeshWalker walker;
 
-        public Vector3 destination { get { return target; } set { SetDestination(value); } }
+        /// <summary>The set destination; with no path, the agent's own position, as in the engine.</summary>
+        public Vector3 destination { get { return hasPath ? target : transform.position; } set { SetDestination(value); } }
         public bool hasPathNow => hasPath;
         public bool pathPending => false;
         public bool isOnNavMesh => true;

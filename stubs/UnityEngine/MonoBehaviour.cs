@@ -11,20 +11,20 @@ namespace UnityEngine
         internal readonly List<Coroutine> routines = new List<Coroutine>();
         internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
+        public Coroutine StartCoroutine(string method) => Run((IEnumerator)Engine.Call(this, method), method);
+        public Coroutine StartCoroutine(string method, object value) => Run((IEnumerator)Engine.Call(this, method, value), method);
+        Coroutine Run(IEnumerator routine, string method)
         {
-            var c = new Coroutine(this, routine);
+            var c = new Coroutine(this, routine, method);
             routines.Add(c);
             Engine.Advance(c);
             return c;
         }
-        public Coroutine StartCoroutine(string method) => ByName(StartCoroutine((IEnumerator)Engine.Call(this, method)));
-        public Coroutine StartCoroutine(string method, object value) => ByName(StartCoroutine((IEnumerator)Engine.Call(this, method, value)));
-        static Coroutine ByName(Coroutine c) { c.byName = true; return c; }
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopCoroutine(IEnumerator e) { foreach (var c in routines) if (c.Has(e)) c.done = true; }
-        /// <summary>As in the engine, stops only the coroutines started by that name.</summary>
-        public void StopCoroutine(string method) { foreach (var c in routines) if (c.byName && c.method == method) c.done = true; }
+        /// <summary>As in the engine, stops only the coroutines started by this method name.</summary>
+        public void StopCoroutine(string method) { foreach (var c in routines) if (c.method == method) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; }
 
         public void Invoke(string method, float time) { invokes.Add(new Engine.Invocation { method = method, at = Time.time + time, rate = -1 }); }
@@ -46,13 +46,12 @@ namespace UnityEngine
         internal readonly string method;
         internal object wait;
         internal float until;
-        internal bool done, byName;
-        internal Coroutine(MonoBehaviour owner, IEnumerator e)
+        internal bool done;
+        internal Coroutine(MonoBehaviour owner, IEnumerator e, string method)
         {
             this.owner = owner;
             if (e != null) stack.Push(e); else done = true;
-            method = e?.GetType().Name;
-            if (method != null && method.StartsWith("<")) method = method.Substring(1, method.IndexOf('>') - 1);
+            this.method = method;
         }
         internal bool Has(IEnumerator e) => stack.Contains(e);
     }

@@ -48,8 +48,8 @@ namespace Host
                     foreach (var p in PlayerPrefs.All) output.WriteLine(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture));
                     break;
                 case "tap": Pointer(arg, EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick); break;
-                case "press": Pointer(arg, EventTriggerType.PointerDown); break;
-                case "release": Pointer(arg, EventTriggerType.PointerUp); break;
+                case "press": Input.Hold(true); Pointer(arg, EventTriggerType.PointerDown); break;
+                case "release": Input.Hold(false); Pointer(arg, EventTriggerType.PointerUp); break;
                 case "slide": Slide(arg); break;
                 case "key":
                     if (Enum.TryParse(arg, true, out KeyCode key)) { Input.Press(key); Engine.Step(Frame); }

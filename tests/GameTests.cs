@@ -23,9 +23,13 @@ namespace Tests
         public readonly List<string> Screens = new List<string>();
 
         /// <summary>Starts the game on a prefs file that holds the given settings (the tutorial is done).</summary>
-        public GamePlayer(params (string key, int value)[] settings)
+        public GamePlayer(params (string key, int value)[] settings) : this(true, settings) { }
+
+        /// <summary>Starts the game on a prefs file that holds the given settings; unless the tutorial is
+        /// done, the first play is the tutorial.</summary>
+        public GamePlayer(bool tutorialDone, params (string key, int value)[] settings)
         {
-            File.WriteAllLines(prefs, new[] { ("endTutor", 1) }.Concat(settings).Select(s => s.Item1 + "\ti\t" + s.Item2));
+            File.WriteAllLines(prefs, (tutorialDone ? new[] { ("endTutor", 1) } : new (string, int)[0]).Concat(settings).Select(s => s.Item1 + "\ti\t" + s.Item2));
             var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" --prefs \"{prefs}\"")
             {
                 RedirectStandardInput = true,

@@ -267,36 +267,42 @@ namespace Host
             tutorial.realtimeCameraBtnUIGO = ui.changeCameraStation;
             tutorial.lightsBtnUIGO = ui.LightBtn;
             tutorial.hornBtnUIGO = ui.hornBtn;
-            tutorial.speedSliderUIGO = sliderPanel;
+            tutorial.speedSliderUIGO = values.slider.gameObject;
             tutorial.ticketDisplayUIGO = tickets;
             tutorial.konduktorControlsUIGO = walk;
-            GameObject Arrow(string name, Transform parent) => Image(name, parent, false).gameObject;
+            // The hints: arrows and hands that point at what to do.
+            GameObject Hint(string name, Transform parent, string picture, bool active = true)
+            {
+                var hint = Image(name, parent, active);
+                hint.sprite = new Sprite { name = picture };
+                return hint.gameObject;
+            }
             var look = tutorial.MoveMotormansHeadUIGO.T();
-            tutorial.arrounLeftMove = Arrow("LookLeft", look);
-            tutorial.arrounRightMove = Arrow("LookRight", look);
-            tutorial.arrounUpMove = Arrow("LookUp", look);
-            tutorial.arrounDownMove = Arrow("LookDown", look);
+            tutorial.arrounLeftMove = Hint("LookLeft", look, "arrow left", false);
+            tutorial.arrounRightMove = Hint("LookRight", look, "arrow right", false);
+            tutorial.arrounUpMove = Hint("LookUp", look, "arrow up", false);
+            tutorial.arrounDownMove = Hint("LookDown", look, "arrow down", false);
             var walkWindow = tutorial.MoveConductorUIGO.T();
-            tutorial.CondarrounLeftMove = Arrow("WalkLeft", walkWindow);
-            tutorial.CondarrounRightMove = Arrow("WalkRight", walkWindow);
-            tutorial.CondarrounUpMove = Arrow("WalkUp", walkWindow);
-            tutorial.CondarrounDownMove = Arrow("WalkDown", walkWindow);
+            tutorial.CondarrounLeftMove = Hint("WalkLeft", walkWindow, "arrow left", false);
+            tutorial.CondarrounRightMove = Hint("WalkRight", walkWindow, "arrow right", false);
+            tutorial.CondarrounUpMove = Hint("WalkUp", walkWindow, "arrow up", false);
+            tutorial.CondarrounDownMove = Hint("WalkDown", walkWindow, "arrow down", false);
             tutorial.OpenDoors = Group(doors);
-            tutorial.HandDoors = Image("DoorsHand", tutorial.MakeOpenDoorsUIGO.T()).gameObject;
+            tutorial.HandDoors = Hint("DoorsHand", tutorial.MakeOpenDoorsUIGO.T(), "hand");
             tutorial.PassagerCounterInTrain = Group(counters);
             tutorial.SwitchCamera = Group(ui.changeCameraTrain);
-            tutorial.handSwitchCamera = Image("CameraHand", tutorial.SeePassengersCountUIGO.T()).gameObject;
+            tutorial.handSwitchCamera = Hint("CameraHand", tutorial.SeePassengersCountUIGO.T(), "hand");
             tutorial.CloseDoors = Group(ui.staionCloseDoor);
-            tutorial.handCloseDoor = Image("CloseDoorsHand", tutorial.MakeCloseDoorsUIGO.T()).gameObject;
-            tutorial.ArrowUpSpeed = Image("SpeedArrow", tutorial.ChangeSpeedUIGO.T()).gameObject;
-            tutorial.HandGoKonduckor = Image("ConductorHand", tutorial.BeConductorUIGO.T()).gameObject;
+            tutorial.handCloseDoor = Hint("CloseDoorsHand", tutorial.MakeCloseDoorsUIGO.T(), "hand");
+            tutorial.ArrowUpSpeed = Hint("SpeedArrow", tutorial.ChangeSpeedUIGO.T(), "arrow");
+            tutorial.HandGoKonduckor = Hint("ConductorHand", tutorial.BeConductorUIGO.T(), "hand");
             tutorial.GoConduktoBtn = Group(ui.InsideBtn);
             tutorial.moveBtns = Group(walk);
-            tutorial.ArrowGoCabine = Image("DriverArrow", tutorial.BeMotormanAgainUIGO.T()).gameObject;
+            tutorial.ArrowGoCabine = Hint("DriverArrow", tutorial.BeMotormanAgainUIGO.T(), "arrow");
             tutorial.GoCabinr = Group(ui.CabineBtn);
-            tutorial.ArrowGoTime = Image("TimeArrow", tutorial.ArrivalAtStationUIGO.T()).gameObject;
-            tutorial.ArrowGoSpeed = Image("SpeedLeverArrow", tutorial.ArrivalAtStationUIGO.T()).gameObject;
-            tutorial.ArrowOpenDoors = Image("OpenDoorsArrow", tutorial.MakeOpenDoorsAgainUIGO.T()).gameObject;
+            tutorial.ArrowGoTime = Hint("TimeArrow", tutorial.ArrivalAtStationUIGO.T(), "arrow");
+            tutorial.ArrowGoSpeed = Hint("SpeedLeverArrow", tutorial.ArrivalAtStationUIGO.T(), "arrow");
+            tutorial.ArrowOpenDoors = Hint("OpenDoorsArrow", tutorial.MakeOpenDoorsAgainUIGO.T(), "arrow");
         }
     }
 }

@@ -62,8 +62,9 @@ namespace Host
             zone.size = new Vector3(1.2f, 3, WagonLength);
             var interior = Obj("Interior", w.T());
             var seats = Obj("Seats", interior.T());
+            // Two rows of seats, clear of the door zone so that a seated passenger never touches it.
             for (int s = 0; s < 16; s++)
-                Obj("Seat" + s, seats.T()).AddComponent<SitPoints>().transform.localPosition = new Vector3(s % 2 == 0 ? -0.6f : 0.6f, 0.5f, -7.5f + s / 2 * 2);
+                Obj("Seat" + s, seats.T()).AddComponent<SitPoints>().transform.localPosition = new Vector3(s % 2 == 0 ? -0.5f : 0.5f, 0.5f, -7.5f + s / 2 * 2);
             Add<Interior_Controller>(interior, "tamburPoints", new[] { Point("TamburFront", interior.T(), new Vector3(0.5f, 0, 5)), Point("TamburRear", interior.T(), new Vector3(0.5f, 0, -5)) });
             // The conductor walks the interior between its ends, from the front to the rear.
             Point("KonductorFront", interior.T(), new Vector3(0, 0, WagonLength / 2 - 2));

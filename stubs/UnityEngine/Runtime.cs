@@ -60,12 +60,15 @@ namespace UnityEngine
         /// <summary>The host's key: down for this frame.</summary>
         public static void Press(KeyCode k) { down.Add(k); }
         internal static void EndFrame() { down.Clear(); }
+        static bool held;
+        /// <summary>The host's finger: on the screen (mouse button 0 down) from a press until its release.</summary>
+        public static void Hold(bool on) { held = on; }
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => down.Contains(k);
         public static bool GetKey(KeyCode k) => down.Contains(k);
         public static bool GetKeyDown(string k) => Enum.TryParse(k, true, out KeyCode c) && down.Contains(c);
         public static bool GetButtonDown(string b) => false;
-        public static bool GetMouseButton(int b) => false;
+        public static bool GetMouseButton(int b) => b == 0 && held;
         public static bool GetMouseButtonDown(int b) => false;
         public static bool GetMouseButtonUp(int b) => false;
         public static float GetAxis(string axis) => 0f;

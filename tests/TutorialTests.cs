@@ -17,7 +17,9 @@ namespace Tests
             Assert.Equal("Welcome, driver! Tap to begin.", Value(screen, "WelcomeWindowText"));
             Assert.Equal("Drag to look around the cab.", Value(game.Do("tap WelcomeNextButton"), "LookAroundWindowText"));
             Assert.Equal("Open the doors.", Value(game.Do("press GameCanvas", "wait 2.5", "release GameCanvas"), "OpenDoorsWindowText"));
-            Assert.NotNull(Value(game.Do("tap DoorsButton"), "PassengersWindowText"));
+            screen = game.Do("tap DoorsButton");
+            Assert.NotNull(Value(screen, "PassengersWindowText"));
+            Assert.Equal("camera", Value(screen, "StationCameraButton"));
             // The step ends when the platform is empty.
             screen = game.Do("wait 11");
             Assert.Equal("0", Value(screen, "StationPassengers"));

@@ -257,14 +257,14 @@ namespace Host
             tutorial.WellDoneUIGO = Window("WellDoneWindow", "Well done! The tutorial is over.");
             tutorial.timeUIGO = time;
             tutorial.progressBarUIGO = progress;
-            tutorial.changeCameraUIGO = ui.changeCameraTrain;
+            tutorial.changeCameraUIGO = ui.changeCameraStation;
             tutorial.speedometrUIGO = speedometer;
             tutorial.controllerBtnUIGO = ui.InsideBtn;
             tutorial.motormanBtnUIGO = ui.CabineBtn;
             tutorial.passangersUIGO = counters;
             tutorial.openDrsBtnUIGO = doors;
             tutorial.closeDrsBtnUIGO = ui.staionCloseDoor;
-            tutorial.realtimeCameraBtnUIGO = ui.changeCameraStation;
+            tutorial.realtimeCameraBtnUIGO = ui.changeCameraTrain;
             tutorial.lightsBtnUIGO = ui.LightBtn;
             tutorial.hornBtnUIGO = ui.hornBtn;
             tutorial.speedSliderUIGO = values.slider.gameObject;
@@ -290,7 +290,7 @@ namespace Host
             tutorial.OpenDoors = Group(doors);
             tutorial.HandDoors = Hint("DoorsHand", tutorial.MakeOpenDoorsUIGO.T(), "hand");
             tutorial.PassagerCounterInTrain = Group(counters);
-            tutorial.SwitchCamera = Group(ui.changeCameraTrain);
+            tutorial.SwitchCamera = Group(ui.changeCameraStation);
             tutorial.handSwitchCamera = Hint("CameraHand", tutorial.SeePassengersCountUIGO.T(), "hand");
             tutorial.CloseDoors = Group(ui.staionCloseDoor);
             tutorial.handCloseDoor = Hint("CloseDoorsHand", tutorial.MakeCloseDoorsUIGO.T(), "hand");

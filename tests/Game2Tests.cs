@@ -108,7 +108,8 @@ namespace Tests
         [Fact]
         public void J46_TheTicketAnOncomingTrainAndTheLastStopEndTheRunWithTheResult()
         {
-            using (var game = new GamePlayer())
+            // The oncoming train comes on a coin toss at the tunnel's trigger; with seed 1 it comes.
+            using (var game = new GamePlayer(1))
             {
                 string start = game.NextLevel();
                 string ticket = game.Do("tap TicketButton");
@@ -133,7 +134,7 @@ namespace Tests
                 Assert.Equal(Value(last, "NowTime"), Value(result, "ArrivalActual"));
                 Assert.Matches("^[0-9]+$", Value(result, "CoinsEarned"));
                 Assert.Equal("star", Value(result, "Star1"));
-                // The oncoming train ran past on the other track (the seeded toss sends it).
+                // The oncoming train ran past on the other track.
                 Assert.Contains("VZHHHHHHHHHHH", game.Log);
                 game.End();
             }

@@ -78,6 +78,30 @@ namespace Tests
         }
 
         [Fact]
+        public void J38_TheCabLampsGoRedOnOverspeedAndBackTheProgressLampsChangeTheDisplayShowsSpeedAndProgress()
+        {
+            using (var game = new GamePlayer())
+            {
+                Assert.Equal("0", Value(game.NextLevel(), "CabSpeed0"));
+                Leave(game);
+                // Too fast in the curve: the speed lamp turns red; past it, green again.
+                string fast = Until(game, "SpeedAlertText", seconds: 50, step: "0.5");
+                Assert.Equal(Number(fast, "Speed"), Number(fast, "CabSpeed0"));
+                Assert.Matches("^[1-9][0-9]?%$", Value(fast, "CabProgress0"));
+                Until(game, "SpeedLimit", "18.2 km/h", step: "0.5");
+                game.Do("wait 1");
+                game.End();
+                int at = 0;
+                foreach (string line in new[] { "Light SpeedGreen0: on", "Light WayGreen0: on", "Light WayGreen0: off", "Light WayYellow0: on",
+                    "Light SpeedGreen0: off", "Light SpeedRed0: on", "Light SpeedGreen0: on", "Light SpeedRed0: off" })
+                {
+                    at = game.Log.IndexOf(line, at) + 1;
+                    Assert.True(at > 0, "no \"" + line + "\" in order in:\n" + string.Join("\n", game.Log));
+                }
+            }
+        }
+
+        [Fact]
         public void J45_AtAStationThePassengersBoardAndTheDoorsLetTheTrainGo()
         {
             using (var game = new GamePlayer())

@@ -87,7 +87,7 @@ namespace Host
             Add<TweenScale>(speed.gameObject, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "From", Vector3.one, "To", Vector3.one * 1.2f, "PlayStyle", TweenScale.Styles.PingPong).enabled = false;
             var alert = Ui("SpeedAlert", h, false);
             Add<TweenScale>(alert, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "From", Vector3.one, "To", Vector3.one * 1.2f);
-            Add<Speedometr>(Obj("Speedometr"), "speedLimitText", Label("SpeedLimit", h), "nowSpeedText", new List<Text> { speed },
+            var speedometr = Add<Speedometr>(Obj("Speedometr"), "speedLimitText", Label("SpeedLimit", h), "nowSpeedText", new List<Text> { speed },
                 "UpArrow", Image("SpeedUpArrow", h).gameObject, "DownArrow", Image("SlowDownArrow", h, false).gameObject,
                 "handle", Image("ThrottleHandle", throttle.transform), "alert", alert, "alertText", Label("SpeedAlertText", alert.T()));
 
@@ -99,8 +99,15 @@ namespace Host
             var bars = Ui("ProgressBars", h);
             var bar = new Sprite { name = "bar" };
             Image Bar(string name) { var i = Image(name, bars.T()); i.sprite = bar; return i; }
-            Add<ProgressWay>(Obj("ProgressWay"), "needProgressTransform", Bar("ScheduleProgress").rectTransform,
+            var progress = Add<ProgressWay>(Obj("ProgressWay"), "needProgressTransform", Bar("ScheduleProgress").rectTransform,
                 "playerProgressTransform", Bar("PlayerProgress").rectTransform, "iconContainer", Ui("StationIcons", bars.T()).GetComponent<RectTransform>());
+            // The cab's lamps and display follow the speedometer and the progress.
+            foreach (var t in trains)
+            {
+                var lights = t.GetComponent<LightTrain>();
+                lights.spedSC = speedometr;
+                lights.progreWay = progress;
+            }
 
             // The stop zone bar, shown near a platform, and the stop grade.
             var stopBar = Image("StopBar", h, false);
@@ -209,7 +216,7 @@ namespace Host
         }
 
         /// <summary>One train of the older level: two cars that follow the route target, a door each,
-        /// the driver's view, a cab camera and the cab clock. front is its nose.</summary>
+        /// the driver's view, a cab camera, the cab clock and the cab's lamps. front is its nose.</summary>
         static GameObject OldTrain(int id, Transform routeTarget, GameObject overview, out Transform front)
         {
             var g = Obj("Train" + id);
@@ -237,9 +244,25 @@ namespace Host
             var clock = Obj("CabClock" + id, cars[0]);
             clock.AddComponent<TextMesh>();
             clock.AddComponent<TimerItem>();
+            // The cab's panel: the speed and progress lamps, dark until lit, and the speed and % display.
+            var panel = Obj("CabPanel" + id, cars[0]);
+            Light[] Lamp(string name)
+            {
+                var lamp = Obj(name + id, panel.T()).AddComponent<Light>();
+                Set(lamp, "isEnabled", false);
+                return new[] { lamp };
+            }
+            var headlight = Obj("Headlight" + id, cars[0], false);
+            headlight.AddComponent<Light>().type = LightType.Spot;
+            var lights = Add<LightTrain>(g, "spotlight", headlight, "speedText", Obj("CabSpeed" + id, panel.T()).AddComponent<TextMesh>(),
+                "distanceText", Obj("CabProgress" + id, panel.T()).AddComponent<TextMesh>(), "redSpeed", Lamp("SpeedRed"), "yellowSpeed", Lamp("SpeedYellow"),
+                "greenSpeed", Lamp("SpeedGreen"), "redWay", Lamp("WayRed"), "yellowWay", Lamp("WayYellow"), "greenWay", Lamp("WayGreen"));
+            // Saved switched off: here the speedometer and the progress feed its display; its own Update
+            // would write the other level's train's speed and progress over them.
+            lights.enabled = false;
             Add<AutoInstateVar>(g, "allInter", new List<Interior_Controller>(), "Doors", doors,
                 "carriages", cars, "carriageTargets", new[] { routeTarget, cars[0] }, "maincamera", view,
-                "trainCameras", new[] { cab, overview }, "pivot", front);
+                "trainCameras", new[] { cab, overview }, "pivot", front, "currentTrainLights", lights);
             return g;
         }
     }

@@ -203,6 +203,7 @@ namespace UnityEngine
             {
                 if (isEnabled == value) return;
                 isEnabled = value;
+                if (this is Light && go != null && !go.isAsset && go.activeInHierarchy) Record.Log(this, value ? "on" : "off");
                 if (this is MonoBehaviour mb && go != null && go.activeInHierarchy && mb.awoken)
                 {
                     if (value) Engine.Enable(mb); else Engine.Disable(mb);

@@ -88,13 +88,21 @@ namespace Host
             output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>())
             {
-                if (!g.enabled) continue;
+                if (!g.enabled || Hidden(g.transform)) continue;
                 if (g is Text t && !string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
                 if (g is Image i && i.sprite != null && !string.IsNullOrEmpty(i.sprite.name)) output.WriteLine("  " + i.name + ": " + Picture(i));
             }
             // Texts in the world, such as the cab's display.
             foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
                 if (!string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
+        }
+
+        /// <summary>Whether a CanvasGroup with alpha 0 hides this object.</summary>
+        static bool Hidden(Transform t)
+        {
+            for (; t != null; t = t.parent)
+                if (t.GetComponent<CanvasGroup>() is CanvasGroup group && group.enabled && group.alpha <= 0) return true;
+            return false;
         }
 
         /// <summary>An image as a player sees it: its sprite, how much of it shows when it is a bar

@@ -40,15 +40,17 @@ namespace Tests
             using (var play = new Play())
             {
                 Saved(play, "numFact", 6);
-                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 0.3", "scene", "wait 0.5", "scene",
+                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 0.2", "scene", "wait 0.1", "scene", "wait 0.5", "scene",
                     "tap MainScreenButton", "wait 0.3", "scene", "wait 0.5", "scene", "prefs");
                 string[] screens = Screens(output);
                 Assert.StartsWith("scene loading", screens[0]);
-                Assert.Contains("  FactTitle: Did you know?", screens[0]);
-                Assert.Contains("  Fact: Line 1 of the Budapest Metro", screens[0]);
-                Assert.StartsWith("scene select", screens[1]);
-                Assert.Contains("  Fact: The London Underground opened in 1863", screens[2]);
-                Assert.StartsWith("scene menu", screens[3]);
+                Assert.Contains("  LoadBar: bar 2%", screens[0]);
+                Assert.Contains("  LoadBar: bar 3%", screens[1]);
+                Assert.Contains("  FactTitle: Did you know?", screens[1]);
+                Assert.Contains("  Fact: Line 1 of the Budapest Metro", screens[1]);
+                Assert.StartsWith("scene select", screens[2]);
+                Assert.Contains("  Fact: The London Underground opened in 1863", screens[3]);
+                Assert.StartsWith("scene menu", screens[4]);
                 Assert.Contains("numFact = 2", output);
                 Assert.DoesNotContain("Exception", output);
             }
@@ -60,13 +62,21 @@ namespace Tests
             using (var play = new Play())
             {
                 Saved(play, "currentTrain", 1);
-                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 1", "scene", "tap PlayGameButton", "wait 3.5", "tap ChangeTrainButton", "tap PlayGameButton", "scene",
-                    "tap ChangeTrainButton", "tap PlayGameButton", "wait 1", "scene", "prefs");
+                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 1", "scene", "tap PlayGameButton", "wait 3.5", "tap ChangeTrainButton", "wait 0.4", "tap PlayGameButton", "scene",
+                    "tap ChangeTrainButton", "wait 0.6", "scene", "tap PlayGameButton", "wait 1", "scene", "prefs");
                 string[] screens = Screens(output);
+                // On entry the play button waits for the intro, and the lock panel is transparent.
                 Assert.StartsWith("scene select", screens[0]);
-                Assert.Contains("  NeedUnlock: 1000", screens[0]);
-                Assert.StartsWith("scene select", screens[1]);
-                Assert.StartsWith("scene Game", screens[2]);
+                Assert.Contains("  ChangeTrainButton: change train", screens[0]);
+                Assert.Contains("  MainScreenButton: main screen", screens[0]);
+                Assert.DoesNotContain("PlayGameButton", screens[0]);
+                Assert.DoesNotContain("NeedUnlock", screens[0]);
+                // The second train is locked: its lock text, and no play button.
+                Assert.Contains("  NeedUnlock: 1000", screens[1]);
+                Assert.DoesNotContain("PlayGameButton", screens[1]);
+                Assert.Contains("  PlayGameButton: play", screens[2]);
+                Assert.DoesNotContain("NeedUnlock", screens[2]);
+                Assert.StartsWith("scene Game", screens[3]);
                 Assert.Contains("currentTrain = 0", output);
                 Assert.DoesNotContain("Exception", output);
             }

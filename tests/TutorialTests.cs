@@ -85,7 +85,10 @@ namespace Tests
                 Assert.Contains(game.Screens, s => Value(s, "StopBar") != null);
                 Assert.Null(Value(screen, "NowTime"));
                 // The screen darkens and the train is back on the last stretch, the clock at its start.
+                Assert.Null(Value(start, "FadeOverlay"));
+                int dark = game.Screens.Count;
                 for (int i = 0; i < 50 && Value(screen, "ArrivalWindowText") == null; i++) screen = game.Do("wait 0.2");
+                Assert.Contains(game.Screens.GetRange(dark, game.Screens.Count - dark), s => Value(s, "FadeOverlay") == "blank #000000");
                 Assert.Equal(Value(start, "NowTime"), Value(screen, "NowTime"));
                 Assert.Equal(Value(start, "PlayerProgress"), Value(screen, "PlayerProgress"));
                 Assert.Equal("Open the doors.", Value(StopAtTheStation(game), "OpenDoorsAgainWindowText"));

@@ -230,7 +230,10 @@ namespace Host
             Label("AccidentText", score.accidentPanel.T(), "The train has derailed!");
 
             // Screens over everything: the fade-in and the dark screen at the start.
-            values.alphaGp = Group(Image("FadeOverlay", c).gameObject);
+            var fade = Image("FadeOverlay", c);
+            fade.sprite = new Sprite { name = "blank" };
+            fade.color = Color.black;
+            values.alphaGp = Group(fade.gameObject);
             ui.TweenAlphaDarkScreen = Image("DarkScreen", c, false).gameObject;
             Group(ui.TweenAlphaDarkScreen);
             Add<TweenAlpha>(ui.TweenAlphaDarkScreen, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "From", 1f, "To", 0f, "Speed", 0.5f);

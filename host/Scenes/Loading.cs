@@ -12,6 +12,8 @@ namespace Host
             c.AddComponent<Canvas>();
             var back = Image("LoadBarBack", c.T());
             var bar = Image("LoadBar", back.transform);
+            back.sprite = bar.sprite = new Sprite { name = "bar" };
+            bar.type = UnityEngine.UI.Image.Type.Filled;
             var tap = Label("TapText", c.T(), "Tap to continue", false);
             Add<LoadProgressBar>(Obj("LoadProgressBar", c.T()), "loadIm", bar, "loadBack", back,
                 "loadingText", Label("LoadingText", c.T(), "Loading..."), "TapText", tap);

@@ -128,7 +128,7 @@ namespace Host
 
             // The template menu's buttons (NMenu), on their own layer over the menu.
             var template = Ui("TemplateMenu", c).T();
-            Button("PlayButton", template, nmenu.OnPlayButton_Click);
+            Icon("PlayButton", template, nmenu.OnPlayButton_Click, "play");
             Button("StatisticButton", template, nmenu.OnStatisticButton_Click);
             Button("BackButton", template, nmenu.OnBackButton_Click);
             Button("ExitButton", template, nmenu.OnExitButton_Click);

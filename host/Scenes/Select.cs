@@ -29,14 +29,14 @@ namespace Host
             var fade = Add<TweenAlpha>(lockPanel, "Curve", curve, "From", 0f, "To", 1f, "Speed", 2f);
             fade.enabled = false;
             Label("NeedUnlockTitle", lockPanel.T(), "Stations to unlock:");
-            var play = Button("PlayGameButton", c.T(), null);
+            var play = Icon("PlayGameButton", c.T(), null, "play");
             var select = Add<SelectController>(Obj("SelectController"), "Scores", Label("Scores", c.T()), "Lock", fade,
                 "needUnlock", Label("NeedUnlock", lockPanel.T()), "PlayGameButton", play.image, "MainCam", move,
                 "LookTrain_1", look1.T(), "LookTrain_2", look2.T(), "needScores", 1000);
             play.image.enabled = false;
             play.onClick.AddListener(select.playscene);
-            Button("ChangeTrainButton", c.T(), select.ChangeTrain);
-            Button("MainScreenButton", c.T(), select.OnMainScreen);
+            Icon("ChangeTrainButton", c.T(), select.ChangeTrain, "change train");
+            Icon("MainScreenButton", c.T(), select.OnMainScreen, "main screen");
         }
     }
 }

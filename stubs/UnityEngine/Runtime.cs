@@ -182,7 +182,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static string[] names = { "Low", "Medium", "High" };
+        public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
         static int level = 2;
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }

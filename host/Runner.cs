@@ -97,11 +97,11 @@ namespace Host
                 if (!string.IsNullOrEmpty(t.text)) output.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
         }
 
-        /// <summary>Whether a CanvasGroup with alpha 0 hides this object.</summary>
+        /// <summary>Whether a CanvasGroup faded under 5% alpha hides this object.</summary>
         static bool Hidden(Transform t)
         {
             for (; t != null; t = t.parent)
-                if (t.GetComponent<CanvasGroup>() is CanvasGroup group && group.enabled && group.alpha <= 0) return true;
+                if (t.GetComponent<CanvasGroup>() is CanvasGroup group && group.enabled && group.alpha < 0.05f) return true;
             return false;
         }
 

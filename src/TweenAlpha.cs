@@ -24,12 +24,6 @@ public class TweenAlpha : MonoBehaviour
 		this.factor = 0f;
 		this.m_From = this.From;
 		this.m_To = this.To;
-		// CurColor is null until Start has run, so disabling before that skips the alpha reset.
-		if (this.CurColor)
-		{
-			// Snaps back to the From end so the next enable starts there.
-			this.CurColor.alpha = Mathf.Lerp(this.m_From, this.m_To, this.Curve.Evaluate(this.factor));
-		}
 	}
 
 	private void FixedUpdate()

@@ -62,7 +62,7 @@ namespace Tests
             using (var play = new Play())
             {
                 Saved(play, "currentTrain", 1);
-                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 1", "scene", "tap PlayGameButton", "wait 3.5", "tap ChangeTrainButton", "wait 0.4", "tap PlayGameButton", "scene",
+                string output = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 1", "scene", "tap PlayGameButton", "wait 3.5", "tap ChangeTrainButton", "wait 1", "tap PlayGameButton", "scene",
                     "tap ChangeTrainButton", "wait 0.6", "scene", "tap PlayGameButton", "wait 1", "scene", "prefs");
                 string[] screens = Screens(output);
                 // On entry the play button waits for the intro, and the lock panel is transparent.
@@ -71,7 +71,7 @@ namespace Tests
                 Assert.Contains("  MainScreenButton: main screen", screens[0]);
                 Assert.DoesNotContain("PlayGameButton", screens[0]);
                 Assert.DoesNotContain("NeedUnlock", screens[0]);
-                // The second train is locked: its lock text, and no play button.
+                // The second train is locked: its lock text stays once faded in, and no play button.
                 Assert.Contains("  NeedUnlock: 1000", screens[1]);
                 Assert.DoesNotContain("PlayGameButton", screens[1]);
                 Assert.Contains("  PlayGameButton: play", screens[2]);

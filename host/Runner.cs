@@ -1,4 +1,4 @@
-// The host's command runner: the commands of a player (tap, press, slide, key, wait), the system's
+// The host's command runner: the commands of a player (tap, press, slide, drag, pinch, key, wait), the system's
 // (network, background, foreground) and the reports (scene, prefs), over the engine stand-in's frame loop.
 using System;
 using System.Globalization;
@@ -43,7 +43,7 @@ namespace Host
             string arg = words.Length > 1 ? words[1].Trim() : "";
             switch (words[0])
             {
-                case "scene": Scene(); break;
+                case "scene": Scene(); View(); break;
                 case "prefs":
                     foreach (var p in PlayerPrefs.All) output.WriteLine(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture));
                     break;
@@ -51,6 +51,19 @@ namespace Host
                 case "press": Input.Hold(true); Pointer(arg, EventTriggerType.PointerDown); break;
                 case "release": Input.Hold(false); Pointer(arg, EventTriggerType.PointerUp); break;
                 case "slide": Slide(arg); break;
+                case "drag":
+                    // One finger moves DX, DY pixels over one frame.
+                    string[] d = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (d.Length == 2 && float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                        && float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
+                        Fingers(Finger(0, 0, dx, dy));
+                    else output.WriteLine("drag takes DX DY");
+                    break;
+                case "pinch":
+                    // Two fingers 400 pixels apart: the first holds still, the second moves D pixels away from it (towards it when D < 0).
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float spread)) Fingers(Finger(0, -200, 0, 0), Finger(1, 200, spread, 0));
+                    else output.WriteLine("pinch takes D");
+                    break;
                 case "key":
                     // Several keys (key F U N) are down together.
                     string[] keys = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -82,6 +95,30 @@ namespace Host
                 default: output.WriteLine("unknown command " + words[0]); break;
             }
         }
+
+        /// <summary>A finger X pixels right of the screen's centre that moved DX, DY to get where it is.</summary>
+        static Touch Finger(int id, float x, float dx, float dy) => new Touch { fingerId = id, deltaPosition = new Vector2(dx, dy),
+            phase = dx == 0 && dy == 0 ? TouchPhase.Stationary : TouchPhase.Moved, position = new Vector2(Screen.width / 2 + x + dx, Screen.height / 2 + dy) };
+
+        static void Fingers(params Touch[] touches)
+        {
+            Input.Fingers(touches);
+            Engine.Step(Frame);
+        }
+
+        /// <summary>The camera that shows the picture (the deepest one on, the later one of equals): where it
+        /// looks (up is a positive pitch) and where it is.</summary>
+        void View()
+        {
+            Camera view = UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.targetTexture == null).OrderBy(c => c.depth).LastOrDefault();
+            if (view == null) return;
+            Vector3 e = view.transform.eulerAngles, at = view.transform.position;
+            output.WriteLine("  camera " + view.name + ": yaw " + Mathf.RoundToInt(Mathf.DeltaAngle(0, e.y)) + ", pitch " + -Mathf.RoundToInt(Mathf.DeltaAngle(0, e.x))
+                + ", at (" + Metres(at.x) + ", " + Metres(at.y) + ", " + Metres(at.z) + ")");
+        }
+
+        /// <summary>To a tenth of a metre, with no minus on a zero.</summary>
+        static string Metres(float v) => (Mathf.Round(v * 10) / 10 + 0f).ToString("0.0", CultureInfo.InvariantCulture);
 
         void Scene()
         {

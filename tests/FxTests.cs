@@ -47,16 +47,33 @@ namespace Tests
         }
 
         [Fact]
-        public void J37_AtAStationTheCameraButtonGoesThroughTheStationsThenTheCarriagesCameras()
+        public void J37_AtAStationTheCameraButtonGoesThroughTheStationsThenTheCarriagesCamerasAndADragOrbits()
         {
             using (var game = new GamePlayer())
             {
                 game.Play();
                 game.Do("tap StartButton", "tap DoorsButton", "wait 5");
                 for (int i = 0; i < 6; i++) game.Do("tap StationCameraButton");
+                // A drag orbits the station's camera around the stop point: 5 degrees a pixel sideways, 2.4 up and down.
+                string screen = game.Do("drag 10 0", "drag 0 -10");
                 game.End();
                 Assert.Equal(new[] { "StationCamera0", "StationCamera1", "CarriageCamera", "CarriageCamera", "CarriageCamera", "StationCamera0", "StationCamera1" },
                     CamerasOn(game).Skip(1).Select(l => l.Split(' ', ':')[1]));
+                Assert.Equal("yaw 50, pitch -24, at (-2.0, 3.1, 98.4)", Value(screen, "camera StationCamera1"));
+            }
+        }
+
+        [Fact]
+        public void J37_APinchMovesTheStationsOrbitCameraNoFartherThanTenMetresNorNearerThanHalfAMetre()
+        {
+            using (var game = new GamePlayer())
+            {
+                game.Play();
+                game.Do("tap StartButton", "tap DoorsButton", "wait 1", "tap StationCameraButton");
+                // 2.8 m behind the stop point (z 100), 2 m up; twice 2.2 times as far is past the limit.
+                Assert.Equal("yaw 0, pitch 0, at (0.0, 2.0, 90.0)", Value(game.Do("pinch -300", "pinch -300"), "camera StationCamera1"));
+                Assert.Equal("yaw 0, pitch 0, at (0.0, 2.0, 99.5)", Value(game.Do("pinch 300"), "camera StationCamera1"));
+                game.End();
             }
         }
 

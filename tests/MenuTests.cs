@@ -205,9 +205,11 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_LookInsideSwitchesToTheTrainsCameraAndBack()
+        public void J10_LookInsideSwitchesToTheTrainsCameraADragTurnsItAndBack()
         {
-            string[] p = RunFresh("tap InsideButton", "scene", "tap OutsideButton", "scene");
+            string[] p = RunFresh("tap InsideButton", "drag 100 50", "scene", "tap OutsideButton", "scene");
+            Assert.Contains("  camera CarriageCamera0: yaw 20, pitch 10,", p[0]);
+            Assert.Contains("  camera MenuCamera:", p[1]);
             Assert.Contains("  OutsideText: Back outside\n", p[0]);
             Assert.DoesNotContain("TrainName", p[0]);
             Assert.Contains("  TrainName: Classic\n", p[1]);

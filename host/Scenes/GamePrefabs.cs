@@ -106,7 +106,8 @@ namespace Host
             var konductor = Obj("Konductor", inside, false);
             var head = Obj("KonductorHead", konductor.T());
             head.T().localPosition = new Vector3(0, 1.7f, 0);
-            head.AddComponent<Camera>();
+            // Drawn over the cab's camera, which stays on while he walks.
+            head.AddComponent<Camera>().depth = 1;
             var k = Add<Konductor>(konductor, "point1", inside.Find("KonductorFront"),
                 "point2", inside.Find("KonductorRear"), "head", head.T(),
                 "headFPS", head.AddComponent<FPSController>(), "konduktorCamera", head);

@@ -59,7 +59,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         /// <summary>The host's key: down for this frame.</summary>
         public static void Press(KeyCode k) { down.Add(k); }
-        internal static void EndFrame() { down.Clear(); }
+        internal static void EndFrame() { down.Clear(); touches = new Touch[0]; }
         static bool held;
         /// <summary>The host's finger: on the screen (mouse button 0 down) from a press until its release.</summary>
         public static void Hold(bool on) { held = on; }
@@ -73,8 +73,11 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) => false;
         public static float GetAxis(string axis) => 0f;
         public static Vector3 mousePosition => Vector3.zero;
-        public static int touchCount => 0;
-        public static Touch GetTouch(int i) => new Touch();
+        static Touch[] touches = new Touch[0];
+        /// <summary>The host's fingers on the screen for this frame.</summary>
+        public static void Fingers(params Touch[] t) { touches = t; }
+        public static int touchCount => touches.Length;
+        public static Touch GetTouch(int i) => touches[i];
         public static bool multiTouchEnabled { get; set; }
     }
 

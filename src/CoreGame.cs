@@ -56,7 +56,7 @@ public static class CoreGame
         }
     }
 
-    private static int fines;
+    internal static int fines;
     public static int FinesCount
     {
         get { return fines; }

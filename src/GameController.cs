@@ -142,6 +142,8 @@ public class GameController : MonoBehaviour
             tutorial = CoreGame.tutorial;
         }
         IDTrain = CoreGame.SelectTrains;
+        // A run starts with no fines; set on the field, so the lifetime "AllFines" is not counted.
+        CoreGame.fines = 0;
 
         // Start clock in seconds: 9..13 minutes plus 0, 20 or 40 seconds, e.g. 11*60+20 = 680
         // shown as "11:20".

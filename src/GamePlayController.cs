@@ -38,6 +38,8 @@ public class GamePlayController : MonoBehaviour
         // comes from CoreGame.SelectTrains.
         TestTrains = false;
         Instance = this;
+        // A run starts with no fines; set on the field, so the lifetime "AllFines" is not counted.
+        CoreGame.fines = 0;
         if (!TestTrains)
         {
             trainNumber = CoreGame.SelectTrains;

@@ -259,11 +259,11 @@ public class ScoreController : MonoBehaviour
             // + 40) = 50.
             silverKoef = maxSilver / (60f + needTicket);
             if (koefMg <= 0) koefMg = 0.5f;
-            // Whole five-minute deviations from schedule each cost timeKoef, and each fine costs
+            // Whole five-second deviations from schedule each cost timeKoef, and each fine costs
             // fineKoef; the time penalty is taken as an absolute value, so early and late both
             // subtract. Example with koefMg 1, 20 passengers, 10 tickets and silverKoef 50: 30 *
-            // 50 = 1500, less a 10-minute delay (2 * 2 = 4) and 3 fines (15), gives 1481.
-            silver += koefMg * (((passangers + checkedTicket) * silverKoef) - Mathf.Abs((int)((departureNeedTime - departurePlayerTime).TotalMinutes / 5) * timeKoef + (int)((arrivalsNeedTime - arrivalsPlayerTime).TotalMinutes / 5) * timeKoef) - CoreGame.FinesCount * fineKoef);
+            // 50 = 1500, less a 10-second delay (2 * 2 = 4) and 3 fines (15), gives 1481.
+            silver += koefMg * (((passangers + checkedTicket) * silverKoef) - Mathf.Abs((int)((departureNeedTimeInSeconds - departurePlayerTimeInSeconds) / 5) * timeKoef + (int)((arrivalsNeedTimeInSeconds - arrivalsPlayerTimeInSeconds) / 5) * timeKoef) - CoreGame.FinesCount * fineKoef);
             // A heavy penalty could make the award negative, so silver is floored at zero before
             // it is saved.
             if (silver < 0)

@@ -109,10 +109,11 @@ public class Speedometr : MonoBehaviour {
 
             fineTimer += Time.deltaTime;
 
-            // A fine alert fires after overSpeedTimeToFine seconds of continuous speeding, then
-            // the timer restarts.
+            // A fine is charged and its alert fires after overSpeedTimeToFine seconds of
+            // continuous speeding, then the timer restarts.
             if (fineTimer >= GamePlayController.Instance.overSpeedTimeToFine)
             {
+                ScoreController.Instance.AddFine(1);
                 alert.SetActive(true);
                 alertText.text = "x " + CoreGame.FinesCount.ToString();
                 TrainSound.Instance.FinePlay();

@@ -65,8 +65,8 @@ namespace Tests
 
                 Leave(game);
                 Assert.True(Number(game.Do("wait 3"), "Speed") > 10);
-                // Too fast in the curve for three seconds: the fine alert.
-                Assert.StartsWith("x ", Value(Until(game, "SpeedAlertText", seconds: 50, step: "0.5"), "SpeedAlertText"));
+                // Too fast in the curve for three seconds: a fine, the run's first, and its alert.
+                Assert.Equal("x 1", Value(Until(game, "SpeedAlertText", seconds: 50, step: "0.5"), "SpeedAlertText"));
                 string stop = StopInZone(game);
                 Assert.Equal("0.0 km/h", Value(stop, "Speed"));
                 Assert.Equal("+0.25x!", Value(stop, "StopGradeText"));
@@ -156,7 +156,9 @@ namespace Tests
                 Assert.Equal("Next level", Value(result, "NextLevelButtonText"));
                 Assert.Equal(Value(left, "NowTime"), Value(result, "DepartureActual"));
                 Assert.Equal(Value(last, "NowTime"), Value(result, "ArrivalActual"));
-                Assert.Matches("^[0-9]+$", Value(result, "CoinsEarned"));
+                Assert.Matches("^[1-9][0-9]*$", Value(result, "CoinsEarned"));
+                // Twice too fast in the curves: two fines, none from the run before.
+                Assert.Equal("2", Value(result, "Fines"));
                 Assert.Equal("star", Value(result, "Star1"));
                 // The oncoming train ran past on the other track.
                 Assert.Contains("VZHHHHHHHHHHH", game.Log);

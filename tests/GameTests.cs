@@ -293,6 +293,11 @@ namespace Tests
                 Assert.Equal("Route complete!", Value(result, "WinLabel"));
                 result = game.Do("wait 5");
                 Assert.Equal("10", Value(result, "Fines"));
+                // A restarted run counts only its own fines.
+                game.Do("tap RestartButton", "wait 2", "tap StartButton");
+                game.Depart();
+                game.Drive(50, false);
+                Assert.Equal("10", Value(game.Do("wait 5"), "Fines"));
                 game.End();
             }
         }
@@ -346,6 +351,26 @@ namespace Tests
                 Assert.Equal("1", prefs["wayCount"]);
                 Assert.True(int.Parse(prefs["passScore"]) > 0);
             }
+        }
+
+        [Fact]
+        public void ADepartureLaterByWholeFiveSecondsCostsCoins()
+        {
+            int Coins(int doorsOpen)
+            {
+                using (var game = new GamePlayer())
+                {
+                    game.Play();
+                    game.Do("tap StartButton", "tap DoorsButton", "wait " + doorsOpen, "tap CloseDoorsButton", "wait 2");
+                    game.Drive(50, false);
+                    string result = game.Do("wait 5");
+                    game.End();
+                    return Number(result, "Coins");
+                }
+            }
+            // Leaving 20 s late arrives 1 s late; 25 s later is five more whole 5 s late on each:
+            // 10 times timeKoef 2, at the multiplier 0.5 of two missed stations.
+            Assert.Equal(Coins(60) - 10, Coins(85));
         }
 
         [Fact]

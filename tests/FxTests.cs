@@ -83,7 +83,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J39_MusicEngineDoorsTootHornWayAndBrakeAreHeard()
+        public void J39_MusicEngineButtonsDoorsTootHornWayBrakeAndTheCrashAreHeard()
         {
             using (var game = new GamePlayer())
             {
@@ -92,38 +92,49 @@ namespace Tests
                 game.Depart();
                 game.Do("slide SpeedSlider 1", "wait 6", "press HornButton", "wait 1");
                 game.Do("release HornButton", "wait 2", "slide SpeedSlider 0", "wait 10");
+                // Full throttle again, into a curve's derailment.
+                string screen = game.Do("slide SpeedSlider 1", "wait 1");
+                for (int i = 0; i < 200 && Value(screen, "AccidentText") == null; i++) screen = game.Do("wait 1");
                 game.End();
                 InOrder(game.Log, "Audio GameMusic\\d: play, volume 1\\.0", "Audio Crowd: play, volume 1\\.0", "Audio EngineSound: play, volume 1\\.0",
-                    "Audio EngineSound: volume 0\\.0", "Audio DoorsOpen: play, volume 1\\.0", "Audio DoorsClose: play, volume 1\\.0", "Audio Toot: play, volume 1\\.0",
+                    "Audio EngineSound: volume 0\\.0", "Audio buttonSound: play, volume 1\\.0", "Audio DoorsOpen: play, volume 1\\.0",
+                    "Audio DoorsClose: play, volume 1\\.0", "Audio Toot: play, volume 1\\.0",
                     // The way's noise and the engine grow with the speed, the crowd fades.
                     "Audio Way: play, volume .*", "Audio Way: volume 1\\.0", "Audio Crowd: volume 0\\.8", "Audio EngineSound: volume 0\\.2",
                     // The horn swells while held and fades out when let go.
                     "Audio Horn: play, volume 0\\.0", "Audio Horn: volume 1\\.0", "Audio Horn: volume 0\\.5", "Audio Horn: stop",
                     // The emergency brake squeals down to the stop; the way falls silent.
-                    "Audio Brake: play, volume 0\\.0", "Audio Brake: volume 1\\.0", "Audio Brake: stop", "Audio Way: stop");
+                    "Audio Brake: play, volume 0\\.0", "Audio Brake: volume 1\\.0", "Audio Brake: stop", "Audio Way: stop",
+                    // The accident panel opens with the fail sound.
+                    "Audio Crash: play, volume 1\\.0", "Audio failWindowSound: play, volume 1\\.0");
             }
         }
 
         [Fact]
-        public void J39_PauseMutesTheTrainAndResumeBringsItBackAndSoundOffMutesItAll()
+        public void J39_PauseMutesTheTrainResumeBringsItBackTheResultIsHeardAndSoundOffMutesItAll()
         {
             using (var game = new GamePlayer())
             {
                 game.Play();
                 game.Do("tap StartButton", "wait 1", "tap PauseButton", "wait 1");
                 game.Do("tap ResumeButton", "wait 1");
+                game.Depart();
+                string result = game.Drive(50, false);
                 game.End();
                 InOrder(game.Log, "Mixer TrainMixer: GameEffectsVolume -80\\.0 dB", "Audio Crowd: muted", "Audio EngineSound: muted",
-                    "Mixer TrainMixer: GameEffectsVolume 0\\.0 dB", "Audio Crowd: unmuted", "Audio EngineSound: unmuted");
+                    "Mixer TrainMixer: GameEffectsVolume 0\\.0 dB", "Audio Crowd: unmuted", "Audio EngineSound: unmuted",
+                    // The result: its window, its first block and its stars, each with its sound.
+                    "Audio winWindowSound: play, volume 1\\.0", "Audio endGameInformationSound: play, volume 1\\.0", "Audio starSound: play, volume 1\\.0");
+                Assert.Equal(Regex.Matches(result, "Star\\d: star").Count, game.Log.Count(l => l == "Audio starSound: play, volume 1.0"));
             }
             using (var game = new GamePlayer(("SoundEnabled", 0), ("MusicEnabled", 0)))
             {
                 game.Play();
                 game.Do("tap StartButton", "wait 1");
                 game.End();
-                Assert.Contains("Audio Crowd: muted", game.Log);
-                Assert.Contains("Audio EngineSound: muted", game.Log);
-                Assert.Contains("Audio DriveMusic: muted", game.Log);
+                // One train sound: each of its sources is muted once.
+                Assert.Equal(new[] { "Audio EngineSound: muted", "Audio Crowd: muted", "Audio OverSpeed: muted", "Audio Fine: muted", "Audio DriveMusic: muted" },
+                    game.Log.Where(l => l.EndsWith(": muted")));
                 Assert.DoesNotContain("Audio DriveMusic: play, volume 1.0", game.Log);
             }
         }

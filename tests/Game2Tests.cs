@@ -132,8 +132,8 @@ namespace Tests
         [Fact]
         public void J46_TheTicketAnOncomingTrainAndTheLastStopEndTheRunWithTheResult()
         {
-            // The oncoming train comes on a coin toss at the tunnel's trigger; with seed 1 it comes.
-            using (var game = new GamePlayer(1))
+            // The oncoming train comes on a coin toss at the tunnel's trigger; with seed 3 it comes.
+            using (var game = new GamePlayer(3))
             {
                 string start = game.NextLevel();
                 string ticket = game.Do("tap TicketButton");

@@ -23,6 +23,7 @@ namespace Host
         {
             var b = Button(name, parent, onClick);
             b.image.sprite = new Sprite { name = icon };
+            b.onClick.AddListener(Object.FindObjectOfType<AudioManager>().PlayButtonSound);
             return b;
         }
 
@@ -57,14 +58,6 @@ namespace Host
             var tutorial = Obj("Tutorial").AddComponent<TutorialScript>();
             var buttons = Obj("UIButtons").AddComponent<UIButtons>();
             var audio = Object.FindObjectOfType<AudioManager>();
-            // The older sound script: its engine loop, crowd and music follow the train's speed;
-            // the older level's track and speedometer call it too.
-            var trainSound = Obj("TrainSound");
-            var clips = new AudioClip[Trains.Length];
-            for (int i = 0; i < clips.Length; i++) clips[i] = new AudioClip { name = "train" + i, length = 2 };
-            Add<TrainSound>(trainSound, "clipInside", clips, "overSpeed", clips, "crowd", new[] { new AudioClip { name = "crowd", length = 2 } },
-                "music", new[] { new AudioClip { name = "music", length = 120 } }, "fine", new AudioClip { name = "fine" }, "musicFadeSpeed", AnimationCurve.Linear(0, 1, 1, 0.5f),
-                "Crowd", trainSound.AddComponent<AudioSource>(), "OverSpeed", trainSound.AddComponent<AudioSource>(), "Fine", trainSound.AddComponent<AudioSource>(), "Music", trainSound.AddComponent<AudioSource>());
 
             var canvas = Ui("GameCanvas");
             canvas.AddComponent<Canvas>();
@@ -188,10 +181,12 @@ namespace Host
 
             // The result of a run, block after block, and the accident panel.
             var win = Ui("WinPanel", c, false);
+            OnShown(win, audio.PlayWinWindowSound);
             GameObject Block(string name)
             {
                 var b = Ui(name, win.T(), false);
                 b.T().localScale = new Vector3(0.5f, 0.5f, 1);
+                OnShown(b, audio.PlayEndGameInformationSound);
                 return b;
             }
             score.winPanel = win;
@@ -225,8 +220,10 @@ namespace Host
                 var star = Image("Star" + i, win.T(), false);
                 star.sprite = new Sprite { name = "star" };
                 stars.stars[i] = star.gameObject;
+                OnShown(star.gameObject, audio.PlayStarSound);
             }
             score.accidentPanel = Ui("AccidentPanel", c, false);
+            OnShown(score.accidentPanel, audio.PlayFailWindowSound);
             Label("AccidentText", score.accidentPanel.T(), "The train has derailed!");
 
             // Screens over everything: the fade-in and the dark screen at the start.

@@ -20,6 +20,8 @@ namespace Host
             game.debug = DebugBuild;
             ui.cabineOpenDoor.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(audio.PlayOpenDoorsSound);
             ui.staionCloseDoor.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(audio.PlayCloseDoorsSound);
+            // The older sound script: its engine loop, crowd and music follow the train's speed;
+            // the older level's track and speedometer call it too.
             var sound = Obj("EngineSound");
             var t = sound.T();
             Add<TrainSound>(sound, "clipInside", new[] { Clip("engine inside 0"), Clip("engine inside 1"), Clip("engine inside 2") },

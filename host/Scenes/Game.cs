@@ -23,7 +23,7 @@ namespace Host
         {
             var b = Button(name, parent, onClick);
             b.image.sprite = new Sprite { name = icon };
-            b.onClick.AddListener(Object.FindObjectOfType<AudioManager>().PlayButtonSound);
+            if (Object.FindObjectOfType<AudioManager>() is AudioManager audio) b.onClick.AddListener(audio.PlayButtonSound);
             return b;
         }
 

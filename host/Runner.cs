@@ -54,14 +54,13 @@ namespace Host
                 case "drag":
                     // One finger moves DX, DY pixels over one frame.
                     string[] d = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                    if (d.Length == 2 && float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
-                        && float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
+                    if (d.Length == 2 && Number(d[0], out float dx) && Number(d[1], out float dy))
                         Fingers(Finger(0, 0, dx, dy));
                     else output.WriteLine("drag takes DX DY");
                     break;
                 case "pinch":
                     // Two fingers 400 pixels apart: the first holds still, the second moves D pixels away from it (towards it when D < 0).
-                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float spread)) Fingers(Finger(0, -200, 0, 0), Finger(1, 200, spread, 0));
+                    if (Number(arg, out float spread)) Fingers(Finger(0, -200, 0, 0), Finger(1, 200, spread, 0));
                     else output.WriteLine("pinch takes D");
                     break;
                 case "key":
@@ -72,7 +71,7 @@ namespace Host
                     else output.WriteLine("no key " + (bad ?? arg));
                     break;
                 case "wait":
-                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
+                    if (Number(arg, out float s)) Wait(s);
                     else output.WriteLine("wait takes seconds");
                     break;
                 case "network":
@@ -95,6 +94,9 @@ namespace Host
                 default: output.WriteLine("unknown command " + words[0]); break;
             }
         }
+
+        /// <summary>A number as the commands write it (a point for decimals).</summary>
+        static bool Number(string s, out float v) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
 
         /// <summary>A finger X pixels right of the screen's centre that moved DX, DY to get where it is.</summary>
         static Touch Finger(int id, float x, float dx, float dy) => new Touch { fingerId = id, deltaPosition = new Vector2(dx, dy),
@@ -193,7 +195,7 @@ namespace Host
         void Slide(string arg)
         {
             int space = arg.LastIndexOf(' ');
-            if (space < 0 || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float v))
+            if (space < 0 || !Number(arg.Substring(space + 1), out float v))
             {
                 output.WriteLine("slide takes a name and a value");
                 return;

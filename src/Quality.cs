@@ -45,8 +45,9 @@ public class Quality : MonoBehaviour
 
     public void SedDefaultQuality()
     {
-        // This applies level 0 and shows its label.
-        QualitySettings.SetQualityLevel(0);
+        // This applies and saves level 0 and shows its label.
+        nowQuality = 0;
+        SetQuality(nowQuality);
         nowQualityText.text = Localizator.Localize(qualityParameters[0]);
     }
 

@@ -446,12 +446,15 @@ namespace Tests
         public void DefaultButtonResetsUnitsDensityAndQuality()
         {
             string[] p = RunFresh("tap SelectSettingsButton", "tap SpeedUnitsButton", "tap NextQuality", "tap DefaultButton",
-                "prefs", "scene", "tap BackwardButton", "scene");
+                "prefs", "scene", "tap BackwardButton", "scene", "tap SelectSettingsButton", "tap NextQuality", "scene");
             Assert.Contains("metric = 1\n", p[0]);
             Assert.Contains("Density = 2\n", p[0]);
             Assert.Contains("  DensityText: High\n", p[0]);
+            Assert.Contains("Quality = 0\n", p[0]);
             Assert.Contains("  QualityText: Fastest\n", p[0]);
             Assert.Contains("  TopSpeed: 80 km/h\n", p[1]);
+            // The next step goes on from the default.
+            Assert.Contains("  QualityText: Fast\n", p[2]);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ public class MyMusicVolumeBar : MonoBehaviour {
 		bar = GetComponent<Slider>();
 		bar.value = UserSettings.MusicVolume;
 
-		// Subscribed on Start and never removed.
+		// Subscribed on Start and removed on destroy.
 		UserSettings.MusicChanged += HandleMusicChanged;
 
 		// Whether music is enabled comes from the saved volume: any level above zero counts as on.
@@ -36,8 +36,8 @@ public class MyMusicVolumeBar : MonoBehaviour {
 	
 	  public void OnMusicButton_Click()
     {
-        // Tracks only this button's toggles; slider moves do not update it, so it can drift from
-        // UserSettings.MusicEnabled.
+        // Taken from UserSettings.MusicEnabled first, so slider moves and other buttons count too.
+        value = UserSettings.MusicEnabled;
         if (!value)
         {
             UserSettings.SetMusicEnabled(true);
@@ -94,5 +94,10 @@ public class MyMusicVolumeBar : MonoBehaviour {
         }
         // The new volume is pushed to the player after the enable state is settled.
         GlobalSoundController.Instance.ChangeMusicVolume();
+    }
+
+    void OnDestroy()
+    {
+        UserSettings.MusicChanged -= HandleMusicChanged;
     }
 }

@@ -17,7 +17,7 @@ public class MySoundVolumeBar : MonoBehaviour {
         bar = GetComponent<Slider>();
         bar.value = UserSettings.SoundVolume;
 
-        // Subscribed on Start and never removed.
+        // Subscribed on Start and removed on destroy.
         UserSettings.SoundChanged += HandleSoundChanged;
 
         // Whether sound is enabled comes from the saved volume: any level above zero counts as on.
@@ -35,8 +35,8 @@ public class MySoundVolumeBar : MonoBehaviour {
     
 	public void OnSoundButton_Click()
     {
-        // Tracks only this button's toggles; slider moves do not update it, so it can drift from
-        // UserSettings.SoundEnabled.
+        // Taken from UserSettings.SoundEnabled first, so slider moves and other buttons count too.
+        value = UserSettings.SoundEnabled;
         if (!value)
         {
             UserSettings.SetSoundEnabled(true);
@@ -94,5 +94,10 @@ public class MySoundVolumeBar : MonoBehaviour {
         }
         // The effects volume is applied after the enable state is settled.
         GlobalSoundController.Instance.ChangeEffectsVolume();
+    }
+
+    void OnDestroy()
+    {
+        UserSettings.SoundChanged -= HandleSoundChanged;
     }
 }

@@ -12,8 +12,7 @@ public class GUIController : MonoBehaviour
 
     void Proverka()
     {
-        // Length - 1 skips the final view, so it is never added to activeList.
-        for (int i = 0; i < disactiveViews.Length - 1; i++)
+        for (int i = 0; i < disactiveViews.Length; i++)
         {
             if (disactiveViews[i].gameObject.activeInHierarchy == true)
             {

@@ -46,6 +46,7 @@ public class Passengers_Density : MonoBehaviour {
     {
         // This stores index 2, the last of the three default entries, and shows its label.
         PlayerPrefsHelper.SetInt("Density", 2);
+        nowDensity = 2;
         nowDensityText.text = Localizator.Localize(densityParameters[2]);
     }
 

@@ -96,6 +96,7 @@ public class RewardController : MonoBehaviour
     void OnDisable()
     {
         AMEvents.Ad.RewardedVideo.Success -= succesRewardVideo;
+        AMEvents.Ad.RewardedVideo.Closed -= Closed;
         AMEvents.Ad.RewardedVideo.Ready -= readyReward;
 
     }

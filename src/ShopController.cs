@@ -513,7 +513,7 @@ public class ShopController : MonoBehaviour
         {
             if (CoreGame.SilverCoins >= _infoTrain.allTrainInfo[_selectionTrain.currentTrain].SilverPrice)
             {
-                Voronki.BuySilverTrain("TGV350", _infoTrain.allTrainInfo[_selectionTrain.currentTrain].SilverPrice.ToString());
+                Voronki.BuySilverTrain(_infoTrain.allTrainInfo[_selectionTrain.currentTrain].TrainName, _infoTrain.allTrainInfo[_selectionTrain.currentTrain].SilverPrice.ToString());
 
                 // This assigns a negative amount rather than subtracting, so the behaviour depends
                 // on CoreGame's setter.

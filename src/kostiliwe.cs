@@ -5,7 +5,7 @@ public class kostiliwe : MonoBehaviour {
 
 	public Text text;
 
-	private void Start()
+	private void OnEnable()
 	{
 		Upd();
 		CoreGame.UpgSilver += Upd;

@@ -40,6 +40,7 @@ public class SelectionTrainUI : MonoBehaviour {
 					BuyInappBtn.SetActive (true);
 					BuyInappPrice.text = Localizator.GetString ("Buy");
 				} else {
+					BuyBtn.SetActive (false);
 					NoInternetBuyButton.gameObject.SetActive (true);
 				}
 			} else if (_infoTrain.allTrainInfo [idTrain].SilverInApp == true) {
@@ -63,7 +64,7 @@ public class SelectionTrainUI : MonoBehaviour {
 			PlayerPrefsHelper.SetInt ("endTutor", 1);
 		}
 		// The tutorial always runs on train 0 whatever was selected.
-		if (tutorial == true) {
+		if (CoreGame.tutorial == true) {
 			CoreGame.SelectTrains = 0;
 		}
         CustomLevelLoader.LoadLevel(nextLevelLoad);

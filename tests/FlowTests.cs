@@ -32,6 +32,24 @@ namespace Tests
                 Assert.Contains("AllRacer = 2", second);
                 Assert.DoesNotContain("Exception", first + second);
             }
+            using (var play = new Play())
+            {
+                // The first play is the tutorial, on the first train even when another one is chosen.
+                File.WriteAllText(play.Prefs, "Express\ti\t1\ncurrentTrain\ti\t1\n");
+                Assert.Contains("currentTrain = 0", play.Run("tap PlayTrainButton", "prefs"));
+            }
+        }
+
+        [Fact]
+        public void J9_OfflineAStoreTrainAfterACoinTrainShowsOnlyTheNoConnectionButton()
+        {
+            using (var play = new Play())
+            {
+                string[] screens = Screens(play.Run("network off", "tap NextTrainButton", "tap NextTrainButton", "scene"));
+                Assert.Contains("  TrainName: Premium", screens[0]);
+                Assert.Contains("  NoInternetBuyText: Buy", screens[0]);
+                Assert.DoesNotContain("SilverPrice", screens[0]);
+            }
         }
 
         [Fact]
@@ -79,6 +97,10 @@ namespace Tests
                 Assert.StartsWith("scene Game", screens[3]);
                 Assert.Contains("currentTrain = 0", output);
                 Assert.DoesNotContain("Exception", output);
+
+                // Turned to the locked train before the intro ends, there is still no play button after it.
+                string early = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 1", "tap ChangeTrainButton", "wait 3", "scene");
+                Assert.DoesNotContain("PlayGameButton", Screens(early)[0]);
             }
         }
 

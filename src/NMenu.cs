@@ -124,16 +124,16 @@ public class NMenu : MonoBehaviour
 	public bool UseKeyboardEvents = true;
 	
 	/// <summary>
-	/// Returns true when the stored key Level_unlocked_&lt;n&gt; is above 0. A level with no stored
-	/// key reads as 0, giving false.
+	/// Returns true unless the stored key Level_unlocked_&lt;n&gt; is above 0. A level with no stored
+	/// key reads as 0, giving true until UnlockLevel sets it.
 	/// </summary>
 	public static bool isLevelLocked(int number)
 	{
-		return PlayerPrefsHelper.GetInt("Level_unlocked_"+number, 0)>0;
+		return PlayerPrefsHelper.GetInt("Level_unlocked_"+number, 0)<=0;
 	}
 	public static bool isLevelLocked(string name)
 	{
-		return PlayerPrefsHelper.GetInt("Level_unlocked_"+name, 0)>0;
+		return PlayerPrefsHelper.GetInt("Level_unlocked_"+name, 0)<=0;
 	}
 	
 	/// <summary>

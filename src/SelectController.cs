@@ -37,13 +37,14 @@ public class SelectController : MonoBehaviour
 		// The selection always resets to the first train on entry.
 		PlayerPrefs.SetInt("currentTrain", 0);
 		PlayerPrefs.Save();
-		// The play button is enabled after 3 seconds, giving the intro time to finish.
+		// The play button is enabled after 3 seconds, giving the intro time to finish, unless the
+		// locked second train is shown by then.
 		Invoke("ActivatePlay", 3f);
 	}
 
 	private void ActivatePlay()
 	{
-		PlayGameButton.enabled = true;
+		PlayGameButton.enabled = i > 0;
 	}
 
 	public void playscene()

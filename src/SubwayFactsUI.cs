@@ -53,7 +53,7 @@ public class SubwayFactsUI : MonoBehaviour
         while (Time.time < end)
         {
             // t goes from 0 to 1 over durationLerp. The loop can stop just before t reaches 1, so
-            // the final colour may not be set exactly.
+            // the final colours are set after it.
             t = (end - Time.time) / durationLerp;
             t = 1.0f - t;
 
@@ -61,5 +61,7 @@ public class SubwayFactsUI : MonoBehaviour
             Main.color = Color32.Lerp(startNum, finalMain, t);
             yield return null;
         }
+        Fact.color = finalFact;
+        Main.color = finalMain;
     }
 }

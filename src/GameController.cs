@@ -187,9 +187,9 @@ public class GameController : MonoBehaviour
 
                     route[route.Count - 1] += stationsForRandomStrings[1];
 
-                    // A second random stretch follows the intermediate station, so each middle
-                    // station sits between two stretches.
-                    for (j = 0; j < wayPartsBetweenStationsCountForRandom + Random.Range(-wayPartsBetweenStationsCountForRandom / 2, wayPartsBetweenStationsCountForRandom / 2 + 1); j++)
+                    // After the last intermediate station a second random stretch leads to the
+                    // last station, so one stretch lies between each two stations.
+                    for (j = 0; i == stationsCountForRandom - 3 && j < wayPartsBetweenStationsCountForRandom + Random.Range(-wayPartsBetweenStationsCountForRandom / 2, wayPartsBetweenStationsCountForRandom / 2 + 1); j++)
                     {
                         route[route.Count - 1] += wayPartsForRandomStrings[Random.Range(0, wayPartsForRandomStrings.Length)];
                     }

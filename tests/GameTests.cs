@@ -173,6 +173,24 @@ namespace Tests
         }
 
         [Fact]
+        public void J23_AStationMoreKeepsTheLegsBeforeIt()
+        {
+            // On seed 7 the clock starts at 12:00 and three stations are due at the last one at 14:10.
+            // Four stations begin the same way, one stretch between each two: their third is due then too.
+            string Due(int moreStations)
+            {
+                using (var game = new GamePlayer(7, ("stationCount", moreStations)))
+                {
+                    game.Play();
+                    string due = Value(game.Do("tap StartButton", "wait 129"), "TargetTime");
+                    game.End();
+                    return due;
+                }
+            }
+            Assert.Equal(new[] { "14:10", "14:10" }, new[] { Due(0), Due(1) });
+        }
+
+        [Fact]
         public void J24_TheStartWindowShowsTheRouteAndStartsTheClock()
         {
             using (var game = new GamePlayer())

@@ -311,9 +311,10 @@ public class TutorialScript : MonoBehaviour
             MoveLeftArrow();
         }
         // Armed after userTimer is loaded above, so FixedUpdate never reads a stale or zero timer
-        // and skips the step at once.
+        // and skips the step at once. The spent timer ends the step even when an arrow link has
+        // cleared the flag it raised.
         needUserTimer = true;
-        while (userActionFlag == false)
+        while (userActionFlag == false && needUserTimer)
         {
             yield return null;
         }
@@ -488,7 +489,8 @@ public class TutorialScript : MonoBehaviour
         speedSliderUIGO.SetActive(true);
         TrainController.Instance.needUserTeleport = true;
         UpArrowSpeed();
-        while (userActionFlag == false)
+        // Full throttle also ends the step when the arrow's restart has cleared the flag it raised.
+        while (userActionFlag == false && !TrainController.Instance.sliderTutorialFlag)
         {
             yield return null;
         }

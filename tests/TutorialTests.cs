@@ -74,6 +74,22 @@ namespace Tests
         }
 
         [Fact]
+        public void J36_AStepDoneAsItsArrowStartsOverEnds()
+        {
+            using (var game = new GamePlayer(false))
+            {
+                game.Play();
+                game.Do("tap WelcomeNextButton");
+                // The look's hold runs out, and then the lever reaches the top, in a frame where the
+                // step's arrow starts over.
+                Assert.Equal("Open the doors.", Value(game.Do("wait 0.02", "press GameCanvas", "wait 3", "release GameCanvas"), "OpenDoorsWindowText"));
+                game.Do("tap DoorsButton", "wait 11");
+                Assert.Equal("Become the conductor.", Value(game.Do("tap CloseDoorsButton", "wait 4.8", "slide SpeedSlider 1", "wait 1"), "ConductorWindowText"));
+                game.End();
+            }
+        }
+
+        [Fact]
         public void J36_AFailedStopIsTriedAgainFromTheLastStretch()
         {
             using (var game = new GamePlayer(false))

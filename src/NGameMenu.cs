@@ -207,6 +207,7 @@ public class NGameMenu : MonoBehaviour
 	void OnDestroy()
 	{
 		Unsubscribe();
+		AMEvents.Ad.RewardedVideo.Success -= OnCompleteReward;
 	}
 	
 	void OnApplicationPause(bool status)

@@ -136,6 +136,11 @@ public class ScoreController : MonoBehaviour
         checkAll();
     }
 
+    private void OnDestroy()
+    {
+        AMEvents.Ad.RewardedVideo.Ready -= GetReward;
+    }
+
     public void AddFine(int count)
     {
         CoreGame.FinesCount = count;
@@ -442,6 +447,7 @@ public class ScoreController : MonoBehaviour
             checkedTicketText.text = ((int)Mathf.Lerp(0, checkedTicket, t)).ToString();
             yield return null;
         }
+        checkedTicketText.text = checkedTicket.ToString();
         // A negative value means fewer tickets were checked than required; only an exact match is
         // green.
         shortageTicketText.text = (checkedTicket - needTicket).ToString();
@@ -470,6 +476,7 @@ public class ScoreController : MonoBehaviour
             fines_Text.text = ((int)Mathf.Lerp(0, CoreGame.FinesCount, t)).ToString();
             yield return null;
         }
+        fines_Text.text = CoreGame.FinesCount.ToString();
         StartCoroutine(LerpSilver());
     }
 

@@ -111,8 +111,7 @@ public class ProgressWay : MonoBehaviour
         if (updProgress != null)
             updProgress(_procent);
 
-        // A gap under 0.01 reports id 0. Under 0.03 and anything larger both report id 1,
-        // differing only in colour.
+        // A gap under 0.01 reports id 0, under 0.03 id 1, and anything larger id 2.
         if (Mathf.Abs(needProgressTransform.localScale.x - playerProgressTransform.localScale.x) < 0.01f)
         {
             playerProgressImage.color = new Color(128f / 255, 219f / 255, 99f / 255);
@@ -129,7 +128,7 @@ public class ProgressWay : MonoBehaviour
         {
             playerProgressImage.color = new Color(254f / 255, 90f / 255, 53f / 255);
             if (updColorProgress != null)
-                updColorProgress(1);
+                updColorProgress(2);
         }
     }
 

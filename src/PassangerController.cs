@@ -175,11 +175,11 @@ public class PassangerController : MonoBehaviour
 
 	/// <summary>
 	/// Passengers riding to the final station never pass back through a door, so they are scored
-	/// here instead of in OnTriggerEnter. A passenger flagged as stranded is excluded.
+	/// here instead of in OnTriggerEnter. A passenger flagged as stranded, or not in the train, is excluded.
 	/// </summary>
 	public void LastStation()
 	{
-		if (arrivalStantionID == TrainController.Instance.stationParts.Count - 1 && !nuIobana)
+		if (arrivalStantionID == TrainController.Instance.stationParts.Count - 1 && !nuIobana && isInsideTrain)
 		{
 			ScoreController.Instance.transportedPassangers++;
 			if (GameController.Instance.debug)
@@ -219,6 +219,7 @@ public class PassangerController : MonoBehaviour
 			animControl.SetFloat("Forward", 0f);
 			state = PassangerState.nuIobanaIdle;
 			nuIobana = true;
+			currentInterior.freeSitPoints.Add(currentSitPoint);
 			if (GameController.Instance.debug)
 			{
 				redMarker.SetActive(value: true);
@@ -261,6 +262,7 @@ public class PassangerController : MonoBehaviour
 			}
 			else
 			{
+				Interior_Controller leftInterior = currentInterior;
 				SetDestination();
 				if (currentSitPoint != null)
 				{
@@ -275,7 +277,7 @@ public class PassangerController : MonoBehaviour
 				}
 				else
 				{
-					currentInterior.passangers.Remove(this);
+					leftInterior.passangers.Remove(this);
 					TrainController.Instance.passagersInTrain = -1;
 					Object.Destroy(base.gameObject);
 				}
@@ -493,7 +495,7 @@ public class PassangerController : MonoBehaviour
 			// The first door contact on the way in moves the passenger from the station's list to
 			// the interior's and parents it to the wagon. Disabling the collider stops the same
 			// door from triggering again.
-			if (state == PassangerState.goSitDown || state == PassangerState.goTamburInside || !isInsideTrain)
+			if ((state == PassangerState.goSitDown || state == PassangerState.goTamburInside) && !isInsideTrain)
 			{
 				thisColsider.enabled = false;
 				isInsideTrain = true;

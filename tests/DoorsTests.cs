@@ -131,6 +131,25 @@ namespace Tests
         }
 
         [Fact]
+        public void J28_DoorsClosedEarlyOnAFullTrainLeaveNoOneStandingWithoutASeat()
+        {
+            // 50 passengers a station for the train's 48 seats: two seconds after the doors open at
+            // the middle station more have got on than off (at this seed), so some who get off there are still inside.
+            using (var game = new GamePlayer(4, ("Density", 2)))
+            {
+                game.Play();
+                game.Do("tap StartButton", "tap DoorsButton", "wait 40", "tap CloseDoorsButton", "wait 2");
+                NextStation(game);
+                Assert.True(Number(game.Do("tap DoorsButton", "wait 2", "tap CloseDoorsButton"), "TrainPassengers") > 48);
+                // Those carried past their stop with no seat left are gone, and the departure still asks the new fare dodgers for tickets.
+                string screen = game.Do("wait 2");
+                Assert.Equal("48", Value(screen, "TrainPassengers"));
+                Assert.Equal("10", Value(screen, "NeedTickets"));
+                game.End();
+            }
+        }
+
+        [Fact]
         public void J29_TheConductorWalksThroughTheWagonsAndBackToTheCab()
         {
             using (var game = new GamePlayer())

@@ -25,6 +25,6 @@ public class PassangerCanvasLook : MonoBehaviour
             }
         }
         else
-            transform.rotation = Quaternion.LookRotation(-konduktorCamera.transform.forward, konduktorCamera.transform.up);
+            transform.rotation = Quaternion.LookRotation(konduktorCamera.transform.forward, konduktorCamera.transform.up);
     }
 }

@@ -36,9 +36,8 @@ public class PassangerWalk : MonoBehaviour
 	{
 		if (worker.remainingDistance < 1f)
 		{
-			// Casting a float range to int gives indices 0..Length-1, except in the rare case
-			// where Random.Range returns exactly Length.
-			num = (int)Random.Range(0f, walkPoints.Length);
+			// The int range leaves out its maximum, so the index is 0..Length-1.
+			num = Random.Range(0, walkPoints.Length);
 			worker.SetDestination(walkPoints[num].position);
 		}
 		if (!StationController.Instance.isDrsOpn && StationController.Instance.maincamera.gameObject.activeInHierarchy)

@@ -152,7 +152,7 @@ public class StationController : MonoBehaviour
             pos.y = RespPoint.position.y;
             it.transform.position = pos;
             // Only the yaw is random, from 0 to 358 degrees.
-            it.transform.rotation = Quaternion.Euler(RespPoint.localRotation.x, Random.Range(0, 359), RespPoint.localRotation.z);
+            it.transform.rotation = Quaternion.Euler(RespPoint.localEulerAngles.x, Random.Range(0, 359), RespPoint.localEulerAngles.z);
             it.transform.SetParent(RespPoint.transform);
             
             it.allInter = allInter;

@@ -245,6 +245,7 @@ public class WayPart : MonoBehaviour {
           center.localPosition = new Vector3(ux, 0, uy);
           // находим длину пути по дуге
           wayPartLengthForward = Mathf.PI * (firstPointForward.localPosition - center.localPosition).magnitude * Vector3.Angle((firstPointForward.localPosition - center.localPosition), (lastPointForward.localPosition - center.localPosition)) / 180;
+          wayPartLengthBackward = Mathf.PI * (firstPointBackward.localPosition - center.localPosition).magnitude * Vector3.Angle((firstPointBackward.localPosition - center.localPosition), (lastPointBackward.localPosition - center.localPosition)) / 180;
           break;
 
         // третий тип блока пути - дуга в вертикальной плоскости
@@ -374,7 +375,7 @@ public class WayPart : MonoBehaviour {
       {
         pass.transform.position = GetRandomPointOnStation();
 
-        pass.transform.rotation = Quaternion.Euler(transform.rotation.x, Random.Range(0f, 360f), transform.rotation.z);
+        pass.transform.rotation = Quaternion.Euler(transform.eulerAngles.x, Random.Range(0f, 360f), transform.eulerAngles.z);
 
         pass.gameObject.transform.SetParent(gameObject.transform);
         pass.state = PassangerController.PassangerState.idle;

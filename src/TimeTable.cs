@@ -166,20 +166,18 @@ public class TimeTable : MonoBehaviour
     }
     public bool ToEarly(int interval)
     {
-        endTime = System.DateTime.Now.AddMinutes(interval);
-        if (System.DateTime.Now < endTime) return true;
+        if (nowTime < endTime.AddMinutes(-interval)) return true;
         else return false;
     }
     public bool ToLate(int interval)
     {
-        endTime = System.DateTime.Now.AddMinutes(interval);
-        if (System.DateTime.Now >= endTime) return true;
+        if (nowTime >= endTime.AddMinutes(interval)) return true;
         else return false;
     }
 
     public void CheckTime()
     {
-        if (System.DateTime.Now.Minute < endTime.Minute)
+        if (nowTime < endTime)
         {
             timeGo = false;
         }

@@ -160,7 +160,7 @@ namespace Tests
                 // Twice too fast in the curves: two fines, none from the run before.
                 Assert.Equal("2", Value(result, "Fines"));
                 Assert.Equal("star", Value(result, "Star1"));
-                // The oncoming train ran past on the other track.
+                // The oncoming train ran past on the other track, the way it faces.
                 Assert.Contains("VZHHHHHHHHHHH", game.Log);
                 game.End();
             }

@@ -61,12 +61,12 @@ namespace Host
             tile.WayPoints[0].GetComponent<itemWay>().first = true;
             var g = tile.gameObject;
 
-            // The oncoming train on the other track, and the trigger that may send it. Its model is
-            // turned within it, so that the way it runs and the way it faces agree.
+            // The oncoming train on the other track, facing the way it runs (back along the tile),
+            // and the trigger that may send it.
             var oncoming = Obj("OncomingTrain", g.T(), false);
             oncoming.T().localPosition = new Vector3(4, 0, 60);
-            oncoming.T().localRotation = Quaternion.Euler(0, 90, 0);
-            Obj("OncomingModel", oncoming.T()).T().localRotation = Quaternion.Euler(0, 90, 0);
+            oncoming.T().localRotation = Quaternion.Euler(0, 180, 0);
+            Obj("OncomingModel", oncoming.T());
             var run = oncoming.AddComponent<TranslateForvard>();
             var whoosh = oncoming.AddComponent<BoxCollider>();
             whoosh.isTrigger = true;

@@ -235,7 +235,7 @@ public class TileBlock : MonoBehaviour {
             else
             {
                 tPoint.gameObject.GetComponent<itemWay>().tb = this.gameObject.GetComponent<TileBlock>();
-                if (WayPoints.Count == 0)
+                if (WayPoints.Count == WayObj.transform.childCount - 1)
                 {
                     tPoint.gameObject.GetComponent<itemWay>().first = true;
                 }
@@ -244,8 +244,8 @@ public class TileBlock : MonoBehaviour {
             WayPoints.Add(tPoint);
         }
 
-        // The reversed order runs from the last child to the first; no first or last flags are set
-        // here.
+        // The reversed order runs from the last child to the first, which is flagged first above;
+        // no last flag is set here.
         WayPoints.Reverse();
         CDebug.Log($"Реверс выполнен.");
     }

@@ -211,7 +211,7 @@ public class TrainEngineRelease : MonoBehaviour
             if (Slider.value > 0.01f)
                 speed = Mathf.Lerp(speed, maxSpeed * Slider.value, Time.deltaTime * userAcceleration);
             else
-                speed = Mathf.Lerp(speed, maxSpeed * Slider.value, Time.deltaTime * (userDrag + ((maxSpeed - speed) / maxSpeed) * (1 - userDrag)));
+                speed = Mathf.Lerp(speed, maxSpeed * Slider.value, Time.deltaTime * (userDrag + (speed / maxSpeed) * (1 - userDrag)));
             
             // checkedStantion makes each station's stop count only once; it is set before scoring
             // so later frames skip this block.
@@ -320,7 +320,7 @@ public class TrainEngineRelease : MonoBehaviour
         t = targ.position - tr.position;
         if (fixY)
         {
-            t.y = fixedY;
+            t.y = 0;
         }
 
         toRot = Quaternion.LookRotation(t);

@@ -227,7 +227,7 @@ public class WayController : MonoBehaviour
             {
                 countLinear = 0;
 
-                if (turnTunnel is List<TileBlock>)
+                if (turnTunnel.Count > 0)
                 {
                     int rnd = UnityEngine.Random.Range(0, turnTunnel.Count);
 

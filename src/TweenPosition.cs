@@ -25,9 +25,8 @@ public class TweenPosition : MonoBehaviour
 		{
 			if (this.factor <= 1f)
 			{
-				// Slerp treats the ends as directions from the parent's origin, so the path arcs.
-				// (1,0,0) to (0,1,0) passes (0.71,0.71,0) halfway, not (0.5,0.5,0).
-				this.CurTransform.localPosition = Vector3.Slerp(this.m_From, this.m_To, this.Curve.Evaluate(this.factor));
+				// Lerp moves straight between the ends: (1,0,0) to (0,1,0) passes (0.5,0.5,0) halfway.
+				this.CurTransform.localPosition = Vector3.Lerp(this.m_From, this.m_To, this.Curve.Evaluate(this.factor));
 				// Inside FixedUpdate, Time.deltaTime returns the fixed step.
 				this.factor += Time.deltaTime * this.Speed;
 			}
@@ -37,6 +36,7 @@ public class TweenPosition : MonoBehaviour
 				{
 				case TweenPosition.Styles.Once:
 					base.enabled = false;
+					this.OnFineshed.Invoke();
 					break;
 				case TweenPosition.Styles.Loop:
 					this.factor = 0f;
@@ -56,7 +56,7 @@ public class TweenPosition : MonoBehaviour
 		{
 			if (this.factor <= 1f)
 			{
-				this.CurTransform.localPosition = Vector3.Slerp(this.m_From, this.m_To, this.Curve.Evaluate(this.factor));
+				this.CurTransform.localPosition = Vector3.Lerp(this.m_From, this.m_To, this.Curve.Evaluate(this.factor));
 				this.factor += Time.deltaTime * this.Speed;
 			}
 			else
@@ -65,6 +65,7 @@ public class TweenPosition : MonoBehaviour
 				{
 				case TweenPosition.Styles.Once:
 					base.enabled = false;
+					this.OnFineshed.Invoke();
 					break;
 				case TweenPosition.Styles.Loop:
 					this.factor = 0f;
@@ -84,7 +85,7 @@ public class TweenPosition : MonoBehaviour
 		{
 			if (this.factor <= 1f)
 			{
-				this.CurTransform.localPosition = Vector3.Slerp(this.m_From, this.m_To, this.Curve.Evaluate(this.factor));
+				this.CurTransform.localPosition = Vector3.Lerp(this.m_From, this.m_To, this.Curve.Evaluate(this.factor));
 				this.factor += Time.deltaTime * this.Speed;
 			}
 			else
@@ -93,6 +94,7 @@ public class TweenPosition : MonoBehaviour
 				{
 				case TweenPosition.Styles.Once:
 					base.enabled = false;
+					this.OnFineshed.Invoke();
 					break;
 				case TweenPosition.Styles.Loop:
 					this.factor = 0f;

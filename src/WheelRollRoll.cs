@@ -44,7 +44,7 @@ public class WheelRollRoll : MonoBehaviour {
 
     if (isAnimator)
     {
-      if (wheelAnim.enabled)
+      if (wheelAnim.enabled || TrainController.Instance == null)
       {
 
 

@@ -67,6 +67,8 @@ public class TrainSound : MonoBehaviour
                 Crowd.mute = true;
                 OverSpeed.mute = true;
                 Fine.mute = true;
+                Horn.mute = true;
+                Doors.mute = true;
             }
             else
             {
@@ -88,6 +90,8 @@ public class TrainSound : MonoBehaviour
                 OverSpeed.volume = UserSettings.SoundVolume;
                 Fine.mute = false;
                 Fine.volume = UserSettings.SoundVolume;
+                Horn.mute = false;
+                Doors.mute = false;
             }
 
             MusicFadeSpeed();
@@ -98,6 +102,8 @@ public class TrainSound : MonoBehaviour
             source.mute = true;
             OverSpeed.mute = true;
             Fine.mute = true;
+            Horn.mute = true;
+            Doors.mute = true;
             Music.mute = true;
         }
     }

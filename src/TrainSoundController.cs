@@ -110,10 +110,10 @@ public class TrainSoundController : MonoBehaviour {
                         if (TrainController.Instance.speed > TrainController.Instance.maxSpeed * velocityMaxShareForBreakSound) {
                             BreakSounds[k].volume = Mathf.Lerp(BreakSounds[k].volume, 1f, Time.deltaTime * speedOfBrakeVolumeFade);
                         } else {
-                            // Below the threshold the faded volume is scaled by speed. Example
-                            // with share 0.05 and maxSpeed 50: threshold 2.5, speed 1.25 scales
-                            // volume by 0.5.
-                            BreakSounds[k].volume = Mathf.Lerp(BreakSounds[k].volume, 1f, Time.deltaTime * speedOfBrakeVolumeFade) * TrainController.Instance.speed / (TrainController.Instance.maxSpeed * velocityMaxShareForBreakSound);
+                            // Below the threshold the volume fades toward a level scaled by speed.
+                            // Example with share 0.05 and maxSpeed 50: threshold 2.5, speed 1.25
+                            // gives 0.5.
+                            BreakSounds[k].volume = Mathf.Lerp(BreakSounds[k].volume, TrainController.Instance.speed / (TrainController.Instance.maxSpeed * velocityMaxShareForBreakSound), Time.deltaTime * speedOfBrakeVolumeFade);
                         }
                     }
                 }

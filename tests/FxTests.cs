@@ -150,7 +150,8 @@ namespace Tests
                 game.Do("tap StartButton", "wait 1");
                 game.End();
                 // One train sound: each of its sources is muted once.
-                Assert.Equal(new[] { "Audio EngineSound: muted", "Audio Crowd: muted", "Audio OverSpeed: muted", "Audio Fine: muted", "Audio DriveMusic: muted" },
+                Assert.Equal(new[] { "Audio EngineSound: muted", "Audio Crowd: muted", "Audio OverSpeed: muted", "Audio Fine: muted",
+                    "Audio SignalHorn: muted", "Audio Doors: muted", "Audio DriveMusic: muted" },
                     game.Log.Where(l => l.EndsWith(": muted")));
                 Assert.DoesNotContain("Audio DriveMusic: play, volume 1.0", game.Log);
             }

@@ -17,12 +17,12 @@ public class AutoInstateVar : MonoBehaviour
 	public Konductor konductor;
 	public LightTrain currentTrainLights;
 
-	private void Awake()
+	private void OnEnable()
 	{
         Debug.Log("AutoInstateVar Awake");
 
-        // Listeners are added in Awake but removed in OnDisable, so after a disable and re-enable
-        // they are not registered again.
+        // Listeners are added on each enable and removed in OnDisable, so a disabled train does
+        // not answer.
         EventAgregator.AddListener("StationControllerInstance", StationControllerInstance);
 		EventAgregator.AddListener("RouteControllerInstance", RouteControllerInstance);
 		EventAgregator.AddListener("TrainEngineInstance", TrainEngineInstance);

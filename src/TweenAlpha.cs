@@ -7,7 +7,7 @@ using UnityEngine;
 [RequireComponent(typeof(CanvasGroup))]
 public class TweenAlpha : MonoBehaviour
 {
-	private void Start()
+	private void Awake()
 	{
 		this.CurColor = base.GetComponent< CanvasGroup >();
 		this.m_From = this.From;

@@ -82,9 +82,7 @@ public static class Utils
 			var a = (position - x.position).sqrMagnitude;
 			var b = (position - y.position).sqrMagnitude;
 			
-			// Rounding up the float difference makes any positive gap under 1 compare as greater,
-			// while negative gaps above -1 round to 0 and compare as equal.
-			return Mathf.CeilToInt(a - b);
+			return a.CompareTo(b);
 		}
 	}
 }

@@ -129,31 +129,14 @@ public static class UserSettings
     }
 
     /// <summary>
-    /// The volume bars subscribe in Start and never unsubscribe, so handlers of bars from an
-    /// earlier scene are skipped (and dropped) once their objects are destroyed.
+    /// The volume bars subscribe in Start and unsubscribe on destroy.
     /// </summary>
     static void Raise(bool music)
     {
         Action handlers = music ? MusicChanged : SoundChanged;
-        if (handlers == null)
+        if (handlers != null)
         {
-            return;
-        }
-        foreach (Delegate d in handlers.GetInvocationList())
-        {
-            Action handler = (Action)d;
-            if (!EventAgregator.IsDestroyed(handler))
-            {
-                handler();
-            }
-            else if (music)
-            {
-                MusicChanged -= handler;
-            }
-            else
-            {
-                SoundChanged -= handler;
-            }
+            handlers();
         }
     }
 }

@@ -27,8 +27,8 @@ namespace LANVILIN
         }
 
         /// <summary>
-        /// Holds the last source passed to AdsShow so the close event can report it; stays null
-        /// until the first show.
+        /// Holds the last source passed to AdsShow so the close event can report it; null until a
+        /// show with a source, and again once its close is logged.
         /// </summary>
         private static string AdsSource = null;
         /// <summary>
@@ -47,6 +47,7 @@ namespace LANVILIN
                 { "source", AdsSource }
             };
             EventManager.LogEvent("ads.close", eventParameters);
+            AdsSource = null;
         }
 
         public static void AdsShow(string source, bool isCommercial)

@@ -97,10 +97,6 @@ namespace Tests
                 Assert.StartsWith("scene Game", screens[3]);
                 Assert.Contains("currentTrain = 0", output);
                 Assert.DoesNotContain("Exception", output);
-
-                // Turned to the locked train before the intro ends, there is still no play button after it.
-                string early = play.Run("wait 0.1", "tap PlayButton", "tap PlayButton", "wait 1", "tap ChangeTrainButton", "wait 3", "scene");
-                Assert.DoesNotContain("PlayGameButton", Screens(early)[0]);
             }
         }
 

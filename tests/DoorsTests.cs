@@ -66,7 +66,7 @@ namespace Tests
         static int Icons(string screen) => Regex.Matches(screen, "^  TicketIcon: ", RegexOptions.Multiline).Count;
 
         [Fact]
-        public void J28_PassengersBoardAtTheirStationAndLeaveAtTheirs()
+        public void PassengersBoardAtTheirStationAndLeaveAtTheirs()
         {
             using (var game = new GamePlayer())
             {
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J28_DoorsClosedEarlyLeaveTheRestBehindAndSetTheDepartureTime()
+        public void DoorsClosedEarlyLeaveTheRestBehindAndSetTheDepartureTime()
         {
             using (var game = new GamePlayer())
             {
@@ -131,7 +131,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J28_DoorsClosedEarlyOnAFullTrainLeaveNoOneStandingWithoutASeat()
+        public void DoorsClosedEarlyOnAFullTrainLeaveNoOneStandingWithoutASeat()
         {
             // 50 passengers a station for the train's 48 seats: two seconds after the doors open at
             // the middle station more have got on than off (at this seed), so some who get off there are still inside.
@@ -150,7 +150,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29_TheConductorWalksThroughTheWagonsAndBackToTheCab()
+        public void TheConductorWalksThroughTheWagonsAndBackToTheCab()
         {
             using (var game = new GamePlayer())
             {
@@ -180,7 +180,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J30_TheConductorChecksAFareDodgersTicket()
+        public void TheConductorChecksAFareDodgersTicket()
         {
             using (var game = new GamePlayer())
             {
@@ -209,7 +209,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J30_EachFareDodgerCountsOnceAndAStampedTicketStaysChecked()
+        public void EachFareDodgerCountsOnceAndAStampedTicketStaysChecked()
         {
             using (var game = new GamePlayer())
             {

@@ -15,7 +15,7 @@ namespace Tests
         static void Saved(Play play, string key, int value) { File.WriteAllText(play.Prefs, key + "\ti\t" + value + "\n"); }
 
         [Fact]
-        public void J20_FirstPlayIsTheTutorialThenEachPlayGoesThroughLoadingToGameAndCountsARun()
+        public void FirstPlayIsTheTutorialThenEachPlayGoesThroughLoadingToGameAndCountsARun()
         {
             using (var play = new Play())
             {
@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_OfflineAStoreTrainAfterACoinTrainShowsOnlyTheNoConnectionButton()
+        public void OfflineAStoreTrainAfterACoinTrainShowsOnlyTheNoConnectionButton()
         {
             using (var play = new Play())
             {
@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_LoadingShowsTheNextFactWhileTheBarFillsAndAfterTheSixthStartsAgain()
+        public void LoadingShowsTheNextFactWhileTheBarFillsAndAfterTheSixthStartsAgain()
         {
             using (var play = new Play())
             {
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22_TwoTrainSelectPlaysTheFirstTrainOnlyOnceTheIntroEndsAndNotTheLockedOne()
+        public void TwoTrainSelectPlaysTheFirstTrainOnlyOnceTheIntroEndsAndNotTheLockedOne()
         {
             using (var play = new Play())
             {

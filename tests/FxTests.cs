@@ -27,7 +27,7 @@ namespace Tests
         static string[] CamerasOn(GamePlayer game) => game.Log.Where(l => l.StartsWith("Camera ") && l.EndsWith(": on")).ToArray();
 
         [Fact]
-        public void J37_TheCameraButtonSwitchesBetweenTheCabAndTheOutsideView()
+        public void TheCameraButtonSwitchesBetweenTheCabAndTheOutsideView()
         {
             using (var game = new GamePlayer())
             {
@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J37_AtAStationTheCameraButtonGoesThroughTheStationsThenTheCarriagesCamerasAndADragOrbits()
+        public void AtAStationTheCameraButtonGoesThroughTheStationsThenTheCarriagesCamerasAndADragOrbits()
         {
             using (var game = new GamePlayer())
             {
@@ -64,7 +64,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J37_APinchMovesTheStationsOrbitCameraNoFartherThanTenMetresNorNearerThanHalfAMetre()
+        public void APinchMovesTheStationsOrbitCameraNoFartherThanTenMetresNorNearerThanHalfAMetre()
         {
             using (var game = new GamePlayer())
             {
@@ -78,7 +78,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J38_TheLightsButtonTurnsTheHeadlightOnAndOffAndTheCabShowsSpeedAndProgress()
+        public void TheLightsButtonTurnsTheHeadlightOnAndOffAndTheCabShowsSpeedAndProgress()
         {
             using (var game = new GamePlayer())
             {
@@ -100,7 +100,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J39_MusicEngineButtonsDoorsTootHornWayBrakeAndTheCrashAreHeard()
+        public void MusicEngineButtonsDoorsTootHornWayBrakeAndTheCrashAreHeard()
         {
             using (var game = new GamePlayer())
             {
@@ -128,7 +128,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J39_PauseMutesTheTrainResumeBringsItBackTheResultIsHeardAndSoundOffMutesItAll()
+        public void PauseMutesTheTrainResumeBringsItBackTheResultIsHeardAndSoundOffMutesItAll()
         {
             using (var game = new GamePlayer())
             {
@@ -158,7 +158,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J40_SpeedWidensTheViewAndBringsWindSteamAndSmokeAndTheEmergencyBrakeSparks()
+        public void SpeedWidensTheViewAndBringsWindSteamAndSmokeAndTheEmergencyBrakeSparks()
         {
             // The Express is the steam train.
             using (var game = new GamePlayer(("currentTrain", 1), ("Express", 1)))
@@ -177,7 +177,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J41_TheOncomingTrainsLightsShowWhenItComesNearAndHideWhenItHasPassed()
+        public void TheOncomingTrainsLightsShowWhenItComesNearAndHideWhenItHasPassed()
         {
             using (var game = new GamePlayer())
             {
@@ -196,7 +196,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J42_TheDebugPanelResetsTheTrainToTheFirstStationAndExitsTheGame()
+        public void TheDebugPanelResetsTheTrainToTheFirstStationAndExitsTheGame()
         {
             using (var play = new Play { Options = "--debug" })
             {

@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J43_TheTrackStreamsAheadAndTheTrainFollowsItToTheNextStation()
+        public void TheTrackStreamsAheadAndTheTrainFollowsItToTheNextStation()
         {
             using (var game = new GamePlayer())
             {
@@ -50,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J44_TheThrottleDrivesTheClocksRunAndAStopInTheMiddleOfTheZoneEarnsAQuarter()
+        public void TheThrottleDrivesTheClocksRunAndAStopInTheMiddleOfTheZoneEarnsAQuarter()
         {
             using (var game = new GamePlayer())
             {
@@ -78,7 +78,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J38_TheCabLampsGoRedOnOverspeedAndBackTheProgressLampsChangeTheDisplayShowsSpeedAndProgress()
+        public void TheCabLampsGoRedOnOverspeedAndBackTheProgressLampsChangeTheDisplayShowsSpeedAndProgress()
         {
             using (var game = new GamePlayer())
             {
@@ -102,7 +102,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J45_AtAStationThePassengersBoardAndTheDoorsLetTheTrainGo()
+        public void AtAStationThePassengersBoardAndTheDoorsLetTheTrainGo()
         {
             using (var game = new GamePlayer())
             {
@@ -130,7 +130,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J46_TheTicketAnOncomingTrainAndTheLastStopEndTheRunWithTheResult()
+        public void TheTicketAnOncomingTrainAndTheLastStopEndTheRunWithTheResult()
         {
             // The oncoming train comes on a coin toss at the tunnel's trigger; with seed 3 it comes.
             using (var game = new GamePlayer(3))

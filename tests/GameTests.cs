@@ -141,7 +141,7 @@ namespace Tests
     public class GameTests
     {
         [Fact]
-        public void J23_TheRouteIsBuiltAndTheChosenTrainSpawned()
+        public void TheRouteIsBuiltAndTheChosenTrainSpawned()
         {
             using (var game = new GamePlayer(("currentTrain", 1), ("Express", 1)))
             {
@@ -157,7 +157,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J23_RoutesGrowWithTheRunsDone()
+        public void RoutesGrowWithTheRunsDone()
         {
             // After five finished routes the way count starts again and one station is added.
             using (var game = new GamePlayer(("wayCount", 5), ("stationCount", 1)))
@@ -173,7 +173,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J23_AStationMoreKeepsTheLegsBeforeIt()
+        public void AStationMoreKeepsTheLegsBeforeIt()
         {
             // On seed 7 the clock starts at 12:00 and three stations are due at the last one at 14:10.
             // Four stations begin the same way, one stretch between each two: their third is due then too.
@@ -191,7 +191,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24_TheStartWindowShowsTheRouteAndStartsTheClock()
+        public void TheStartWindowShowsTheRouteAndStartsTheClock()
         {
             using (var game = new GamePlayer())
             {
@@ -208,7 +208,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J25_TheSliderDrivesTheTrain()
+        public void TheSliderDrivesTheTrain()
         {
             using (var game = new GamePlayer())
             {
@@ -228,7 +228,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J25_SpeedsShowInMilesWhenChosen()
+        public void SpeedsShowInMilesWhenChosen()
         {
             using (var game = new GamePlayer(("metric", 0)))
             {
@@ -239,7 +239,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J26_TheTimetableAndTheBarsFollowTheRun()
+        public void TheTimetableAndTheBarsFollowTheRun()
         {
             using (var game = new GamePlayer())
             {
@@ -264,7 +264,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J27_AStopOnTheMarkIsPerfect()
+        public void AStopOnTheMarkIsPerfect()
         {
             using (var game = new GamePlayer())
             {
@@ -281,7 +281,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J27_RoughAndGoodStopsAndTheirFines()
+        public void RoughAndGoodStopsAndTheirFines()
         {
             using (var game = new GamePlayer())
             {
@@ -299,7 +299,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J27_MissedStationsCostFiveFinesEachAndTheLastEndsTheRun()
+        public void MissedStationsCostFiveFinesEachAndTheLastEndsTheRun()
         {
             using (var game = new GamePlayer())
             {
@@ -326,7 +326,7 @@ namespace Tests
     public class GameEndTests
     {
         [Fact]
-        public void J31_OverspeedOnACurveDerailsAndTheRunIsLost()
+        public void OverspeedOnACurveDerailsAndTheRunIsLost()
         {
             using (var game = new GamePlayer())
             {
@@ -350,7 +350,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J32_TheEndOfTheRunShowsTheResultAndAddsTheCoins()
+        public void TheEndOfTheRunShowsTheResultAndAddsTheCoins()
         {
             using (var game = new GamePlayer(("Coins", 100)))
             {
@@ -392,7 +392,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J33_TheRewardedVideoDoublesTheReward()
+        public void TheRewardedVideoDoublesTheReward()
         {
             using (var game = new GamePlayer())
             {
@@ -409,7 +409,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J34_PauseStopsTheClockUntilResume()
+        public void PauseStopsTheClockUntilResume()
         {
             using (var game = new GamePlayer())
             {
@@ -430,7 +430,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J34_RestartAndMenuLeaveTheRun()
+        public void RestartAndMenuLeaveTheRun()
         {
             using (var game = new GamePlayer())
             {
@@ -447,7 +447,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J35_TheNextLevelButtonLoadsTheOlderLevel()
+        public void TheNextLevelButtonLoadsTheOlderLevel()
         {
             using (var game = new GamePlayer())
             {

@@ -1,4 +1,4 @@
-// Scene "menu": one test a job (J1-J18 of JOBS.md), played through the host, then the rules and
+// Scene "menu": one test a job, played through the host, then the rules and
 // error paths those jobs rest on.
 using System;
 using System.IO;
@@ -50,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_StartBringsBackTheSavedCoinsTrainAndSettings()
+        public void StartBringsBackTheSavedCoinsTrainAndSettings()
         {
             using (var play = new Play())
             {
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_SettingsAndServicesPanelsAndBack()
+        public void SettingsAndServicesPanelsAndBack()
         {
             using (var play = new Play())
             {
@@ -94,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_MusicVolumeAndOnOffSetTheMixerAndAreSaved()
+        public void MusicVolumeAndOnOffSetTheMixerAndAreSaved()
         {
             using (var play = new Play())
             {
@@ -112,7 +112,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_SoundVolumeAndOnOffSetTheMixerAndAreSaved()
+        public void SoundVolumeAndOnOffSetTheMixerAndAreSaved()
         {
             using (var play = new Play())
             {
@@ -130,7 +130,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_SpeedUnitsChangeTheTrainCardAndAreSaved()
+        public void SpeedUnitsChangeTheTrainCardAndAreSaved()
         {
             using (var play = new Play())
             {
@@ -150,7 +150,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_PassengerDensitySteps()
+        public void PassengerDensitySteps()
         {
             string[] p = RunFresh("tap SelectSettingsButton", "scene", "tap NextDensity", "prefs", "scene",
                 "tap PrevDensity", "tap PrevDensity", "prefs", "scene");
@@ -162,7 +162,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_QualitySteps()
+        public void QualitySteps()
         {
             string[] p = RunFresh("tap SelectSettingsButton", "scene", "tap NextQuality", "tap NextQuality", "tap NextQuality", "prefs", "scene",
                 "tap PrevQuality", "tap PrevQuality", "tap PrevQuality", "tap PrevQuality", "prefs", "scene");
@@ -174,7 +174,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_ShadowsToggleSwitchesTheLight()
+        public void ShadowsToggleSwitchesTheLight()
         {
             string[] p = RunFresh("tap SelectSettingsButton", "tap ShadowsToggle", "scene", "tap ShadowsToggle", "scene");
             Assert.Contains("Light DirectionalLight: shadows None", p[0]);
@@ -183,7 +183,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_BrowseTrainsShowsEachCardAndItsButtons()
+        public void BrowseTrainsShowsEachCardAndItsButtons()
         {
             using (var play = new Play())
             {
@@ -205,7 +205,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_LookInsideSwitchesToTheTrainsCameraADragTurnsItAndBack()
+        public void LookInsideSwitchesToTheTrainsCameraADragTurnsItAndBack()
         {
             string[] p = RunFresh("tap InsideButton", "drag 100 50", "scene", "tap OutsideButton", "scene");
             Assert.Contains("  camera CarriageCamera0: yaw 20, pitch 10,", p[0]);
@@ -217,7 +217,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_BuyATrainWithCoins()
+        public void BuyATrainWithCoins()
         {
             using (var play = new Play())
             {
@@ -238,7 +238,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_BuyingForMoneyIsRefusedByTheStoreAndUnlocksNothing()
+        public void BuyingForMoneyIsRefusedByTheStoreAndUnlocksNothing()
         {
             using (var play = new Play())
             {
@@ -266,7 +266,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_RestoreFindsNothing()
+        public void RestoreFindsNothing()
         {
             string[] p = RunFresh("scene", "wait 30", "tap FreeOrPaidButton", "tap StartOfferRestore", "scene", "tap StartOfferCross",
                 "tap SelectSettingsButton", "tap RestoreButton", "scene", "wait 3", "scene");
@@ -281,7 +281,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_OffersInterstitialsAndBannerFollowTheConfig()
+        public void OffersInterstitialsAndBannerFollowTheConfig()
         {
             string[] p = RunFresh("wait 9.9", "scene", "wait 0.2", "scene", "wait 19.7", "tap FreeOrPaidButton", "scene",
                 "wait 0.3", "tap FreeOrPaidButton", "scene", "tap StartOfferCross", "wait 60", "tap FreeOrPaidButton", "wait 0.1",
@@ -301,7 +301,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_RewardedVideoPaysCoinsWithAGrowingBonus()
+        public void RewardedVideoPaysCoinsWithAGrowingBonus()
         {
             using (var play = new Play())
             {
@@ -319,7 +319,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_CoinCounterShowsTheCoinsWithLeadingZeros()
+        public void CoinCounterShowsTheCoinsWithLeadingZeros()
         {
             using (var play = new Play())
             {
@@ -331,7 +331,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_TemplateMenuButtonsAndEscape()
+        public void TemplateMenuButtonsAndEscape()
         {
             string[] p = RunFresh("wait 0.1", "tap SelectSettingsButton", "tap SoundOffButton", "tap MusicOffButton", "prefs", "scene",
                 "tap SoundOnButton", "tap MusicOnButton", "prefs", "scene",
@@ -357,7 +357,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J18_PrivacyPolicyAndTheOfflineWarning()
+        public void PrivacyPolicyAndTheOfflineWarning()
         {
             string[] p = RunFresh("tap PolicyButton", "network off", "tap Circle2", "tap NoInternetBuyButton", "scene",
                 "tap NoConnectOk", "scene");

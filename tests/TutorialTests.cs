@@ -54,7 +54,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J36_TheFirstPlayIsTheTutorialThroughToItsEnd()
+        public void TheFirstPlayIsTheTutorialThroughToItsEnd()
         {
             using (var game = new GamePlayer(false))
             {
@@ -74,7 +74,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J36_AStepDoneAsItsArrowStartsOverEnds()
+        public void AStepDoneAsItsArrowStartsOverEnds()
         {
             using (var game = new GamePlayer(false))
             {
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J36_AFailedStopIsTriedAgainFromTheLastStretch()
+        public void AFailedStopIsTriedAgainFromTheLastStretch()
         {
             using (var game = new GamePlayer(false))
             {

@@ -30,10 +30,10 @@ public class PassangerTarget : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Vector3.Distance(base.transform.position, worker.destination);
+		float num = Vector3.Distance(transform.position, worker.destination);
 		if (num < 0.5f)
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			StationController.Instance.countInTrain++;
 			Debug.Log("Пассажир зашел в вагон");
 		}
@@ -45,7 +45,7 @@ public class PassangerTarget : MonoBehaviour
 		// If the main camera is active, the walker did not make it in time and is removed.
 		if (StationController.Instance.maincamera.gameObject.activeInHierarchy)
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			Debug.Log("Пассажир не успел войти в поезд,штраф");
 		}
 	}

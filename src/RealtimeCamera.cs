@@ -42,7 +42,7 @@ public class RealtimeCamera : MonoBehaviour
 			}
 			costil_firstClick = false;
 		}
-		_camera[cameraEnable].SetActive(value: false);
+		_camera[cameraEnable].SetActive(false);
 		// Wraps around after the last camera back to the main camera at index 0.
 		if (cameraEnable >= _camera.Count - 1)
 		{
@@ -52,7 +52,7 @@ public class RealtimeCamera : MonoBehaviour
 		{
 			cameraEnable++;
 		}
-		_camera[cameraEnable].SetActive(value: true);
+		_camera[cameraEnable].SetActive(true);
 	}
 
 	public void DisableAll()
@@ -74,7 +74,7 @@ public class RealtimeCamera : MonoBehaviour
 		}
 		foreach (GameObject item2 in _camera)
 		{
-			item2.SetActive(value: false);
+			item2.SetActive(false);
 		}
 	}
 }

@@ -8,7 +8,7 @@ public class TweenColorMesh : MonoBehaviour
 {
 	private void Start()
 	{
-		this.CurMesh = base.GetComponent<MeshRenderer>();
+		this.CurMesh = GetComponent<MeshRenderer>();
 		this.m_From = this.From;
 		this.m_To = this.To;
 	}
@@ -34,7 +34,7 @@ public class TweenColorMesh : MonoBehaviour
 			// Once stops at the end, Loop jumps back to the start colour, and PingPong reverses
 			// direction.
 			case TweenColorMesh.Styles.Once:
-				base.enabled = false;
+				enabled = false;
 				break;
 			case TweenColorMesh.Styles.Loop:
 				this.factor = 0f;
@@ -60,7 +60,7 @@ public class TweenColorMesh : MonoBehaviour
 		this.m_From = this.From;
 		this.m_To = this.To;
 		this.PlayStyle = TweenColorMesh.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void PlayRewers()
@@ -68,7 +68,7 @@ public class TweenColorMesh : MonoBehaviour
 		this.m_From = this.To;
 		this.m_To = this.From;
 		this.PlayStyle = TweenColorMesh.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public AnimationCurve Curve;

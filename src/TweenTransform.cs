@@ -4,7 +4,7 @@ public class TweenTransform : MonoBehaviour
 {
 	private void Start()
 	{
-		this.CurTransform = base.GetComponent<Transform>();
+		this.CurTransform = GetComponent<Transform>();
 		// The ends are world positions captured once here. Later moves of From or To are picked up
 		// only by PlayForwrd or PlayRewers. An unassigned end stays at the world origin.
 		if (this.From)
@@ -24,7 +24,7 @@ public class TweenTransform : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
 			if (this.factor <= 1f)
 			{
@@ -37,7 +37,7 @@ public class TweenTransform : MonoBehaviour
 				switch (this.PlayStyle)
 				{
 				case TweenTransform.Styles.Once:
-					base.enabled = false;
+					enabled = false;
 					break;
 				case TweenTransform.Styles.Loop:
 					this.factor = 0f;
@@ -65,7 +65,7 @@ public class TweenTransform : MonoBehaviour
 		this.m_From = this.From.position;
 		this.m_To = this.To.position;
 		this.PlayStyle = TweenTransform.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void PlayRewers()
@@ -73,7 +73,7 @@ public class TweenTransform : MonoBehaviour
 		this.m_From = this.To.position;
 		this.m_To = this.From.position;
 		this.PlayStyle = TweenTransform.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public AnimationCurve Curve;

@@ -34,10 +34,9 @@ public class RealtimeCamera : MonoBehaviour
 			_camera.Insert(0, _maincamera);
 			if (StationController.Instance.trainCameras.Length > 0)
 			{
-				GameObject[] trainCameras = StationController.Instance.trainCameras;
-				foreach (GameObject item in trainCameras)
+				foreach (GameObject trainCamera in StationController.Instance.trainCameras)
 				{
-					_camera.Add(item);
+					_camera.Add(trainCamera);
 				}
 			}
 			costil_firstClick = false;
@@ -64,17 +63,16 @@ public class RealtimeCamera : MonoBehaviour
 			_camera.Insert(0, _maincamera);
 			if (StationController.Instance.trainCameras.Length > 0)
 			{
-				GameObject[] trainCameras = StationController.Instance.trainCameras;
-				foreach (GameObject item in trainCameras)
+				foreach (GameObject trainCamera in StationController.Instance.trainCameras)
 				{
-					_camera.Add(item);
+					_camera.Add(trainCamera);
 				}
 			}
 			costil_firstClick = false;
 		}
-		foreach (GameObject item2 in _camera)
+		foreach (GameObject cameraObject in _camera)
 		{
-			item2.SetActive(false);
+			cameraObject.SetActive(false);
 		}
 	}
 }

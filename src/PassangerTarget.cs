@@ -30,8 +30,8 @@ public class PassangerTarget : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Vector3.Distance(transform.position, worker.destination);
-		if (num < 0.5f)
+		float distanceToDestination = Vector3.Distance(transform.position, worker.destination);
+		if (distanceToDestination < 0.5f)
 		{
 			gameObject.SetActive(false);
 			StationController.Instance.countInTrain++;

@@ -142,7 +142,7 @@ internal    int allPassTrain;
     public bool extraBrake = false;
     public bool gas = false;
     bool moveToZero = false;
-    float grrrrrr;
+    float derailRoll;
     public float speedValueTemp;
     public float sliderValueTemp;
     private int currentWayPartIndexFlag = -1;
@@ -687,20 +687,20 @@ internal    int allPassTrain;
               }
               
             EventAgregator.Invoke("CloseDoors");
-            foreach (GameObject tempGameObject in rightDoors)
+            foreach (GameObject door in rightDoors)
             {
-                Animator temp = tempGameObject.GetComponent<Animator>();
-                if (temp != null)
+                Animator doorAnimator = door.GetComponent<Animator>();
+                if (doorAnimator != null)
                 {
-                    temp.SetBool("Close", true);
-                    temp.SetBool("Open", false);     
+                    doorAnimator.SetBool("Close", true);
+                    doorAnimator.SetBool("Open", false);     
                 }
                 else
                 {
-                    TweenPosition temp2 = tempGameObject.GetComponent<TweenPosition>();
-                    if (temp2 != null)
+                    TweenPosition doorTween = door.GetComponent<TweenPosition>();
+                    if (doorTween != null)
                     {
-                        temp2.PlayRewers();
+                        doorTween.PlayRewers();
                     }
                 }
             }
@@ -738,20 +738,20 @@ internal    int allPassTrain;
               
             GlobalValues.Instance.UpdateInfo();
             UIManager.instance.trainState = UIManager.TrainState.OnStation;
-            foreach (GameObject tempGameObject in rightDoors)
+            foreach (GameObject door in rightDoors)
             {
-                Animator temp = tempGameObject.GetComponent<Animator>();
-                if (temp != null)
+                Animator doorAnimator = door.GetComponent<Animator>();
+                if (doorAnimator != null)
                 {
-                    temp.SetBool("Close", false);
-                    temp.SetBool("Open", true);
+                    doorAnimator.SetBool("Close", false);
+                    doorAnimator.SetBool("Open", true);
                 }
                 else
                 {
-                    TweenPosition temp2 = tempGameObject.GetComponent<TweenPosition>();
-                    if (temp2 != null)
+                    TweenPosition doorTween = door.GetComponent<TweenPosition>();
+                    if (doorTween != null)
                     {
-                        temp2.PlayForwrd();
+                        doorTween.PlayForwrd();
                     }
                 }
             }
@@ -935,8 +935,8 @@ internal    int allPassTrain;
             // 20, max 40, speed 30 and 2 checks per second, the chance per check is 0.5² = 0.25.
             if(wayPartsWP[currentWayPartIndex].maxVelocityMax > wayPartsWP[currentWayPartIndex].maxVelocityMin ) {
                 if (speed >= wayPartsWP[currentWayPartIndex].maxVelocityMin && speed <= wayPartsWP[currentWayPartIndex].maxVelocityMax) {
-                    grrrrrr = UnityEngine.Random.Range(0f, 1f);
-                    if (grrrrrr < Mathf.Pow((speed - wayPartsWP[currentWayPartIndex].maxVelocityMin) / (wayPartsWP[currentWayPartIndex].maxVelocityMax - wayPartsWP[currentWayPartIndex].maxVelocityMin), crushCheckCountInSec)) {
+                    derailRoll = UnityEngine.Random.Range(0f, 1f);
+                    if (derailRoll < Mathf.Pow((speed - wayPartsWP[currentWayPartIndex].maxVelocityMin) / (wayPartsWP[currentWayPartIndex].maxVelocityMax - wayPartsWP[currentWayPartIndex].maxVelocityMin), crushCheckCountInSec)) {
                         epicCrash = true;
                     }
                 }

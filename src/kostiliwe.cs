@@ -15,24 +15,24 @@ public class kostiliwe : MonoBehaviour {
 	{
 		// Later checks overwrite earlier ones, padding to six digits: 500 gets "000", 7 gets
 		// "00000", and above 99999 gets none.
-		int v = CoreGame.SilverCoins;
+		int silverCoins = CoreGame.SilverCoins;
 
-        if (v > 99999)
+        if (silverCoins > 99999)
             text.text = string.Empty;
 
-        if (v <= 99999)
+        if (silverCoins <= 99999)
 			text.text =		 "0";
 		
-		if (v <= 9999)
+		if (silverCoins <= 9999)
 			text.text =		"00";
 		
-		if (v <= 999)
+		if (silverCoins <= 999)
 			text.text =	   "000";
 
-		if (v <= 99)
+		if (silverCoins <= 99)
 			text.text =	  "0000";
 
-		if (v <= 9) 
+		if (silverCoins <= 9) 
 			text.text = "00000";
     }
 	

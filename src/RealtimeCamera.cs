@@ -34,15 +34,14 @@ public class RealtimeCamera : MonoBehaviour
 			_camera.Insert(0, _maincamera);
 			if (StationController.Instance.trainCameras.Length > 0)
 			{
-				GameObject[] trainCameras = StationController.Instance.trainCameras;
-				foreach (GameObject item in trainCameras)
+				foreach (GameObject trainCamera in StationController.Instance.trainCameras)
 				{
-					_camera.Add(item);
+					_camera.Add(trainCamera);
 				}
 			}
 			costil_firstClick = false;
 		}
-		_camera[cameraEnable].SetActive(value: false);
+		_camera[cameraEnable].SetActive(false);
 		// Wraps around after the last camera back to the main camera at index 0.
 		if (cameraEnable >= _camera.Count - 1)
 		{
@@ -52,7 +51,7 @@ public class RealtimeCamera : MonoBehaviour
 		{
 			cameraEnable++;
 		}
-		_camera[cameraEnable].SetActive(value: true);
+		_camera[cameraEnable].SetActive(true);
 	}
 
 	public void DisableAll()
@@ -64,17 +63,16 @@ public class RealtimeCamera : MonoBehaviour
 			_camera.Insert(0, _maincamera);
 			if (StationController.Instance.trainCameras.Length > 0)
 			{
-				GameObject[] trainCameras = StationController.Instance.trainCameras;
-				foreach (GameObject item in trainCameras)
+				foreach (GameObject trainCamera in StationController.Instance.trainCameras)
 				{
-					_camera.Add(item);
+					_camera.Add(trainCamera);
 				}
 			}
 			costil_firstClick = false;
 		}
-		foreach (GameObject item2 in _camera)
+		foreach (GameObject cameraObject in _camera)
 		{
-			item2.SetActive(value: false);
+			cameraObject.SetActive(false);
 		}
 	}
 }

@@ -6,7 +6,7 @@ public class IconRotate : MonoBehaviour
 {
 	private void Start()
 	{
-		base.StartCoroutine(this.RotateIcon());
+		StartCoroutine(this.RotateIcon());
 	}
 
 	private IEnumerator RotateIcon()
@@ -16,7 +16,7 @@ public class IconRotate : MonoBehaviour
 		yield return new WaitForSeconds(10f);
 		// Restarting itself repeats the wiggle every delayAnim plus 10 seconds plus the swing
 		// time.
-		base.StartCoroutine(this.RotateIcon());
+		StartCoroutine(this.RotateIcon());
 		yield break;
 	}
 
@@ -27,14 +27,14 @@ public class IconRotate : MonoBehaviour
 		if (this.countRot < this.maxRot)
 		{
 			this.angle *= -1f;
-			LeanTween.rotateZ(base.gameObject, this.angle, 0.25f).setOnComplete(new Action(this.resetRotate));
+			LeanTween.rotateZ(gameObject, this.angle, 0.25f).setOnComplete(new Action(this.resetRotate));
 			this.countRot++;
 		}
 		else
 		{
 			this.countRot = -1;
 			this.angle = 20f;
-			LeanTween.rotateZ(base.gameObject, this.startAngle, 0.25f);
+			LeanTween.rotateZ(gameObject, this.startAngle, 0.25f);
 		}
 	}
 

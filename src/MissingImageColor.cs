@@ -10,6 +10,6 @@ public class MissingImageColor : MonoBehaviour
         var img = GetComponent<Image>();
         
         // Only an Image with no sprite gets recoloured, so it does not show as a plain white box.
-        if((bool)img && !(bool)img.sprite) img.color = color;
+        if(img && !img.sprite) img.color = color;
     }
 }

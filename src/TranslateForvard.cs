@@ -7,7 +7,7 @@ public class TranslateForvard : MonoBehaviour
 		// forv is set by TriggerVstrechka; speed is units per second.
 		if (this.forv)
 		{
-			base.transform.Translate(base.transform.forward * Time.deltaTime * this.speed, Space.World);
+			transform.Translate(transform.forward * Time.deltaTime * this.speed, Space.World);
 		}
 	}
 

@@ -10,7 +10,7 @@ public class TweenColor : MonoBehaviour
 {
 	private void Start()
 	{
-		this.CurColor = base.GetComponent<Graphic>();
+		this.CurColor = GetComponent<Graphic>();
 		this.m_From = this.From;
 		this.m_To = this.To;
 	}
@@ -35,7 +35,7 @@ public class TweenColor : MonoBehaviour
 			switch (this.PlayStyle)
 			{
 			case TweenColor.Styles.Once:
-				base.enabled = false;
+				enabled = false;
 				break;
 			case TweenColor.Styles.Loop:
 				this.factor = 0f;
@@ -62,7 +62,7 @@ public class TweenColor : MonoBehaviour
 		this.m_To = this.To;
 		this.PlayStyle = TweenColor.Styles.Once;
 		// An already running tween keeps its factor; only a disabled one restarts from 0.
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void PlayRewers()
@@ -70,7 +70,7 @@ public class TweenColor : MonoBehaviour
 		this.m_From = this.To;
 		this.m_To = this.From;
 		this.PlayStyle = TweenColor.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public AnimationCurve Curve;

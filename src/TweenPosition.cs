@@ -9,7 +9,7 @@ public class TweenPosition : MonoBehaviour
 {
 	private void Start()
 	{
-		this.CurTransform = base.GetComponent<Transform>();
+		this.CurTransform = GetComponent<Transform>();
 		this.m_From = this.From;
 		this.m_To = this.To;
 	}
@@ -35,7 +35,7 @@ public class TweenPosition : MonoBehaviour
 				switch (this.PlayStyle)
 				{
 				case TweenPosition.Styles.Once:
-					base.enabled = false;
+					enabled = false;
 					this.OnFineshed.Invoke();
 					break;
 				case TweenPosition.Styles.Loop:
@@ -64,7 +64,7 @@ public class TweenPosition : MonoBehaviour
 				switch (this.PlayStyle)
 				{
 				case TweenPosition.Styles.Once:
-					base.enabled = false;
+					enabled = false;
 					this.OnFineshed.Invoke();
 					break;
 				case TweenPosition.Styles.Loop:
@@ -93,7 +93,7 @@ public class TweenPosition : MonoBehaviour
 				switch (this.PlayStyle)
 				{
 				case TweenPosition.Styles.Once:
-					base.enabled = false;
+					enabled = false;
 					this.OnFineshed.Invoke();
 					break;
 				case TweenPosition.Styles.Loop:
@@ -124,7 +124,7 @@ public class TweenPosition : MonoBehaviour
 		this.m_From = this.From;
 		this.m_To = this.To;
 		this.PlayStyle = TweenPosition.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void PlayRewers()
@@ -132,7 +132,7 @@ public class TweenPosition : MonoBehaviour
 		this.m_From = this.To;
 		this.m_To = this.From;
 		this.PlayStyle = TweenPosition.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public AnimationCurve Curve;

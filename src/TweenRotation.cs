@@ -5,7 +5,7 @@ public class TweenRotation : MonoBehaviour
 	private void FixedUpdate()
 	{
 		// Spins without end at Speed degrees per second about Axis in local space.
-		base.transform.Rotate(this.Axis, Time.fixedDeltaTime * this.Speed);
+		transform.Rotate(this.Axis, Time.fixedDeltaTime * this.Speed);
 	}
 
 	public Vector3 Axis;

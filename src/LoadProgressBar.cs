@@ -39,13 +39,13 @@ public class LoadProgressBar : MonoBehaviour
             // Real progress sets the bar only once it reaches 0.9, or 0.99 for "Game".
             if (CustomLevelLoader.Progress >= 0.9 && CustomLevelLoader.Progress <= 1)
             {
-                loadIm.fillAmount = (float)CustomLevelLoader.Progress;
+                loadIm.fillAmount = CustomLevelLoader.Progress;
             }
         }
         else
             if (CustomLevelLoader.Progress >= 0.99 && CustomLevelLoader.Progress <= 1)
         {
-            loadIm.fillAmount = (float)CustomLevelLoader.Progress;
+            loadIm.fillAmount = CustomLevelLoader.Progress;
         }
         if(CustomLevelLoader.Instance.levelAsync != null)
         if (CustomLevelLoader.Instance.SceneName == "game_2" && !CustomLevelLoader.Instance.levelAsync.allowSceneActivation && TapText.gameObject.activeSelf)

@@ -48,7 +48,7 @@ public class SubwayFactsUI : MonoBehaviour
 
         end = Time.time + durationLerp;
         // Both texts fade in from clear, because Start has already made Fact clear.
-        Color startNum = Fact.color;
+        Color startColor = Fact.color;
 
         while (Time.time < end)
         {
@@ -57,8 +57,8 @@ public class SubwayFactsUI : MonoBehaviour
             t = (end - Time.time) / durationLerp;
             t = 1.0f - t;
 
-            Fact.color = Color32.Lerp(startNum, finalFact, t);
-            Main.color = Color32.Lerp(startNum, finalMain, t);
+            Fact.color = Color32.Lerp(startColor, finalFact, t);
+            Main.color = Color32.Lerp(startColor, finalMain, t);
             yield return null;
         }
         Fact.color = finalFact;

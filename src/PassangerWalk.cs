@@ -42,7 +42,7 @@ public class PassangerWalk : MonoBehaviour
 		}
 		if (!StationController.Instance.isDrsOpn && StationController.Instance.maincamera.gameObject.activeInHierarchy)
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			Debug.Log("Walk-пассажир отключен");
 		}
 	}

@@ -43,8 +43,8 @@ public class RouteController : MonoBehaviour
 		EventAgregator.Invoke("RouteControllerInstance");
 		if (!target)
 		{
-			target = Utils.CreateEmpty(base.transform).transform;
-			target.position = base.transform.position + base.transform.forward * 0f;
+			target = Utils.CreateEmpty(transform).transform;
+			target.position = transform.position + transform.forward * 0f;
 		}
 		// The target is unparented so it doesn't move with the train it is steering.
 		target.parent = null;
@@ -54,7 +54,7 @@ public class RouteController : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if ((bool)currentPoint)
+		if (currentPoint)
 		{
 			// The lerp rate scales with speed but never drops below 10 per second. Example: speed
 			// 50 gives 5, which is clamped to 10.

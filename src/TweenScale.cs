@@ -7,7 +7,7 @@ public class TweenScale : MonoBehaviour
 {
 	private void Start()
 	{
-		this.CurTransform = base.GetComponent<Transform>();
+		this.CurTransform = GetComponent<Transform>();
 		this.m_From = this.From;
 		this.m_To = this.To;
 	}
@@ -39,7 +39,7 @@ public class TweenScale : MonoBehaviour
 			switch (this.PlayStyle)
 			{
 			case TweenScale.Styles.Once:
-				base.enabled = false;
+				enabled = false;
 				break;
 			case TweenScale.Styles.Loop:
 				this.factor = 0f;
@@ -65,7 +65,7 @@ public class TweenScale : MonoBehaviour
 		this.m_From = this.From;
 		this.m_To = this.To;
 		this.PlayStyle = TweenScale.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void PlayRewers()
@@ -73,7 +73,7 @@ public class TweenScale : MonoBehaviour
 		this.m_From = this.To;
 		this.m_To = this.From;
 		this.PlayStyle = TweenScale.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public AnimationCurve Curve;

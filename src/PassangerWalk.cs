@@ -12,7 +12,7 @@ public class PassangerWalk : MonoBehaviour
 
 	public Transform[] walkPoints;
 
-	private int num;
+	private int walkPointIndex;
 
 	private void Start()
 	{
@@ -37,8 +37,8 @@ public class PassangerWalk : MonoBehaviour
 		if (worker.remainingDistance < 1f)
 		{
 			// The int range leaves out its maximum, so the index is 0..Length-1.
-			num = Random.Range(0, walkPoints.Length);
-			worker.SetDestination(walkPoints[num].position);
+			walkPointIndex = Random.Range(0, walkPoints.Length);
+			worker.SetDestination(walkPoints[walkPointIndex].position);
 		}
 		if (!StationController.Instance.isDrsOpn && StationController.Instance.maincamera.gameObject.activeInHierarchy)
 		{

@@ -58,19 +58,19 @@ public class RouteController : MonoBehaviour
 		{
 			// The lerp rate scales with speed but never drops below 10 per second. Example: speed
 			// 50 gives 5, which is clamped to 10.
-			float num = TrainEngineRelease.Instance.speed / 10f;
-			if (num < 10f)
+			float lerpRate = TrainEngineRelease.Instance.speed / 10f;
+			if (lerpRate < 10f)
 			{
-				num = 10f;
+				lerpRate = 10f;
 			}
-			target.position = Vector3.Lerp(target.position, currentPoint.position, num * Time.deltaTime);
+			target.position = Vector3.Lerp(target.position, currentPoint.position, lerpRate * Time.deltaTime);
 			if (Vector3.Distance(PivotTrain.position, target.position) < damper)
 			{
 				NextCall();
 				// Roll eases toward the rotation difference between points only when the change is
 				// within ±0.05. Larger jumps reset it to 0.
-				float num2 = Roll - (currentPoint.rotation.z - previousPoint.rotation.z);
-				if (num2 < 0.05f && num2 > -0.05f)
+				float rollChange = Roll - (currentPoint.rotation.z - previousPoint.rotation.z);
+				if (rollChange < 0.05f && rollChange > -0.05f)
 				{
 					Roll = Mathf.Lerp(Roll, currentPoint.localRotation.z - previousPoint.localRotation.z, 5f * Time.deltaTime);
 				}

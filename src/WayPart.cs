@@ -154,9 +154,9 @@ public class WayPart : MonoBehaviour {
     {
       if (maxPas == -1)
       {
-        int d = PlayerPrefsHelper.GetInt("Density");
+        int density = PlayerPrefsHelper.GetInt("Density");
 
-        if (d == 0)
+        if (density == 0)
         {
           if (!GameController.Instance.debug)
           {
@@ -167,9 +167,9 @@ public class WayPart : MonoBehaviour {
             maxPas = GameController.Instance.debugPassangersCount;
           }
         }
-        if (d == 1)
+        if (density == 1)
           maxPas = 30;
-        if (d == 2)
+        if (density == 2)
           maxPas = 50;
       }
         return maxPas;
@@ -360,9 +360,9 @@ public class WayPart : MonoBehaviour {
         if (passagerList.Count < maxPassangers)
         {
           int rndPass = UnityEngine.Random.Range(0, GlobalValues.Instance._prefabsPassageres.Count);
-          GameObject obj = Instantiate(GlobalValues.Instance._prefabsPassageres[rndPass]);
+          GameObject passengerObject = Instantiate(GlobalValues.Instance._prefabsPassageres[rndPass]);
          
-          passagerList.Add(obj.GetComponent<PassangerController>());
+          passagerList.Add(passengerObject.GetComponent<PassangerController>());
         }
 
       }

@@ -8,7 +8,7 @@ public class TweenRotate : MonoBehaviour
 {
 	private void Start()
 	{
-		this.CurTransform = base.GetComponent<Transform>();
+		this.CurTransform = GetComponent<Transform>();
 		this.m_From = Quaternion.Euler(this.From);
 		this.m_To = Quaternion.Euler(this.To);
 	}
@@ -44,7 +44,7 @@ public class TweenRotate : MonoBehaviour
 			switch (this.PlayStyle)
 			{
 			case TweenRotate.Styles.Once:
-				base.enabled = false;
+				enabled = false;
 				break;
 			case TweenRotate.Styles.Loop:
 				this.factor = 0f;
@@ -71,7 +71,7 @@ public class TweenRotate : MonoBehaviour
 		this.m_From = Quaternion.Euler(this.From);
 		this.m_To = Quaternion.Euler(this.To);
 		this.PlayStyle = TweenRotate.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void PlayRewers()
@@ -79,7 +79,7 @@ public class TweenRotate : MonoBehaviour
 		this.m_From = Quaternion.Euler(this.To);
 		this.m_To = Quaternion.Euler(this.From);
 		this.PlayStyle = TweenRotate.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public AnimationCurve Curve;

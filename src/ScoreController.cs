@@ -242,9 +242,9 @@ public class ScoreController : MonoBehaviour
             // under "passScore".
             passangers = TrainController.Instance.allPassTrain;
 
-            var i1 = PlayerPrefsHelper.GetInt("passScore", 0);
-            i1 += passangers;
-            PlayerPrefsHelper.SetInt("passScore", i1);
+            var passScore = PlayerPrefsHelper.GetInt("passScore", 0);
+            passScore += passangers;
+            PlayerPrefsHelper.SetInt("passScore", passScore);
             // Starts the chain of reveal coroutines; each block starts the next when its timer
             // ends, finishing with the buttons.
             StartCoroutine(LerpDeparturePlayerTime());

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Train selection screen. The i value toggles between 1 and -1 to alternate between the two
+/// Train selection screen. The trainSide value toggles between 1 and -1 to alternate between the two
 /// trains.
 /// </summary>
 public class SelectController : MonoBehaviour
@@ -28,7 +28,7 @@ public class SelectController : MonoBehaviour
 
 	private bool locked;
 
-	private int i = 1;
+	private int trainSide = 1;
 
 	private void Start()
 	{
@@ -44,7 +44,7 @@ public class SelectController : MonoBehaviour
 
 	private void ActivatePlay()
 	{
-		PlayGameButton.enabled = i > 0;
+		PlayGameButton.enabled = trainSide > 0;
 	}
 
 	public void playscene()
@@ -54,10 +54,10 @@ public class SelectController : MonoBehaviour
 
 	public void ChangeTrain()
 	{
-		i *= -1;
+		trainSide *= -1;
 		// The second train is shown locked and play is disabled. Switching back re-enables play
 		// and saves train 0.
-		if (i < 0)
+		if (trainSide < 0)
 		{
 			MainCam.From = MainCam.transform;
 			MainCam.To = LookTrain_2;

@@ -8,7 +8,7 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 {
 	public void Start()
 	{
-		this._image = base.GetComponent<Image>();
+		this._image = GetComponent<Image>();
 		Texture2D texture = this._image.sprite.texture;
 		bool flag = false;
 		if (texture != null)

@@ -93,7 +93,7 @@ public class PassangerController : MonoBehaviour
 	{
 		nuIobana = false;
 		isVerifydZayatc = false;
-		transform_this = base.transform;
+		transform_this = transform;
 		thisColsider = GetComponent<CapsuleCollider>();
 		worker = GetComponent<NavMeshAgent>();
 		worker.speed = Random.Range(minSpeed, maxSpeed);
@@ -105,9 +105,9 @@ public class PassangerController : MonoBehaviour
 		{
 			checkTicketIcon.GetComponent<Canvas>().worldCamera = TrainController.Instance._trainKonduktor.head.GetComponent<Camera>();
 		}
-		if ((bool)checkTicketIcon)
+		if (checkTicketIcon)
 		{
-			checkTicketIcon.SetActive(value: false);
+			checkTicketIcon.SetActive(false);
 		}
 		// The arrival station is drawn strictly after the departure one, so a passenger never gets
 		// off where it boarded. One whose departure is the last station keeps arrivalStantionID at
@@ -138,19 +138,19 @@ public class PassangerController : MonoBehaviour
 		// Arrival checks use distance thresholds (1 m for tambur and station points, 0.75 m for
 		// the seat) rather than the agent's path state, so each transition fires on the first
 		// physics step inside the radius.
-		if (state == PassangerState.goTamburInside && Vector3.Distance(base.transform.position, goingTamburPoint.position) < 1f)
+		if (state == PassangerState.goTamburInside && Vector3.Distance(transform.position, goingTamburPoint.position) < 1f)
 		{
 			GoSitDown();
 		}
-		if (state == PassangerState.goSitDown && Vector3.Distance(base.transform.position, currentSitPoint.position) < 0.75f)
+		if (state == PassangerState.goSitDown && Vector3.Distance(transform.position, currentSitPoint.position) < 0.75f)
 		{
 			SitDown();
 		}
-		if (state == PassangerState.goTamburOutside && Vector3.Distance(base.transform.position, goingTamburPoint.position) < 1f)
+		if (state == PassangerState.goTamburOutside && Vector3.Distance(transform.position, goingTamburPoint.position) < 1f)
 		{
 			GoRandomStationPoint();
 		}
-		if (state == PassangerState.goRandomStation && Vector3.Distance(base.transform.position, randomStationPoint) < 1f)
+		if (state == PassangerState.goRandomStation && Vector3.Distance(transform.position, randomStationPoint) < 1f)
 		{
 			GoRandomStationPoint();
 		}
@@ -162,14 +162,14 @@ public class PassangerController : MonoBehaviour
 		{
 			Debug.LogError("move2");
 			worker.enabled = false;
-			animControl.SetBool("sit", value: true);
+			animControl.SetBool("sit", true);
 			CheckTicketStateForTutorial();
 		}
 		// Passengers who have left the train are destroyed once they are more than 500 units from
 		// the first wagon, so the station does not fill up with walkers.
-		if (state == PassangerState.goRandomStation && Vector3.Distance(base.transform.position, TrainController.Instance.wagonsRB[0].position) > 500f)
+		if (state == PassangerState.goRandomStation && Vector3.Distance(transform.position, TrainController.Instance.wagonsRB[0].position) > 500f)
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
@@ -184,7 +184,7 @@ public class PassangerController : MonoBehaviour
 			ScoreController.Instance.transportedPassangers++;
 			if (GameController.Instance.debug)
 			{
-				greenMarker.SetActive(value: true);
+				greenMarker.SetActive(true);
 			}
 		}
 	}
@@ -204,7 +204,7 @@ public class PassangerController : MonoBehaviour
 		}
 		if (checkTicketIcon.activeSelf)
 		{
-			checkTicketIcon.SetActive(value: false);
+			checkTicketIcon.SetActive(false);
 		}
 	}
 
@@ -222,7 +222,7 @@ public class PassangerController : MonoBehaviour
 			currentInterior.freeSitPoints.Add(currentSitPoint);
 			if (GameController.Instance.debug)
 			{
-				redMarker.SetActive(value: true);
+				redMarker.SetActive(true);
 			}
 		}
 		if ((state == PassangerState.goTamburOutside || state == PassangerState.goRandomStation) && isInsideTrain)
@@ -234,7 +234,7 @@ public class PassangerController : MonoBehaviour
 			nuIobana = true;
 			if (GameController.Instance.debug)
 			{
-				redMarker.SetActive(value: true);
+				redMarker.SetActive(true);
 			}
 		}
 	}
@@ -271,7 +271,7 @@ public class PassangerController : MonoBehaviour
 					nuIobana = true;
 					if (GameController.Instance.debug)
 					{
-						redMarker.SetActive(value: true);
+						redMarker.SetActive(true);
 					}
 					currentStation = TrainController.Instance.stationParts[TrainController.Instance.currentTargetStationIndex].GetComponent<WayPart>();
 				}
@@ -279,7 +279,7 @@ public class PassangerController : MonoBehaviour
 				{
 					leftInterior.passangers.Remove(this);
 					TrainController.Instance.passagersInTrain = -1;
-					Object.Destroy(base.gameObject);
+					Object.Destroy(gameObject);
 				}
 			}
 		}
@@ -294,7 +294,7 @@ public class PassangerController : MonoBehaviour
 			}
 			else if (!isVerifydZayatc)
 			{
-				checkTicketIcon.SetActive(value: true);
+				checkTicketIcon.SetActive(true);
 			}
 		}
 	}
@@ -311,9 +311,9 @@ public class PassangerController : MonoBehaviour
 		float num = 1000f;
 		for (int i = 0; i < TrainController.Instance.allInterior.Count; i++)
 		{
-			if (Vector3.Distance(base.transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position) < num && TrainController.Instance.allInterior[i].freeSitPoints.Count > 0)
+			if (Vector3.Distance(transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position) < num && TrainController.Instance.allInterior[i].freeSitPoints.Count > 0)
 			{
-				num = Vector3.Distance(base.transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position);
+				num = Vector3.Distance(transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position);
 				currentInterior = TrainController.Instance.allInterior[i];
 			}
 		}
@@ -322,9 +322,9 @@ public class PassangerController : MonoBehaviour
 			num = 1000f;
 			for (int num2 = 0; num2 < currentInterior.tamburPoints.Length; num2++)
 			{
-				if (Vector3.Distance(base.transform.position, currentInterior.tamburPoints[num2].position) < num)
+				if (Vector3.Distance(transform.position, currentInterior.tamburPoints[num2].position) < num)
 				{
-					num = Vector3.Distance(base.transform.position, currentInterior.tamburPoints[num2].position);
+					num = Vector3.Distance(transform.position, currentInterior.tamburPoints[num2].position);
 					goingTamburPoint = currentInterior.tamburPoints[num2];
 				}
 			}
@@ -341,7 +341,7 @@ public class PassangerController : MonoBehaviour
 	public void GoTamburInside()
 	{
 		walk = true;
-		animControl.SetBool("sit", value: false);
+		animControl.SetBool("sit", false);
 		worker.enabled = true;
 		thisColsider.enabled = true;
 		state = PassangerState.goTamburInside;
@@ -360,10 +360,10 @@ public class PassangerController : MonoBehaviour
 		worker.enabled = false;
 		// Parenting to the seat point makes the passenger ride with the wagon, and the local
 		// position and rotation are zeroed to snap it onto the seat.
-		base.transform.parent = currentSitPoint;
-		base.transform.localPosition = Vector3.zero;
-		base.transform.localRotation = Quaternion.identity;
-		animControl.SetBool("sit", value: true);
+		transform.parent = currentSitPoint;
+		transform.localPosition = Vector3.zero;
+		transform.localRotation = Quaternion.identity;
+		animControl.SetBool("sit", true);
 		state = PassangerState.sitting;
 		if (departureStantionID < TrainController.Instance.stationParts.Count - 1)
 		{
@@ -374,7 +374,7 @@ public class PassangerController : MonoBehaviour
 	public void GoTamburOutside()
 	{
 		walk = true;
-		animControl.SetBool("sit", value: false);
+		animControl.SetBool("sit", false);
 		worker.enabled = true;
 		thisColsider.enabled = true;
 		// Reuses the boarding routine to pick the nearest tambur, then overrides the state so
@@ -384,9 +384,9 @@ public class PassangerController : MonoBehaviour
 			float num = 1000f;
 			for (int i = 0; i < currentInterior.tamburPoints.Length; i++)
 			{
-				if (Vector3.Distance(base.transform.position, currentInterior.tamburPoints[i].position) < num)
+				if (Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position) < num)
 				{
-					num = Vector3.Distance(base.transform.position, currentInterior.tamburPoints[i].position);
+					num = Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position);
 					goingTamburPoint = currentInterior.tamburPoints[i];
 				}
 			}
@@ -406,7 +406,7 @@ public class PassangerController : MonoBehaviour
 
 	public void CheckTicketState()
 	{
-		checkTicketIcon.SetActive(value: true);
+		checkTicketIcon.SetActive(true);
 		ScoreController.Instance.needTicket++;
 		UIManager.instance.CheckTicket();
 	}
@@ -415,7 +415,7 @@ public class PassangerController : MonoBehaviour
 	{
 		isZayatc = true;
 		ticketPassager = true;
-		checkTicketIcon.SetActive(value: true);
+		checkTicketIcon.SetActive(true);
 		ScoreController.Instance.needTicket++;
 		UIManager.instance.CheckTicket();
 	}
@@ -426,13 +426,13 @@ public class PassangerController : MonoBehaviour
 		GlobalSoundController.Instance.PlaySwitchSound();
 		if (GameController.Instance.tutorial)
 		{
-			if (!TutorialScript.Instance.dontCheckTickets && Vector3.Distance(base.transform.position, TrainController.Instance._trainKonduktor.gameObject.transform.position) < 3.5f)
+			if (!TutorialScript.Instance.dontCheckTickets && Vector3.Distance(transform.position, TrainController.Instance._trainKonduktor.gameObject.transform.position) < 3.5f)
 			{
 				Konductor_Controller.Instance.CheckTicket(this);
 				Konductor_Controller.Instance.ticketCheck = true;
 			}
 		}
-		else if (Vector3.Distance(base.transform.position, TrainController.Instance._trainKonduktor.gameObject.transform.position) < 3.5f)
+		else if (Vector3.Distance(transform.position, TrainController.Instance._trainKonduktor.gameObject.transform.position) < 3.5f)
 		{
 			Konductor_Controller.Instance.CheckTicket(this);
 			Konductor_Controller.Instance.ticketCheck = true;
@@ -442,7 +442,7 @@ public class PassangerController : MonoBehaviour
 	public void ChectTicketEnd()
 	{
 		isVerifydZayatc = true;
-		checkTicketIcon.SetActive(value: false);
+		checkTicketIcon.SetActive(false);
 		ScoreController.Instance.checkedTicket++;
 		UIManager.instance.ChengeCheckedTickets();
 		EventAgregator.Invoke("CheckTicket");
@@ -503,7 +503,7 @@ public class PassangerController : MonoBehaviour
 				currentInterior.passangers.Add(this);
 				TrainController.Instance.activePassangers.Add(this);
 				TrainController.Instance.passagersInTrain = 1;
-				base.transform.SetParent(currentInterior.transform);
+				transform.SetParent(currentInterior.transform);
 			}
 			if ((state == PassangerState.goTamburOutside || state == PassangerState.goRandomStation) && isInsideTrain)
 			{
@@ -511,7 +511,7 @@ public class PassangerController : MonoBehaviour
 				isInsideTrain = false;
 				currentInterior.passangers.Remove(this);
 				TrainController.Instance.passagersInTrain = -1;
-				base.transform.SetParent(currentStation.transform);
+				transform.SetParent(currentStation.transform);
 				// Passengers leaving at the last station are not counted here, because LastStation
 				// already counts them.
 				if (TrainController.Instance.currentTargetStationIndex < TrainController.Instance.stationParts.Count - 1 && TrainController.Instance.currentTargetStationIndex == arrivalStantionID)
@@ -519,7 +519,7 @@ public class PassangerController : MonoBehaviour
 					ScoreController.Instance.transportedPassangers++;
 					if (GameController.Instance.debug)
 					{
-						greenMarker.SetActive(value: true);
+						greenMarker.SetActive(true);
 					}
 				}
 			}

@@ -9,7 +9,7 @@ public class TweenAlpha : MonoBehaviour
 {
 	private void Awake()
 	{
-		this.CurColor = base.GetComponent< CanvasGroup >();
+		this.CurColor = GetComponent< CanvasGroup >();
 		this.m_From = this.From;
 		this.m_To = this.To;
 	}
@@ -40,7 +40,7 @@ public class TweenAlpha : MonoBehaviour
 			switch (this.PlayStyle)
 			{
 			case TweenAlpha.Styles.Once:
-				base.enabled = false;
+				enabled = false;
 				break;
 			case TweenAlpha.Styles.Loop:
 				this.factor = 0f;
@@ -67,7 +67,7 @@ public class TweenAlpha : MonoBehaviour
 		this.PlayStyle = TweenAlpha.Styles.Once;
 		// OnEnable zeroes factor only if the component was disabled. Calling this mid-run keeps
 		// the current factor with the new ends.
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void PlayRewers()
@@ -75,7 +75,7 @@ public class TweenAlpha : MonoBehaviour
 		this.m_From = this.To;
 		this.m_To = this.From;
 		this.PlayStyle = TweenAlpha.Styles.Once;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public AnimationCurve Curve;

@@ -308,24 +308,24 @@ public class PassangerController : MonoBehaviour
 	{
 		currentInterior = null;
 		currentSitPoint = null;
-		float num = 1000f;
+		float nearestDistance = 1000f;
 		for (int i = 0; i < TrainController.Instance.allInterior.Count; i++)
 		{
-			if (Vector3.Distance(transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position) < num && TrainController.Instance.allInterior[i].freeSitPoints.Count > 0)
+			if (Vector3.Distance(transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position) < nearestDistance && TrainController.Instance.allInterior[i].freeSitPoints.Count > 0)
 			{
-				num = Vector3.Distance(transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position);
+				nearestDistance = Vector3.Distance(transform.position, TrainController.Instance.allInterior[i].gameObject.transform.position);
 				currentInterior = TrainController.Instance.allInterior[i];
 			}
 		}
 		if (currentInterior != null)
 		{
-			num = 1000f;
-			for (int num2 = 0; num2 < currentInterior.tamburPoints.Length; num2++)
+			nearestDistance = 1000f;
+			for (int i = 0; i < currentInterior.tamburPoints.Length; i++)
 			{
-				if (Vector3.Distance(transform.position, currentInterior.tamburPoints[num2].position) < num)
+				if (Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position) < nearestDistance)
 				{
-					num = Vector3.Distance(transform.position, currentInterior.tamburPoints[num2].position);
-					goingTamburPoint = currentInterior.tamburPoints[num2];
+					nearestDistance = Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position);
+					goingTamburPoint = currentInterior.tamburPoints[i];
 				}
 			}
 			currentSitPoint = currentInterior.freeSitPoints[Random.Range(0, currentInterior.freeSitPoints.Count)];
@@ -381,12 +381,12 @@ public class PassangerController : MonoBehaviour
 		// FixedUpdate treats it as an exit.
 		if (currentInterior != null)
 		{
-			float num = 1000f;
+			float nearestDistance = 1000f;
 			for (int i = 0; i < currentInterior.tamburPoints.Length; i++)
 			{
-				if (Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position) < num)
+				if (Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position) < nearestDistance)
 				{
-					num = Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position);
+					nearestDistance = Vector3.Distance(transform.position, currentInterior.tamburPoints[i].position);
 					goingTamburPoint = currentInterior.tamburPoints[i];
 				}
 			}

@@ -10,7 +10,7 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 	{
 		this._image = GetComponent<Image>();
 		Texture2D texture = this._image.sprite.texture;
-		bool flag = false;
+		bool unreadable = false;
 		if (texture != null)
 		{
 			try
@@ -22,14 +22,14 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 			catch (UnityException ex)
 			{
 				Debug.LogError(ex.Message);
-				flag = true;
+				unreadable = true;
 			}
 		}
 		else
 		{
-			flag = true;
+			unreadable = true;
 		}
-		if (flag)
+		if (unreadable)
 		{
 			Debug.LogError("This script need an Image with a readbale Texture2D to work.");
 		}
@@ -37,20 +37,20 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 
 	public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
 	{
-		Vector2 vector;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(this._image.rectTransform, sp, eventCamera, out vector);
+		Vector2 localPoint;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(this._image.rectTransform, sp, eventCamera, out localPoint);
 		Vector2 pivot = this._image.rectTransform.pivot;
 		// Pivot plus offset over size gives 0 to 1 across the rect. With pivot 0.5, x -50 and
 		// width 200, the result is 0.25.
-		Vector2 normalized = new Vector2(pivot.x + vector.x / this._image.rectTransform.rect.width, pivot.y + vector.y / this._image.rectTransform.rect.height);
-		Vector2 zero = Vector2.zero;
+		Vector2 normalized = new Vector2(pivot.x + localPoint.x / this._image.rectTransform.rect.width, pivot.y + localPoint.y / this._image.rectTransform.rect.height);
+		Vector2 uv = Vector2.zero;
 		// Maps onto the sprite's area inside its texture, then divides by the texture size to get
 		// UV.
-		zero.x = this._image.sprite.rect.x + normalized.x * this._image.sprite.rect.width;
-		zero.y = this._image.sprite.rect.y + normalized.y * this._image.sprite.rect.height;
-		zero.x /= (float)this._image.sprite.texture.width;
-		zero.y /= (float)this._image.sprite.texture.height;
-		return this._image.sprite.texture.GetPixelBilinear(zero.x, zero.y).a > 0.1f;
+		uv.x = this._image.sprite.rect.x + normalized.x * this._image.sprite.rect.width;
+		uv.y = this._image.sprite.rect.y + normalized.y * this._image.sprite.rect.height;
+		uv.x /= (float)this._image.sprite.texture.width;
+		uv.y /= (float)this._image.sprite.texture.height;
+		return this._image.sprite.texture.GetPixelBilinear(uv.x, uv.y).a > 0.1f;
 	}
 
 	protected Image _image;

@@ -48,8 +48,8 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 		// UV.
 		uv.x = this._image.sprite.rect.x + normalized.x * this._image.sprite.rect.width;
 		uv.y = this._image.sprite.rect.y + normalized.y * this._image.sprite.rect.height;
-		uv.x /= (float)this._image.sprite.texture.width;
-		uv.y /= (float)this._image.sprite.texture.height;
+		uv.x /= this._image.sprite.texture.width;
+		uv.y /= this._image.sprite.texture.height;
 		return this._image.sprite.texture.GetPixelBilinear(uv.x, uv.y).a > 0.1f;
 	}
 

@@ -99,7 +99,7 @@ public class CurveBlenderSpline : MonoBehaviour
                     f = Vector3.Angle(transform.forward, GD);
                 }
                 // Degrees to radians.
-                f = f * 0.0174532924F;
+                f = f * Mathf.Deg2Rad;
                 x = v[j].x;
                 // Rotates the cross-section x across the curve direction, then moves it to the
                 // curve point.

@@ -63,7 +63,7 @@ public class CurveBlenderSpline : MonoBehaviour
 
     Vector3 GP;
     Vector3 GD;
-    float f;
+    float angle;
     float x;
     private Vector3 pos;
 
@@ -79,8 +79,8 @@ public class CurveBlenderSpline : MonoBehaviour
 
         for (int i = 0; i < Count; i++)
         {
-            Transform tmp = Instantiate(Rail);
-            mesh = tmp.GetComponent<MeshFilter>().mesh;
+            Transform railCopy = Instantiate(Rail);
+            mesh = railCopy.GetComponent<MeshFilter>().mesh;
             Vector3[] v = mesh.vertices;
             for (int j = 0; j < v.Length; j++)
             {
@@ -92,25 +92,25 @@ public class CurveBlenderSpline : MonoBehaviour
                 // Angle has no sign, so the right vector decides the sign of the turn.
                 if (Vector3.Angle(transform.right, GD) < 90)
                 {
-                    f = -Vector3.Angle(transform.forward, GD);
+                    angle = -Vector3.Angle(transform.forward, GD);
                 }
                 else
                 {
-                    f = Vector3.Angle(transform.forward, GD);
+                    angle = Vector3.Angle(transform.forward, GD);
                 }
                 // Degrees to radians.
-                f = f * Mathf.Deg2Rad;
+                angle = angle * Mathf.Deg2Rad;
                 x = v[j].x;
                 // Rotates the cross-section x across the curve direction, then moves it to the
                 // curve point.
-                v[j].x = x * Mathf.Cos(f);
-                v[j].z = x * Mathf.Sin(f);
+                v[j].x = x * Mathf.Cos(angle);
+                v[j].z = x * Mathf.Sin(angle);
                 v[j] += GP;
             }
             mesh.vertices = v;
             mesh.RecalculateNormals();
             mesh.RecalculateBounds();
-            tmp.transform.parent = transform;
+            railCopy.transform.parent = transform;
         }
     }
 

@@ -20,10 +20,10 @@ public class scoreLable : MonoBehaviour
 
     void Start()
     {
-        int i = CoreGame.SilverCoins;
-        if (i < 999999)
+        int coins = CoreGame.SilverCoins;
+        if (coins < 999999)
         {
-            GetComponent<Text>().text = i.ToString();
+            GetComponent<Text>().text = coins.ToString();
         }
         else
         {

@@ -50,8 +50,7 @@ public class TweenColor : MonoBehaviour
 
 	private void swapVectors()
 	{
-		Color from = default(Color);
-		from = this.m_From;
+		Color from = this.m_From;
 		this.m_From = this.m_To;
 		this.m_To = from;
 	}

@@ -49,8 +49,7 @@ public class TweenColorMesh : MonoBehaviour
 
 	private void swapVectors()
 	{
-		Color from = default(Color);
-		from = this.m_From;
+		Color from = this.m_From;
 		this.m_From = this.m_To;
 		this.m_To = from;
 	}

@@ -110,8 +110,7 @@ public class TweenPosition : MonoBehaviour
 
 	private void swapVectors()
 	{
-		Vector3 from = default(Vector3);
-		from = this.m_From;
+		Vector3 from = this.m_From;
 		this.m_From = this.m_To;
 		this.m_To = from;
 	}

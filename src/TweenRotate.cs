@@ -59,8 +59,7 @@ public class TweenRotate : MonoBehaviour
 
 	private void swapVectors()
 	{
-		Quaternion from = default(Quaternion);
-		from = this.m_From;
+		Quaternion from = this.m_From;
 		this.m_From = this.m_To;
 		this.m_To = from;
 	}

@@ -5,7 +5,7 @@ public class MyMusicVolumeBar : MonoBehaviour {
 
 	private Slider bar;
 
-	private bool value = false;
+	private bool musicOn = false;
 
 	/// <summary>
 	/// The volume to restore when music is turned back on from zero; it starts at half.
@@ -25,27 +25,27 @@ public class MyMusicVolumeBar : MonoBehaviour {
 		if (bar.value > 0.0f)
 		{
 			UserSettings.SetMusicEnabled(true);
-			value = true;
+			musicOn = true;
 		}
 		else
 		{
 			UserSettings.SetMusicEnabled(false);
-			value = false;
+			musicOn = false;
 		}
 	}
 	
 	  public void OnMusicButton_Click()
     {
         // Taken from UserSettings.MusicEnabled first, so slider moves and other buttons count too.
-        value = UserSettings.MusicEnabled;
-        if (!value)
+        musicOn = UserSettings.MusicEnabled;
+        if (!musicOn)
         {
             UserSettings.SetMusicEnabled(true);
-            value = true;
+            musicOn = true;
         }
         else
         {
-            value = false;
+            musicOn = false;
             UserSettings.SetMusicEnabled(false);
         }
     }

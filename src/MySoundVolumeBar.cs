@@ -5,7 +5,7 @@ public class MySoundVolumeBar : MonoBehaviour {
 
 	private Slider bar;
 
-	private bool value = false;
+	private bool soundOn = false;
 
 	/// <summary>
 	/// The effects volume restored when sound is turned back on from zero; it starts at half.
@@ -24,28 +24,28 @@ public class MySoundVolumeBar : MonoBehaviour {
         if (bar.value > 0.0f)
         {
             UserSettings.SetSoundEnabled(true);
-            value = true;            
+            soundOn = true;            
         }
         else
         {
             UserSettings.SetSoundEnabled(false);
-            value = false;            
+            soundOn = false;            
         }       
     }
     
 	public void OnSoundButton_Click()
     {
         // Taken from UserSettings.SoundEnabled first, so slider moves and other buttons count too.
-        value = UserSettings.SoundEnabled;
-        if (!value)
+        soundOn = UserSettings.SoundEnabled;
+        if (!soundOn)
         {
             UserSettings.SetSoundEnabled(true);
-            value = true;
+            soundOn = true;
             
         }
         else
         {
-            value = false;
+            soundOn = false;
             UserSettings.SetSoundEnabled(false);
             
         }

@@ -46,7 +46,7 @@ public class ProgressWay : MonoBehaviour
 
     float allLength, magicLength, oneStation, twoStation, progress;
 
-    float timeEbatjTime;
+    float progressStartTime;
 
     private void Awake()
     {
@@ -134,7 +134,7 @@ public class ProgressWay : MonoBehaviour
 
     public void StartProgress()
     {
-        startTime = timeEbatjTime;
+        startTime = progressStartTime;
 
         previosBlocksTime += startTime;
 

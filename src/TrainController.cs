@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 public class TrainController : MonoBehaviour
 {
     public static TrainController Instance;
-    bool sukaRabotaiBlyatKakNado = false;
+    bool fullThrottleTold = false;
     public Transform particlesContainer;
     [Header("Сюда помещаем все вагоны нашего поезда")]
     public GameObject[] wagons;
@@ -80,7 +80,7 @@ public class TrainController : MonoBehaviour
     public bool theEnd = false;
     int i, n, m;
     bool flagBegin = false;
-    bool flagTextSpeedScaleTweenEnableMotherFuckerBitchNigga = false;
+    bool flagTextSpeedScaleTweenEnable = false;
     // пассажиры
 
 
@@ -193,7 +193,7 @@ internal    int allPassTrain;
             particlesContainer.parent = GameController.Instance.gameObject.transform;
         }
         _trainCamera.transform.parent = GameController.Instance.gameObject.transform;
-        sukaRabotaiBlyatKakNado = false;
+        fullThrottleTold = false;
         Konductor_Controller.Instance._konductor = _trainKonduktor;
         currentTargetStationIndex = 0;
         
@@ -419,11 +419,11 @@ internal    int allPassTrain;
             }
             // The tutorial is told about full throttle only once per controller, when the slider
             // first reaches 0.9.
-            if (!sukaRabotaiBlyatKakNado && !sliderTutorialFlag && GameController.Instance.tutorial && GlobalValues.Instance.slider.value >= 0.9f)
+            if (!fullThrottleTold && !sliderTutorialFlag && GameController.Instance.tutorial && GlobalValues.Instance.slider.value >= 0.9f)
             {
                 TutorialScript.Instance.userActionFlag = true;
                 sliderTutorialFlag = true;
-                sukaRabotaiBlyatKakNado = true;
+                fullThrottleTold = true;
             }
 
             
@@ -438,20 +438,20 @@ internal    int allPassTrain;
                     GlobalValues.Instance.speedMonitor.color = new Color32(255, 75, 0, 255);
                     // The flag keeps the ping-pong scale tween from being started again every
                     // physics step, and lets it be cancelled just once.
-                    if (!flagTextSpeedScaleTweenEnableMotherFuckerBitchNigga)
+                    if (!flagTextSpeedScaleTweenEnable)
                     {
                         LeanTween.scale(GlobalValues.Instance.speedMonitor.gameObject,new Vector3(1.2f,1.2f,1f),0.5f).setLoopPingPong();
-                        flagTextSpeedScaleTweenEnableMotherFuckerBitchNigga = true;
+                        flagTextSpeedScaleTweenEnable = true;
                     }
                 }
                 else
                 {
                     GlobalValues.Instance.speedMonitor.color = new Color32(255, 255, 255, 255);
-                    if (flagTextSpeedScaleTweenEnableMotherFuckerBitchNigga)
+                    if (flagTextSpeedScaleTweenEnable)
                     {
                         LeanTween.cancel(GlobalValues.Instance.speedMonitor.gameObject);
                         GlobalValues.Instance.speedMonitor.gameObject.transform.localScale = Vector3.one;
-                        flagTextSpeedScaleTweenEnableMotherFuckerBitchNigga = false;
+                        flagTextSpeedScaleTweenEnable = false;
                     }
                 }
             }

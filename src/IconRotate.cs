@@ -27,7 +27,7 @@ public class IconRotate : MonoBehaviour
 		if (this.countRot < this.maxRot)
 		{
 			this.angle *= -1f;
-			LeanTween.rotateZ(gameObject, this.angle, 0.25f).setOnComplete(new Action(this.resetRotate));
+			LeanTween.rotateZ(gameObject, this.angle, 0.25f).setOnComplete(this.resetRotate);
 			this.countRot++;
 		}
 		else
